@@ -1,0 +1,22 @@
+using System.Web;
+using System.Reflection;
+
+/// <summary>
+/// Descrição resumida de meuprovedor
+/// </summary>
+namespace ConexaoRoleManager{
+    public class meuprovedorRole : System.Web.Security.SqlRoleProvider
+    {
+        public override void Initialize(string name, System.Collections.Specialized.NameValueCollection config)
+        {
+         
+            // This must come after base.Initialize, which would otherwise set the private
+            // connection string itself.
+            base.Initialize(name, config);
+            string conexao = "Data Source=db-server.example\\WB;Initial Catalog=WINBONUS;User ID=<db_user>;Password=<db_password>;MultipleActiveResultSets=True;Persist Security Info=True;Min Pool Size=5;Max Pool Size=250";
+            // If the base class lacks this field, GetField returns null and SetValue throws.
+            FieldInfo conexaoObj = this.GetType().BaseType.GetField("_sqlConnectionString", BindingFlags.NonPublic | BindingFlags.Instance);
+            conexaoObj.SetValue(this, conexao);
+        }
+    }
+}

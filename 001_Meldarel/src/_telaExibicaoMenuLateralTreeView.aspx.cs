@@ -1,0 +1,21 @@
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+
+/// <summary>
+/// Page subclass used only to show the side menu tree and its caption on the master page; the work
+/// happens in the constructor.
+/// </summary>
+public class CExibeTreeView : Page
+{
+    public CExibeTreeView(string numero_tree, string nome)
+    {
+        // Master and both controls must exist, or the casts and member calls throw; numero_tree is
+        // not used.
+        TreeView objTree = (TreeView)this.Page.Master.FindControl("TreeView02");
+        objTree.Visible = true;
+        Label objLblTextoMenu = (Label)this.Page.Master.FindControl("LblTextoMenu");
+        objLblTextoMenu.Text = nome;
+        objLblTextoMenu.Visible = true;
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+public partial class ErroAdministrador : System.Web.UI.Page
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        Exception errorInfo = Server.GetLastError();
+        Response.Clear();
+        Response.Write("<h1>" + errorInfo.InnerException.Message + "</h1>");
+        Response.Write("<pre>" + errorInfo.ToString() + "</pre>");
+        Server.ClearError();
+    }
+}

@@ -1,0 +1,10 @@
+namespace FuncoesMELDAREL
+{
+ class CJSON_WhatsApp_Recebimento
+  {
+    public CJSON_WhatsApp_Recebimento() 
+    { 
+    
+    }
+  }
+}

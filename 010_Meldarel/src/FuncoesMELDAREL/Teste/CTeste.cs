@@ -1,0 +1,10 @@
+namespace FuncoesMELDAREL.Teste
+{
+  class CTeste
+  {
+    public CTeste() 
+    { 
+    
+    }
+  }
+}
