@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SqlClient;
 using Meldarel.Lib.Constantes;
 using Meldarel.Lib;
-using Meldarel.Lib.Classes;
 namespace Meldarel.Lib
 {
     public class CCliente

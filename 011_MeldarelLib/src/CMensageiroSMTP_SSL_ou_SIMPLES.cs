@@ -105,7 +105,7 @@ namespace Meldarel.Lib
                     // used.
                     for (int i = (fileName.Length - 1); i >= 0; i--)
                     {
-                        if (pathAnexo[i].ToString() == @"\")
+                        if (pathAnexo[i].ToString() == @"\" || pathAnexo[i] == '/')
                         {
                             fileName = pathAnexo.Substring(i + 1);
                             break;

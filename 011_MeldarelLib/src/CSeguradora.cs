@@ -5,12 +5,9 @@ using Meldarel.Lib.Constantes;
 using System.IO;
 using System.Windows.Forms;
 
-using Meldarel.Lib.Seguradora;
 using System.Data;
 using System.Data.SqlClient;
-using Meldarel.SisAplWin;
 using Microsoft.SqlServer.Server;
-using Meldarel.SApl;
 using Meldarel.JSON;
 
 

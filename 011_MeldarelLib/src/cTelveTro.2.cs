@@ -7,8 +7,6 @@ using System.Management;
 using System.Net;
 using Ini;
 using System.IO;
-using FuncoesMELDAREL.Lib;
-using MELDAREL_WebService;
 using System.Security.Cryptography.X509Certificates;
 using System.Data;
 using System.Windows.Forms;

@@ -545,7 +545,7 @@ namespace Meldarel.Lib
                     // The reader is closed here, before the insert runs on the same connection,
                     // because a SqlConnection serves one open reader at a time unless multiple
                     // active result sets are enabled.
-                    this.fecharDataObjects(this.drConsultaCampos, this.cmdConsultaCampos);
+                    fecharDataObjects(this.drConsultaCampos, this.cmdConsultaCampos);
                 }
 
 
@@ -713,18 +713,18 @@ namespace Meldarel.Lib
             // "C:\sites\", and the result is "C:\sites\WINBONUS\".
             retorno = retorno.Substring(0, retorno.Length - 1);
 
-            // Walks back from the end to the last backslash. The loop ends only through the break,
-            // so a path with no backslash makes Substring throw once i drops below zero.
+            // Walks back from the end to the last backslash or slash, which the result ends with. The
+            // loop ends only through the break, so a path with neither makes Substring throw once i drops below zero.
             for (int i = retorno.Length - 1; i < retorno.Length; i--)
             {
-                if (retorno.Substring(i, 1) == "\\")
+                if (retorno.Substring(i, 1) == "\\" || retorno.Substring(i, 1) == "/")
                 {
                     retorno = retorno.Substring(0, i + 1);
                     break;
                 }
             }
 
-            return retorno + "WINBONUS" + "\\";
+            return retorno + "WINBONUS" + retorno.Substring(retorno.Length - 1);
         }
 
 
@@ -743,14 +743,14 @@ namespace Meldarel.Lib
 
             for (int i = retorno.Length - 1; i < retorno.Length; i--)
             {
-                if (retorno.Substring(i, 1) == "\\")
+                if (retorno.Substring(i, 1) == "\\" || retorno.Substring(i, 1) == "/")
                 {
                     retorno = retorno.Substring(0, i + 1);
                     break;
                 }
             }
 
-            return retorno + "JALLEVIO" + "\\";
+            return retorno + "JALLEVIO" + retorno.Substring(retorno.Length - 1);
         }
 
         /// <summary>

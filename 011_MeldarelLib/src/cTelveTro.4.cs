@@ -615,7 +615,7 @@ namespace Meldarel.Lib
             // Eliminar tudo depois da última barra
             for (int i = (lCaminho.Length - 1); i < lCaminho.Length; i--)
             {
-                if (lCaminho.Substring(i, 1) == "\\")
+                if (lCaminho.Substring(i, 1) == "\\" || lCaminho.Substring(i, 1) == "/")
                 {
                     lCaminho = lCaminho.Substring(0, i + 1);
                     break;
@@ -623,7 +623,7 @@ namespace Meldarel.Lib
             }
 
             // Colocar a última parte do caminho
-            return lCaminho + "WINBONUS\\";
+            return lCaminho + "WINBONUS" + lCaminho.Substring(lCaminho.Length - 1);
         }
 
         public static string getCaminhoTemp()

@@ -55,7 +55,7 @@ namespace Meldarel.Lib
                     if (nomeArquivoParaDescompactacao.Equals("") || Path.GetFileName(entry.FilenameInZip).Equals(nomeArquivoParaDescompactacao))
                     {
                         string path = Path.Combine(pathDiretorioDestino, entry.FilenameInZip);
-                        path = path.Replace("/", "\\");
+                        path = path.Replace('/', Path.DirectorySeparatorChar);
                         if (!Path.GetFullPath(path).StartsWith(diretorioBase, StringComparison.OrdinalIgnoreCase))
                             throw new Exception("Entrada do arquivo compactado fora do diretório de destino: " + entry.FilenameInZip);
                         zip.ExtractFile(entry, path);

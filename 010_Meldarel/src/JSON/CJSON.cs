@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using RestSharp;
 using Newtonsoft;
-using RestSharp.Deserializers;
+using JsonDeserializer = RestSharp.Serialization.Json.JsonDeserializer;
 using System.IO;
 using System.Net;
 using Newtonsoft.Json;
@@ -109,7 +109,7 @@ namespace Meldarel.JSON
 
         public static string _serializandoObjectToJsonComRestSharp<T>(T objeto)
         {
-            var JsonSerializer = new RestSharp.Serializers.JsonSerializer();
+            var JsonSerializer = new RestSharp.Serialization.Json.JsonSerializer();
             var json = JsonSerializer.Serialize(objeto);
             return json;
         }

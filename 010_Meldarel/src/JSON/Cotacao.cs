@@ -1,7 +1,5 @@
-using Meldarel.Classes_Estaticas;
 using RestSharp;
 using Newtonsoft.Json;
-using Meldarel.Classes;
 
 namespace Meldarel.JSON
 {

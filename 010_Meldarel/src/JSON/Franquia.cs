@@ -1,4 +1,3 @@
-using Meldarel.Classes_Estaticas;
 using RestSharp;
 using Newtonsoft.Json;
 

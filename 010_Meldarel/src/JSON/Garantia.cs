@@ -1,5 +1,3 @@
-using Meldarel.Classes_Estaticas;
-using Meldarel.Classes;
 using RestSharp;
 
 namespace Meldarel.JSON
