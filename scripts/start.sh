@@ -1,0 +1,38 @@
+#!/usr/bin/env bash
+# Starts JalleVio on this machine: the SQL Server stand-in (stubs/SqlServer), an SMTP server (Debian's aiosmtpd,
+# mail kept in $run/mail), fastcgi-mono-server4 for the site and nginx in front of it; prints the URL.
+# Settings (environment): JALLEVIO_PORT (HTTP port, 8080), JALLEVIO_FRESH=1 (a fresh database from db/),
+# JALLEVIO_SITE (site folder, JalleVio/), JALLEVIO_RUN (pids, logs, database: run/). scripts/stop.sh stops it.
+set -euo pipefail
+root=$(cd "$(dirname "$0")/.." && pwd)
+site=${JALLEVIO_SITE:-$root/JalleVio}
+run=${JALLEVIO_RUN:-$root/run}
+port=${JALLEVIO_PORT:-8080}
+mkdir -p "$run/mail" "$run/nginx"
+export MONO_IOMAP=all
+# meuprovedorRole names the server db-server.example\WB: point that name at this machine.
+grep -q "db-server.example" /etc/hosts || echo "127.0.0.1 db-server.example" >> /etc/hosts
+sql=$root/stubs/SqlServer/bin/Debug/SqlServerStandIn.dll
+[ -f "$sql" ] || dotnet build "$root/stubs/SqlServer/SqlServer.csproj" -v q -nologo >/dev/null
+dotnet "$sql" --db "$run/jallevio.db" ${JALLEVIO_FRESH:+--fresh} >"$run/sql.log" 2>&1 & echo $! >"$run/sql.pid"
+/usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "$run/mail" >"$run/smtp.log" 2>&1 & echo $! >"$run/smtp.pid"
+fastcgi-mono-server4 --applications=/:"$site" --socket=tcp:127.0.0.1:$((port + 1)) >"$run/fastcgi.log" 2>&1 & echo $! >"$run/fastcgi.pid"
+cat >"$run/nginx.conf" <<CONF
+worker_processes 1; pid $run/nginx.pid; error_log $run/nginx.log;
+events { worker_connections 256; }
+http {
+  access_log off; client_max_body_size 100m; client_body_temp_path $run/nginx;
+  fastcgi_temp_path $run/nginx; proxy_temp_path $run/nginx; uwsgi_temp_path $run/nginx; scgi_temp_path $run/nginx;
+  server {
+    listen 127.0.0.1:$port; root $site;
+    location / {
+      index Default.aspx; fastcgi_pass 127.0.0.1:$((port + 1)); include /etc/nginx/fastcgi_params; fastcgi_read_timeout 600;
+      fastcgi_param PATH_INFO ""; fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
+    }
+  }
+}
+CONF
+nginx -c "$run/nginx.conf"
+for i in $(seq 1 150); do grep -q ready "$run/sql.log" && break; sleep 0.2; done
+grep -q ready "$run/sql.log" || { echo "the SQL Server stand-in did not start: $run/sql.log" >&2; exit 1; }
+echo "JalleVio: http://127.0.0.1:$port/Login.aspx"
