@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using Meldarel.Lib;
 using Meldarel.Lib.Constantes;
-using Meldarel.Lib.CriticaPesqViews;
 using CrystalDecisions.CrystalReports.Engine;
 using Meldarel.Lib.Logo;
 using System.Web.UI.WebControls;

@@ -3,7 +3,6 @@ using System.Web;
 using System.Data.SqlClient;
 
 using Meldarel.Lib;
-using DLL.Chave;
 
 /// <summary>
 /// Holds the single configuration row for automatic e-mail and SMS reminders sent before a client's

@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Data;
 
 using Meldarel.Lib;
-using DLL.Chave;
 
 /// <summary>
 /// Builds the side tree and the top menu from arvore_menu joined to acessos_grupos, keeping only

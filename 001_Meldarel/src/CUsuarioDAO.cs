@@ -14,7 +14,6 @@ using Meldarel.Lib.Constantes;
 using Meldarel.Lib;
 using Meldarel.Lib.Relatorios;
 using Meldarel.Lib.Classes;
-using Meldarel.Lib.Funcoes;
 
 [Serializable]
 public class CUsuarioDAO : CDAO, IRelatorioPlanilhaContexto, ICadastro

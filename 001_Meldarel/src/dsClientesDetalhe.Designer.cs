@@ -6,6 +6,48 @@
 [global::System.Xml.Serialization.XmlRootAttribute("dsClientesDetalhe")]
 [global::System.ComponentModel.Design.HelpKeywordAttribute("vs.data.DataSet")]
 public partial class dsClientesDetalhe : global::System.Data.DataSet {
+    private ClientesDetalheDataTable tableClientesDetalhe;
+    
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0")]
+    public dsClientesDetalhe() {
+        this.BeginInit();
+        this.InitClass();
+        this.EndInit();
+    }
+    
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0")]
+    private void InitClass() {
+        this.DataSetName = "dsClientesDetalhe";
+        this.tableClientesDetalhe = new ClientesDetalheDataTable();
+        base.Tables.Add(this.tableClientesDetalhe);
+        base.Tables.Add(new global::System.Data.DataTable("ProfissaoCliente"));
+        foreach (string coluna in new string[] { "profissao", "pro_descricao" })
+            base.Tables["ProfissaoCliente"].Columns.Add(coluna);
+        base.Tables.Add(new global::System.Data.DataTable("ObservacaoCliente"));
+        foreach (string coluna in new string[] { "cliente", "cliobs_obs" })
+            base.Tables["ObservacaoCliente"].Columns.Add(coluna);
+        base.Tables.Add(new global::System.Data.DataTable("ContatosCliente"));
+        foreach (string coluna in new string[] { "cliente", "forma_contato", "clicon_tel", "clicon_contato" })
+            base.Tables["ContatosCliente"].Columns.Add(coluna);
+        base.Tables.Add(new global::System.Data.DataTable("ProdutoresCliente"));
+        foreach (string coluna in new string[] { "cliente", "prod_fantasia", "prod_codigo" })
+            base.Tables["ProdutoresCliente"].Columns.Add(coluna);
+        base.Tables.Add(new global::System.Data.DataTable("PerfilCliente"));
+        foreach (string coluna in new string[] { "cliente", "autxtcli_resposta", "autxt_descricao", "autxtperg_pergunta" })
+            base.Tables["PerfilCliente"].Columns.Add(coluna);
+        base.Tables.Add(new global::System.Data.DataTable("AgendamentosCliente"));
+        foreach (string coluna in new string[] { "cliente", "cliagen_data", "cliagen_motivo" })
+            base.Tables["AgendamentosCliente"].Columns.Add(coluna);
+        base.Tables.Add(new global::System.Data.DataTable("ApolicesCliente"));
+        foreach (string coluna in new string[] { "apoe_num_parcelas", "apoe_num_apolice", "apoe_tipo_apolice", "seg_fantasia", "ram_codigo", "apoe_vigencia_ate", "corretor", "apoe_status", "nprop", "pliq", "ptot", "indeniz", "apoe_cancelada", "tx_sin", "filial", "cliente" })
+            base.Tables["ApolicesCliente"].Columns.Add(coluna);
+        base.Tables.Add(new global::System.Data.DataTable("Detalhe"));
+        foreach (string coluna in new string[] { "profissao", "endereco", "contatos", "observacoes", "produtores", "perfil", "agendamentos", "historico" })
+            base.Tables["Detalhe"].Columns.Add(coluna);
+    }
+    
     [global::System.Serializable()]
     [global::System.Xml.Serialization.XmlSchemaProviderAttribute("GetTypedTableSchema")]
     public partial class ClientesDetalheDataTable : global::System.Data.TypedTableBase<ClientesDetalheRow> {
@@ -421,6 +463,226 @@ public partial class dsClientesDetalhe : global::System.Data.DataSet {
             this.columncor_nome = base.Columns["cor_nome"];
             this.columncor_fantasia = base.Columns["cor_fantasia"];
             this.columncli_enviar_sms = base.Columns["cli_enviar_sms"];
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0")]
+        public ClientesDetalheDataTable() {
+            this.TableName = "ClientesDetalhe";
+            this.BeginInit();
+            this.InitClass();
+            this.EndInit();
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0")]
+        private void InitClass() {
+            this.columncliente = new global::System.Data.DataColumn("cliente", typeof(int), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncliente);
+            this.columncli_nome = new global::System.Data.DataColumn("cli_nome", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_nome);
+            this.columncli_res_uf = new global::System.Data.DataColumn("cli_res_uf", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_res_uf);
+            this.columncli_tipo = new global::System.Data.DataColumn("cli_tipo", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_tipo);
+            this.columncli_fantasia = new global::System.Data.DataColumn("cli_fantasia", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fantasia);
+            this.columngrupo_cliente = new global::System.Data.DataColumn("grupo_cliente", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columngrupo_cliente);
+            this.columncorretor = new global::System.Data.DataColumn("corretor", typeof(int), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncorretor);
+            this.columncli_status = new global::System.Data.DataColumn("cli_status", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_status);
+            this.columncli_dt_nascimento = new global::System.Data.DataColumn("cli_dt_nascimento", typeof(global::System.DateTime), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_dt_nascimento);
+            this.columncli_tipo_ender_mala_direta = new global::System.Data.DataColumn("cli_tipo_ender_mala_direta", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_tipo_ender_mala_direta);
+            this.columncli_diames_aniv = new global::System.Data.DataColumn("cli_diames_aniv", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_diames_aniv);
+            this.columncli_fis_cpf = new global::System.Data.DataColumn("cli_fis_cpf", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_cpf);
+            this.columncli_fis_sexo = new global::System.Data.DataColumn("cli_fis_sexo", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_sexo);
+            this.columncli_fis_estado_civil = new global::System.Data.DataColumn("cli_fis_estado_civil", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_estado_civil);
+            this.columncli_fis_empresa_trabalha = new global::System.Data.DataColumn("cli_fis_empresa_trabalha", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_empresa_trabalha);
+            this.columnprofissao = new global::System.Data.DataColumn("profissao", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columnprofissao);
+            this.columncli_fis_num_habilit = new global::System.Data.DataColumn("cli_fis_num_habilit", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_num_habilit);
+            this.columncli_fis_dt_prim_habilit = new global::System.Data.DataColumn("cli_fis_dt_prim_habilit", typeof(global::System.DateTime), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_dt_prim_habilit);
+            this.columncli_fis_validade_habilit = new global::System.Data.DataColumn("cli_fis_validade_habilit", typeof(global::System.DateTime), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_validade_habilit);
+            this.columncli_fis_num_registro = new global::System.Data.DataColumn("cli_fis_num_registro", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_num_registro);
+            this.columncli_jur_cgc = new global::System.Data.DataColumn("cli_jur_cgc", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_jur_cgc);
+            this.columncli_jur_ramo_atuacao = new global::System.Data.DataColumn("cli_jur_ramo_atuacao", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_jur_ramo_atuacao);
+            this.columncli_jur_contato = new global::System.Data.DataColumn("cli_jur_contato", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_jur_contato);
+            this.columncli_res_endereco = new global::System.Data.DataColumn("cli_res_endereco", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_res_endereco);
+            this.columncli_res_bairro = new global::System.Data.DataColumn("cli_res_bairro", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_res_bairro);
+            this.columncli_res_cidade = new global::System.Data.DataColumn("cli_res_cidade", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_res_cidade);
+            this.columncli_res_cep = new global::System.Data.DataColumn("cli_res_cep", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_res_cep);
+            this.columncli_com_endereco = new global::System.Data.DataColumn("cli_com_endereco", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_com_endereco);
+            this.columncli_com_bairro = new global::System.Data.DataColumn("cli_com_bairro", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_com_bairro);
+            this.columncli_com_cidade = new global::System.Data.DataColumn("cli_com_cidade", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_com_cidade);
+            this.columncli_com_uf = new global::System.Data.DataColumn("cli_com_uf", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_com_uf);
+            this.columncli_com_cep = new global::System.Data.DataColumn("cli_com_cep", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_com_cep);
+            this.columncli_def_user_numeric1 = new global::System.Data.DataColumn("cli_def_user_numeric1", typeof(decimal), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_def_user_numeric1);
+            this.columncli_def_user_numeric2 = new global::System.Data.DataColumn("cli_def_user_numeric2", typeof(decimal), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_def_user_numeric2);
+            this.columncli_def_user_numeric3 = new global::System.Data.DataColumn("cli_def_user_numeric3", typeof(decimal), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_def_user_numeric3);
+            this.columncli_def_user_text1 = new global::System.Data.DataColumn("cli_def_user_text1", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_def_user_text1);
+            this.columncli_def_user_text2 = new global::System.Data.DataColumn("cli_def_user_text2", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_def_user_text2);
+            this.columncli_def_user_text3 = new global::System.Data.DataColumn("cli_def_user_text3", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_def_user_text3);
+            this.columncli_def_user_data1 = new global::System.Data.DataColumn("cli_def_user_data1", typeof(global::System.DateTime), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_def_user_data1);
+            this.columncli_def_user_data2 = new global::System.Data.DataColumn("cli_def_user_data2", typeof(global::System.DateTime), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_def_user_data2);
+            this.columncli_def_user_data3 = new global::System.Data.DataColumn("cli_def_user_data3", typeof(global::System.DateTime), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_def_user_data3);
+            this.columncli_fis_rg_num = new global::System.Data.DataColumn("cli_fis_rg_num", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_rg_num);
+            this.columncli_fis_rg_emissor = new global::System.Data.DataColumn("cli_fis_rg_emissor", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_rg_emissor);
+            this.columncli_fis_rg_dt_emissao = new global::System.Data.DataColumn("cli_fis_rg_dt_emissao", typeof(global::System.DateTime), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_rg_dt_emissao);
+            this.columncli_fis_rg_uf = new global::System.Data.DataColumn("cli_fis_rg_uf", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_rg_uf);
+            this.columncli_fis_categoria_habilit = new global::System.Data.DataColumn("cli_fis_categoria_habilit", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_categoria_habilit);
+            this.columncli_fis_contato = new global::System.Data.DataColumn("cli_fis_contato", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_contato);
+            this.columncli_indicacao = new global::System.Data.DataColumn("cli_indicacao", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_indicacao);
+            this.columncli_fis_num_filho = new global::System.Data.DataColumn("cli_fis_num_filho", typeof(int), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_num_filho);
+            this.columncli_fis_num_dependente = new global::System.Data.DataColumn("cli_fis_num_dependente", typeof(int), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_num_dependente);
+            this.columncli_fis_conjuge_nome = new global::System.Data.DataColumn("cli_fis_conjuge_nome", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_conjuge_nome);
+            this.columncli_fis_conjuge_dt_nasc = new global::System.Data.DataColumn("cli_fis_conjuge_dt_nasc", typeof(global::System.DateTime), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_conjuge_dt_nasc);
+            this.columncli_fis_conjuge_sexo = new global::System.Data.DataColumn("cli_fis_conjuge_sexo", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_conjuge_sexo);
+            this.columncli_fis_conjuge_cpf = new global::System.Data.DataColumn("cli_fis_conjuge_cpf", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_conjuge_cpf);
+            this.columncli_litigio = new global::System.Data.DataColumn("cli_litigio", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_litigio);
+            this.columncli_fis_conjuge_diames_aniv = new global::System.Data.DataColumn("cli_fis_conjuge_diames_aniv", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_fis_conjuge_diames_aniv);
+            this.columncli_usu_criacao = new global::System.Data.DataColumn("cli_usu_criacao", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_usu_criacao);
+            this.columncli_dt_criacao = new global::System.Data.DataColumn("cli_dt_criacao", typeof(global::System.DateTime), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_dt_criacao);
+            this.columncli_usu_edicao = new global::System.Data.DataColumn("cli_usu_edicao", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_usu_edicao);
+            this.columncli_dt_edicao = new global::System.Data.DataColumn("cli_dt_edicao", typeof(global::System.DateTime), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_dt_edicao);
+            this.columncli_out_endereco = new global::System.Data.DataColumn("cli_out_endereco", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_out_endereco);
+            this.columncli_out_bairro = new global::System.Data.DataColumn("cli_out_bairro", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_out_bairro);
+            this.columncli_out_cidade = new global::System.Data.DataColumn("cli_out_cidade", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_out_cidade);
+            this.columncli_out_cep = new global::System.Data.DataColumn("cli_out_cep", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_out_cep);
+            this.columncli_out_uf = new global::System.Data.DataColumn("cli_out_uf", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_out_uf);
+            this.columncli_nome_endereco_1 = new global::System.Data.DataColumn("cli_nome_endereco_1", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_nome_endereco_1);
+            this.columncli_nome_endereco_2 = new global::System.Data.DataColumn("cli_nome_endereco_2", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_nome_endereco_2);
+            this.columncli_nome_endereco_3 = new global::System.Data.DataColumn("cli_nome_endereco_3", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_nome_endereco_3);
+            this.columncli_codigo = new global::System.Data.DataColumn("cli_codigo", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_codigo);
+            this.columncor_codigo = new global::System.Data.DataColumn("cor_codigo", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncor_codigo);
+            this.columngrucli_descricao = new global::System.Data.DataColumn("grucli_descricao", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columngrucli_descricao);
+            this.columncor_nome = new global::System.Data.DataColumn("cor_nome", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncor_nome);
+            this.columncor_fantasia = new global::System.Data.DataColumn("cor_fantasia", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncor_fantasia);
+            this.columncli_enviar_sms = new global::System.Data.DataColumn("cli_enviar_sms", typeof(string), null, global::System.Data.MappingType.Element);
+            base.Columns.Add(this.columncli_enviar_sms);
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0")]
+        protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
+            return new ClientesDetalheRow(builder);
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0")]
+        protected override global::System.Type GetRowType() {
+            return typeof(ClientesDetalheRow);
+        }
+    }
+    
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0")]
+    public delegate void ClientesDetalheRowChangeEventHandler(object sender, ClientesDetalheRowChangeEvent e);
+    
+    public partial class ClientesDetalheRow : global::System.Data.DataRow {
+        
+        private ClientesDetalheDataTable tableClientesDetalhe;
+        
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0")]
+        internal ClientesDetalheRow(global::System.Data.DataRowBuilder rb) : 
+                base(rb) {
+            this.tableClientesDetalhe = ((ClientesDetalheDataTable)(this.Table));
+        }
+    }
+    
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0")]
+    public class ClientesDetalheRowChangeEvent : global::System.EventArgs {
+        
+        private ClientesDetalheRow eventRow;
+        
+        private global::System.Data.DataRowAction eventAction;
+        
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0")]
+        public ClientesDetalheRowChangeEvent(ClientesDetalheRow row, global::System.Data.DataRowAction action) {
+            this.eventRow = row;
+            this.eventAction = action;
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0")]
+        public ClientesDetalheRow Row {
+            get {
+                return this.eventRow;
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0")]
+        public global::System.Data.DataRowAction Action {
+            get {
+                return this.eventAction;
+            }
         }
     }
 }

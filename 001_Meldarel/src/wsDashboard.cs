@@ -7,7 +7,6 @@ using System.Linq;
 using System.Data.SqlClient;
 using Meldarel.Lib;
 using Meldarel.Seguranca;
-using Meldarel.Erro;
 using System;
 using System.Text;
 using System.Drawing.Imaging;

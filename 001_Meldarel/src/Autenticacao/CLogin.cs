@@ -38,7 +38,7 @@ namespace Autenticacao
                 string _err = "";
                 Boolean _IniNaNuvem = false;
                 Meldarel.Lib.CArquivoValidadorCloudMELDAREL _ArquivoValidador = new Meldarel.Lib.CArquivoValidadorCloudMELDAREL();
-                HttpContext.Current.Application["CS"] = Meldarel.Lib.cTelveTro.getConnectionString_From_Validador_Ou_Ini(CWinbonus.getCaminhoAplicacaoWINBONUS(), ref _err, ref _IniNaNuvem, _ArquivoValidador);
+                HttpContext.Current.Application["CS"] = Meldarel.Lib.cTelveTro.getConnectionString_From_Validador_Ou_Ini(CWinbonus.getCaminhoAplicacaoWINBONUS(), out _err, out _IniNaNuvem, _ArquivoValidador);
                 if (_IniNaNuvem)
                 {
                     HttpContext.Current.Application["ALIASdaCorretoraNaNuvemMELDAREL"] = _ArquivoValidador.Login_Corretora;

@@ -14,9 +14,11 @@ namespace ConexaoRoleManager{
             // connection string itself.
             base.Initialize(name, config);
             string conexao = "Data Source=db-server.example\\WB;Initial Catalog=WINBONUS;User ID=<db_user>;Password=<db_password>;MultipleActiveResultSets=True;Persist Security Info=True;Min Pool Size=5;Max Pool Size=250";
-            // If the base class lacks this field, GetField returns null and SetValue throws.
             FieldInfo conexaoObj = this.GetType().BaseType.GetField("_sqlConnectionString", BindingFlags.NonPublic | BindingFlags.Instance);
-            conexaoObj.SetValue(this, conexao);
+            if (conexaoObj != null)
+                conexaoObj.SetValue(this, conexao);
+            else // Mono's SqlRoleProvider keeps the settings of its connection string instead
+                this.GetType().BaseType.GetField("connectionString", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(this, new System.Configuration.ConnectionStringSettings(name, conexao, "System.Data.SqlClient"));
         }
     }
 }

@@ -4,25 +4,6 @@ using System.Data;
 using System.Collections.Generic;
 using System.Web;
 
-// Descended comparer for double with built-in comparer. 
-// https://msdn.microsoft.com/pt-br/library/aa342335.aspx
-class DescendedDoubleComparer : IComparer<double>
-{
-    /// <summary>
-    /// Orders values from largest to smallest by negating the default comparison; 5 vs 2 returns a
-    /// negative number, so 5 comes first.
-    /// </summary>
-    public int Compare(double x, double y)
-    {
-        // Equal values never return 0, so two equal keys compare as different; a sorted collection
-        // using this comparer can hold duplicate keys.
-        if (x != y)
-            return Comparer<double>.Default.Compare(x, y) * -1;
-        else
-            return -1;
-    }
-}
-
 public class CGrupoCliente
 {
 	#region ( Fields )
