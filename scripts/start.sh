@@ -8,7 +8,7 @@ root=$(cd "$(dirname "$0")/.." && pwd)
 site=${JALLEVIO_SITE:-$root/JalleVio}
 run=${JALLEVIO_RUN:-$root/run}
 port=${JALLEVIO_PORT:-8080}
-mkdir -p "$run/mail" "$run/nginx"
+mkdir -p "$run/nginx"; rm -rf "$run/mail"
 export MONO_IOMAP=all
 # meuprovedorRole names the server db-server.example\WB: point that name at this machine.
 grep -q "db-server.example" /etc/hosts || echo "127.0.0.1 db-server.example" >> /etc/hosts

@@ -1,0 +1,64 @@
+using Xunit;
+
+namespace JalleVio.Tests
+{
+    // J01 start, J02 log in, J03 log out, J07 the site frame (Site.Master).
+    [Collection("Site")]
+    public class InicioTests
+    {
+        readonly SiteFixture site;
+        public InicioTests(SiteFixture site) { this.site = site; }
+
+        [Fact]
+        public void Inicio_LeOBancoDoArquivoIniEMostraACorretoraNoLogin()
+        {
+            var n = new Navegador();
+            n.Get("Login.aspx");
+            Assert.Contains("CORRETORA TESTE", n.Texto());
+            Assert.Contains("1.02", n.Texto());
+        }
+
+        [Fact]
+        public void Login_RecusadoPelaChaveDeLicencaQueNaoExiste()
+        {
+            var n = new Navegador();
+            n.Get("Login.aspx");
+            n.Postar(n.Nome("UserName"), "admin", n.Nome("Password"), "Admin@123", n.Nome("LoginButton"), "Entrar");
+            Assert.Contains("VER.CFG", n.Texto());
+            n.Get("Default.aspx");
+            Assert.EndsWith("/Login.aspx", n.Endereco.AbsolutePath);
+        }
+
+        [Fact]
+        public void Login_UsuarioVazioRecusadoPelaPagina()
+        {
+            var n = new Navegador();
+            n.Get("Login.aspx");
+            n.Postar(n.Nome("UserName"), "", n.Nome("Password"), "x", n.Nome("LoginButton"), "Entrar");
+            Assert.EndsWith("/Login.aspx", n.Endereco.AbsolutePath);
+            Assert.DoesNotContain("VER.CFG", n.Texto());
+        }
+
+        [Fact]
+        public void Master_MostraOMenuDoGrupoESemSessaoVaiAoLogin()
+        {
+            var n = Navegador.Entrar();
+            Assert.EndsWith("/Default.aspx", n.Endereco.AbsolutePath);
+            Assert.Contains("Documentos", n.Html);
+            Assert.Contains("RelatoriosJalleVio.aspx", n.Html);
+            var anonimo = new Navegador();
+            anonimo.Get("Default.aspx");
+            Assert.EndsWith("/Login.aspx", anonimo.Endereco.AbsolutePath);
+        }
+
+        [Fact]
+        public void Sair_EncerraASessao()
+        {
+            var n = Navegador.Entrar();
+            n.Get("SAIR.ASPX");
+            Assert.EndsWith("/Login.aspx", n.Endereco.AbsolutePath);
+            n.Get("Default.aspx");
+            Assert.EndsWith("/Login.aspx", n.Endereco.AbsolutePath);
+        }
+    }
+}
