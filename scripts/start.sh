@@ -14,7 +14,9 @@ export MONO_IOMAP=all
 grep -q "db-server.example" /etc/hosts || echo "127.0.0.1 db-server.example" >> /etc/hosts
 sql=$root/stubs/SqlServer/bin/Debug/SqlServerStandIn.dll
 [ -f "$sql" ] || dotnet build "$root/stubs/SqlServer/SqlServer.csproj" -v q -nologo >/dev/null
-dotnet "$sql" --db "$run/jallevio.db" ${JALLEVIO_FRESH:+--fresh} >"$run/sql.log" 2>&1 & echo $! >"$run/sql.pid"
+# One stand-in at a time owns 127.0.0.1:1433 and the SSRP port: wait for the machine-wide lock, then hold it while it runs.
+( flock 9; exec dotnet "$sql" --db "$run/jallevio.db" ${JALLEVIO_FRESH:+--fresh} ) 9>/tmp/jallevio-sqlserver.lock >"$run/sql.log" 2>&1 &
+echo $! >"$run/sql.pid"
 /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "$run/mail" >"$run/smtp.log" 2>&1 & echo $! >"$run/smtp.pid"
 fastcgi-mono-server4 --applications=/:"$site" --socket=tcp:127.0.0.1:$((port + 1)) >"$run/fastcgi.log" 2>&1 & echo $! >"$run/fastcgi.pid"
 cat >"$run/nginx.conf" <<CONF
@@ -33,6 +35,6 @@ http {
 }
 CONF
 nginx -c "$run/nginx.conf"
-for i in $(seq 1 150); do grep -q ready "$run/sql.log" && break; sleep 0.2; done
+for i in $(seq 1 3000); do grep -q ready "$run/sql.log" && break; kill -0 "$(cat "$run/sql.pid")" 2>/dev/null || break; sleep 0.2; done
 grep -q ready "$run/sql.log" || { echo "the SQL Server stand-in did not start: $run/sql.log" >&2; exit 1; }
 echo "JalleVio: http://127.0.0.1:$port/Login.aspx"

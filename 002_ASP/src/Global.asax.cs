@@ -8,7 +8,7 @@ using Meldarel.Lib;
 // Global.asax.cs in web projects
 namespace ASP
 {
-    public class global_asax : HttpApplication
+    public class Global : HttpApplication
     {
         void Application_Start(object sender, EventArgs e)
         {
@@ -22,7 +22,7 @@ namespace ASP
             {
                 //Verifica se é MELDAREL Cloud e guarda essa informação na aplicação
                 bool ehCloudMELDAREL = false;
-                Meldarel.Lib.cTelveTro.existeArquivoValidadorCloudMELDAREL(cTelveTro.getCaminhoAplicacaoWINBONUS(), ref ehCloudMELDAREL);
+                Meldarel.Lib.cTelveTro.existeArquivoValidadorCloudMELDAREL(cTelveTro.getCaminhoAplicacaoWINBONUS(), out ehCloudMELDAREL);
                 // If the cloud check throws, the empty catch leaves this key unset rather than
                 // false.
                 Application[Constantes.CWB.SESSION_KEY_EHCLOUDLDA] = ehCloudMELDAREL;

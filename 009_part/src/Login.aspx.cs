@@ -50,7 +50,7 @@ public partial class Login : System.Web.UI.Page, System.Web.SessionState.IRequir
             Session.Add(CWB.SESSION_KEY_ISMOBILEDEVICE, cTelveTro.isMobileBrowser());
 
             bool achouCloudMELDAREL = false;
-            cTelveTro.existeArquivoValidadorCloudMELDAREL(cTelveTro.getCaminhoAplicacaoWINBONUS(), ref achouCloudMELDAREL);
+            cTelveTro.existeArquivoValidadorCloudMELDAREL(cTelveTro.getCaminhoAplicacaoWINBONUS(), out achouCloudMELDAREL);
             Session.Add(CWB.SESSION_KEY_EHCLOUDLDA, achouCloudMELDAREL);
 
             CControles cont = new CControles(HttpContext.Current.Application["CS"].ToString());

@@ -13,6 +13,8 @@ namespace JalleVio.Tests
     {
         public override void ProcessRequest(HttpContext context)
         {
+            // What Page.ProcessRequest does first on Mono (Application, Session, Request of this page).
+            typeof(System.Web.UI.Page).GetMethod("SetContext", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(this, new object[] { context });
             string usuario = context.Request["usuario"];
             string cnpj = new CControles(Application["CS"].ToString()).getCNPJouCPF().Replace(".", "").Replace("-", "").Replace("/", "");
             typeof(Login).GetField("vLogin1_UserName_Protegido", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(this, usuario);

@@ -15,7 +15,7 @@ namespace JalleVio.Tests
             var n = new Navegador();
             n.Get("Login.aspx");
             Assert.Contains("CORRETORA TESTE", n.Texto());
-            Assert.Contains("1.02", n.Texto());
+            Assert.Contains("WinBônus WEB v1.2", n.Texto());
         }
 
         [Fact]
@@ -35,7 +35,7 @@ namespace JalleVio.Tests
             var n = new Navegador();
             n.Get("Login.aspx");
             n.Postar(n.Nome("UserName"), "", n.Nome("Password"), "x", n.Nome("LoginButton"), "Entrar");
-            Assert.EndsWith("/Login.aspx", n.Endereco.AbsolutePath);
+            Assert.Contains("Informe o usuário.", n.Texto());
             Assert.DoesNotContain("VER.CFG", n.Texto());
         }
 

@@ -16,9 +16,9 @@ namespace JalleVio.Tests
     // the copy's Web.config also registers EntrarTeste.axd (see EntrarTeste.cs).
     public class SiteFixture : IDisposable
     {
-        public const int Porta = 18080;
+        public static int Porta = 18080 + System.Diagnostics.Process.GetCurrentProcess().Id % 1000 * 2;
         public static readonly string Raiz = AcharRaiz();
-        public readonly string Pasta = Path.Combine(Path.GetTempPath(), "jallevio-testes");
+        public readonly string Pasta = Path.Combine(Path.GetTempPath(), "jallevio-testes-" + Porta);
         public string Site { get { return Path.Combine(Pasta, "JalleVio"); } }
         public string Execucao { get { return Path.Combine(Pasta, "run"); } }
         public string PastaEmails { get { return Path.Combine(Execucao, "mail", "new"); } }
@@ -30,8 +30,7 @@ namespace JalleVio.Tests
             if (Directory.Exists(Pasta)) Directory.Delete(Pasta, true);
             Copiar(Path.Combine(Raiz, "JalleVio"), Site);
             Copiar(Path.Combine(Raiz, "WINBONUS"), Path.Combine(Pasta, "WINBONUS"));
-            string dll = typeof(SiteFixture).Assembly.Location;
-            File.Copy(dll, Path.Combine(Site, "bin", Path.GetFileName(dll)), true);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "JalleVio.Tests.dll"), Path.Combine(Site, "bin", "JalleVio.Tests.dll"), true);
             string config = Path.Combine(Site, "Web.config");
             File.WriteAllText(config, File.ReadAllText(config).Replace("<system.web>",
                 "<system.web><httpHandlers><add verb=\"*\" path=\"EntrarTeste.axd\" type=\"JalleVio.Tests.EntrarTeste, JalleVio.Tests\" /></httpHandlers>"));
@@ -62,9 +61,9 @@ namespace JalleVio.Tests
 
         static string AcharRaiz()
         {
-            var d = new DirectoryInfo(Path.GetDirectoryName(typeof(SiteFixture).Assembly.Location));
-            while (!File.Exists(Path.Combine(d.FullName, "JalleVio.slnx"))) d = d.Parent;
-            return d.FullName;
+            var d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (d != null && !File.Exists(Path.Combine(d.FullName, "JalleVio.slnx"))) d = d.Parent;
+            return d != null ? d.FullName : Directory.GetCurrentDirectory();
         }
 
         static void Copiar(string de, string para)

@@ -17,7 +17,7 @@ using Meldarel.Lib.Constantes;
 /// Page that lists administrators and e-mails the chosen one a password reset request for the typed
 /// user.
 /// </summary>
-public class recuperarsenha : System.Web.UI.Page,
+public partial class recuperarsenhaADM : System.Web.UI.Page,
                               System.Web.SessionState.IRequiresSessionState
 {
     private CUsuarioDAO _dao = new CUsuarioDAO();

@@ -1,0 +1,4 @@
+public partial class GridDeAnexos
+{
+    protected global::System.Web.UI.WebControls.GridView GridAnexos;
+}
