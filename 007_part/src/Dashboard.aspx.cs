@@ -7,7 +7,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using Meldarel.Lib;
 using Meldarel.Lib.Constantes;
-using Meldarel.Lib.Mensagens;
 
 public partial class Dashboard_Dashboard : System.Web.UI.Page
 {

@@ -137,6 +137,14 @@ namespace JalleVio.Tests
             return Enviar(req, Encoding.UTF8.GetBytes(corpo));
         }
 
+        // Calls a script service (ASMX or page method) as a page's client script does: a JSON body, a JSON answer.
+        public string PostarJson(string caminho, string json)
+        {
+            var req = (HttpWebRequest)WebRequest.Create(Url(caminho));
+            req.ContentType = "application/json; charset=utf-8";
+            return Enviar(req, Encoding.UTF8.GetBytes(json));
+        }
+
         // The name attribute of the control whose id ends with the given id (ids get container prefixes).
         public string Nome(string id)
         {
@@ -184,7 +192,7 @@ namespace JalleVio.Tests
             if (corpo != null)
             {
                 req.Method = "POST";
-                req.ContentType = "application/x-www-form-urlencoded";
+                req.ContentType = req.ContentType ?? "application/x-www-form-urlencoded";
                 using (var s = req.GetRequestStream()) s.Write(corpo, 0, corpo.Length);
             }
             HttpWebResponse resp;
