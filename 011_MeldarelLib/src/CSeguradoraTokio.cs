@@ -34,7 +34,7 @@ namespace Meldarel.Lib
         private int contRequisicoes;
 
         // TOKIO
-        private string projetoUtilitariosAgendamento = Assembly.GetEntryAssembly().GetName().Name; // Retorna o valor do Assemly
+        private string projetoUtilitariosAgendamento = Assembly.GetEntryAssembly()?.GetName().Name; // Retorna o valor do Assemly
         /// <summary>
         /// Last emission timestamp requested, so contRequisicoes counts each distinct day once.
         /// </summary>

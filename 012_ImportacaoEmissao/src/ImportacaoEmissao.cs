@@ -27,7 +27,7 @@ namespace ImportacaoEmissao
         /// matches file values from 975.00 to 1025.00.
         /// </summary>
         private const double imp_EMISSAO_MARGEM_PREMIO_LIQUIDO = 25;
-        public enum Premio { PremioLiquido, PremioTotal };
+        public enum Premio { PremioLiquido, PremioTotal, Comissao, Liquido = PremioLiquido };
         private string[] arquivos, arquivosDigitais;
         protected bool _ProcuraArquivoPorExtensao;
         private bool _ProcuraArquivoDigitalPorExtensao;
@@ -266,8 +266,8 @@ namespace ImportacaoEmissao
                          ExisteDifPercIOF, ExisteDifPremioLiq, ExisteDifDescPerc, apoe_prim_parc_antec, flag_nc,  apoe_forma_pagto_cc_porto, FlagCobAssist24h,
                          FlagEhEndosso;
 
-        protected System.Xml.XmlDocument v;
-        protected System.Xml.XmlNodeList w;
+        protected System.Xml.XmlDocument Arquivo_XML;
+        protected System.Xml.XmlNodeList campos;
 
         protected string x;
         protected int cob_seq, ramoaux, ramo, RAMO_AUTO;
@@ -497,7 +497,7 @@ namespace ImportacaoEmissao
                     // dates under these settings.
                     cTelveTro.alterarConfguracoesRegionais("dd/MM/yyyy", ",", "/", ".");
 
-                    Cursor.Current = Cursors.WaitCursor;
+                    if (this._applicationType == "F") Cursor.Current = Cursors.WaitCursor;
 
                     converterArquivos();
                     importarArquivos();
@@ -506,7 +506,7 @@ namespace ImportacaoEmissao
                 {
                     cTelveTro.restaurarConfiguracoesRegionais();
 
-                    Cursor.Current = Cursors.Default;
+                    if (this._applicationType == "F") Cursor.Current = Cursors.Default;
                 }
             }
             catch (Exception e)
@@ -654,22 +654,22 @@ namespace ImportacaoEmissao
                 }
             }
 
-            // Both paths end with a backslash afterwards, because file names are appended to them
+            // Both paths end with a directory separator afterwards, because file names are appended to them
             // directly. An empty path is left empty.
             if (!path.Trim().Equals(""))
             {
                 bar = path.Substring(path.Length - 1, 1);
 
-                if (bar != (string)@"\")
-                    path = path + @"\";   // Verifica caminho selecionado e ajusta se necessário!!!
+                if (bar != Path.DirectorySeparatorChar.ToString())
+                    path = path + Path.DirectorySeparatorChar;   // Verifica caminho selecionado e ajusta se necessário!!!
             }
 
             if (!path2.Trim().Equals(""))
             {
                 bar = path2.Substring(path2.Length - 1, 1);
 
-                if (bar != (string)@"\")
-                    path2 = path2 + @"\";   // Verifica caminho selecionado e ajusta se necessário!!!
+                if (bar != Path.DirectorySeparatorChar.ToString())
+                    path2 = path2 + Path.DirectorySeparatorChar;   // Verifica caminho selecionado e ajusta se necessário!!!
             }
 
             ProcuraArquivos_MULTICODIGO_EDIWEB(path, this._mascaraArquivos, path2, this._mascaraArquivos2);
@@ -3288,7 +3288,7 @@ namespace ImportacaoEmissao
                 {
                     cTelveTro.alterarConfguracoesRegionais("dd/MM/yyyy", ",", "/", ".");
 
-                    Cursor.Current = Cursors.WaitCursor;
+                    if (this._applicationType == "F") Cursor.Current = Cursors.WaitCursor;
 
                     converterArquivos();
                     importarArquivos();
@@ -3297,7 +3297,7 @@ namespace ImportacaoEmissao
                 {
                     cTelveTro.restaurarConfiguracoesRegionais();
 
-                    Cursor.Current = Cursors.Default;
+                    if (this._applicationType == "F") Cursor.Current = Cursors.Default;
                 }
             }
             catch (Exception e)

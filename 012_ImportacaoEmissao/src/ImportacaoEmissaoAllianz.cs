@@ -22,7 +22,7 @@ namespace ImportacaoEmissao
 										string ExtensaoArquivo1, string ExtensaoArquivo2, string ExtensaoArquivo3, bool ProcuraArquivoDigitalPorExtensao, 
 										string mascaraArquivosApolicesDigitais, bool UmaPropostaPorArquivo, bool calcularPremioTotal, bool semInfoParcelas, 
 										ImportacaoEmissao.Premio validaPremioTotalOuPremioLiq, string usuario, 
-										string ExtensaoArquivoDigital1, string ExtensaoArquivoDigital2) :
+										string ExtensaoArquivoDigital1 = "", string ExtensaoArquivoDigital2 = "") :
 			base(connectionString, seguradora, _ProcuraArquivoPorExtensao, "", "", "", "", ProcuraArquivoDigitalPorExtensao, mascaraArquivosApolicesDigitais, UmaPropostaPorArquivo,
 										calcularPremioTotal, semInfoParcelas, validaPremioTotalOuPremioLiq, usuario, ExtensaoArquivoDigital1, ExtensaoArquivoDigital2, "")
 		{

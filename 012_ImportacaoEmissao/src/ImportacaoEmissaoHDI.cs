@@ -31,7 +31,7 @@ namespace ImportacaoEmissao
                                      , string mascaraArquivos, string ExtensaoArquivo1, string ExtensaoArquivo2
                                      , string ExtensaoArquivo3, bool ProcuraArquivoDigitalPorExtensao, string mascaraArquivosApolicesDigitais
                                      , bool UmaPropostaPorArquivo, bool calcularPremioTotal, bool semInfoParcelas, Premio validaPremioTotalOuPremioLiq, string usuario
-                                     , string ExtensaoArquivoDigital1, string ExtensaoArquivoDigital2)
+                                     , string ExtensaoArquivoDigital1 = "", string ExtensaoArquivoDigital2 = "")
             : base(connectionString, seguradora, _ProcuraArquivoPorExtensao
                    , mascaraArquivos, ExtensaoArquivo1, ExtensaoArquivo2, ExtensaoArquivo3
                    , ProcuraArquivoDigitalPorExtensao, mascaraArquivosApolicesDigitais

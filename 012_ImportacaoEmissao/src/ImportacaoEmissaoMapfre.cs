@@ -39,8 +39,8 @@ namespace ImportacaoEmissao
             , bool semInfoParcelas
             , Premio validaPremioTotalOuPremioLiq
             , string usuario
-            , string ExtensaoArquivoDigital1
-            , string ExtensaoArquivoDigital2)
+            , string ExtensaoArquivoDigital1 = ""
+            , string ExtensaoArquivoDigital2 = "")
             : base(connectionString, seguradora
             , _ProcuraArquivoPorExtensao
             , mascaraArquivos

@@ -58,8 +58,8 @@ namespace ImportacaoEmissao
             Premio validaPremioTotalOuPremioLiq,
 
             string usuario,
-            string ExtensaoArquivoDigital1,
-            string ExtensaoArquivoDigital2
+            string ExtensaoArquivoDigital1 = "",
+            string ExtensaoArquivoDigital2 = ""
             )
             :
             base(

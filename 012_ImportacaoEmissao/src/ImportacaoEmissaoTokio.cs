@@ -30,8 +30,8 @@ namespace ImportacaoEmissao
             bool semInfoParcelas,
             ImportacaoEmissao.Premio validaPremioTotalOuPremioLiq,
             string usuario,
-            string ExtensaoArquivoDigital1,
-            string ExtensaoArquivoDigital2
+            string ExtensaoArquivoDigital1 = "",
+            string ExtensaoArquivoDigital2 = ""
         )
             : 
             base(
@@ -87,20 +87,20 @@ namespace ImportacaoEmissao
                 
                 try
                 {
-                    v = new XmlDocument();
+                    Arquivo_XML = new XmlDocument();
                     // XmlResolver is set to null so that loading does not fetch external DTDs or
                     // entities referenced by the file.
-                    v.XmlResolver = null;
-                    v.Load(NomeArquivo);
+                    Arquivo_XML.XmlResolver = null;
+                    Arquivo_XML.Load(NomeArquivo);
                     // The file is rejected unless its first child element is the tag assigned in
                     // the constructor. This happens before any counting, so unrelated XML
                     // contributes no emissions.
-                    if (v.DocumentElement.ChildNodes[0].Name != x)
+                    if (Arquivo_XML.DocumentElement.ChildNodes[0].Name != x)
                     {
                         return false;
                     }
-                    w = v.GetElementsByTagName(x);
-                    totalEmissoes = w.Count;
+                    campos = Arquivo_XML.GetElementsByTagName(x);
+                    totalEmissoes = campos.Count;
                 }
                 catch
                 {
@@ -165,7 +165,7 @@ namespace ImportacaoEmissao
 
             if (NomeArq.ToUpper().EndsWith(".XML"))
             {
-                foreach (XmlNode n in v.GetElementsByTagName(x))
+                foreach (XmlNode n in Arquivo_XML.GetElementsByTagName(x))
                 {
                     try
                     {
@@ -549,7 +549,7 @@ namespace ImportacaoEmissao
         }
         protected override string fecharArquivo()
         {
-            v = null;
+            Arquivo_XML = null;
             return "Importação de Emissão Tókio - Fechar Arq: " + MascaraArquivos;
         }
 

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Data.SqlClient;
 using System.Xml;
 using Meldarel.Lib.Constantes;
-using Meldarel.Classes;
 using TelveTro;
 
 namespace ImportacaoProposta

@@ -191,7 +191,7 @@ namespace ImportacaoProposta
 
 
                 // salvando as configurações da máquina, trocando-as... 
-                Cursor.Current = Cursors.WaitCursor;
+                if (this._applicationType == "F") Cursor.Current = Cursors.WaitCursor;
                 try
                 {
                     // The machine's regional format is switched to dd/MM/yyyy dates with a comma
@@ -252,7 +252,7 @@ namespace ImportacaoProposta
                     try
                     {
                         cTelveTro.restaurarConfiguracoesRegionais();
-                        Cursor.Current = Cursors.Default;
+                        if (this._applicationType == "F") Cursor.Current = Cursors.Default;
                     }
                     catch
                     {

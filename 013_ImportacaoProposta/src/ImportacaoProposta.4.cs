@@ -10,58 +10,6 @@ namespace ImportacaoProposta
 {
     public partial class ImportacaoProposta
     {
-        protected bool EhImportacaoTEx;
-        private const string CONST_FLD_SEGURADORA = "seguradora";
-        private const string CONST_FLD_TPARC = "tparc";
-        private const string CONST_FLD_APOE_DESCONTO_COMISSAO = "apoe_desconto_comissao";
-        private const string CONST_FLD_APOE_PREMIO_LIQUIDO_ORIG = "apoe_premio_liquido_orig";
-        public bool EhCloudMELDAREL { get; set; }
-
-        internal CSeguradora Seguradora { get; set; }
-        public bool VerificaPropostaApoliceChassiCadastrado { get; set; }
-        private string _usuario;
-
-        protected CRamo _ramo;
-        protected CSeguradora _seguradora;
-        protected CFilial _filial;
-
-        protected SqlConnection conn;
-        protected SqlTransaction transacao;
-        protected SqlCommand cmdConsultaCampos;
-        protected SqlDataReader drConsultaCampos;
-        protected SqlCommand cmdInsereCampos;
-        protected dsImportaProposta dsDataset;
-
-        protected int ramo;
-        protected string ano;
-        protected string apoe_num_proposta;
-        protected string apoe_num_apolice;
-        protected string apoe_forma_pagto;
-        protected string apoe_obs;
-        protected string apoe_prim_parc_antec_banco;
-        protected string apoe_prim_parc_antec_agencia;
-        protected string apoe_prim_parc_antec_cheque;
-        protected string apoe_prim_parc_antec;
-        protected string apoe_num_boleta;
-        protected string apoe_data_boleta;
-        protected string apoe_vigencia_desde;
-        protected string apoe_vigencia_ate;
-        protected string apoe_num_seg;
-        protected string apoe_renovacao;
-        protected string apoe_dt_envio;
-        protected string nome;
-        protected string tipo;
-        protected string cpf_cnpj;
-        protected string apoeit_obs;
-        protected int seguradora, corretor, produtorTipoGerenteAssessoria, filial, seq_cliente, apoeit_seq, apoeit_sequencial;
-        protected string tot_itens;
-        protected double apoe_premio_liquido_orig, apoe_premio_total_orig, apoe_custo_apolice_orig, apoe_adicfrac_valor_orig, perc_iof, apoe_desconto_comissao;
-        protected string apoeit_cod_identificacao;
-        protected double apoe_desc_perc;
-        protected string cliente;
-        private CControles _configuracoesWinBonus;
-
-        protected Dictionary<string, string> alertas;
 
         /// <summary>
         /// Adds one contact row of dtCliContatos to the current client (seq_cliente) inside the

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Meldarel.Lib.Constantes;
 using CrystalDecisions.CrystalReports.Engine;
 using System.IO;
-using FuncoesMeldarel;
 using System.Security.Cryptography;
 
 namespace ImportacaoProposta

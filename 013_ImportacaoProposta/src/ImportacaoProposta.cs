@@ -148,6 +148,7 @@ namespace ImportacaoProposta
         protected int RAMO_AUTO;
         protected int qtdPropostasAuto;
         protected int totalPropostas;
+        protected int bh;
         protected string ano;
         protected string _path;
         protected string path2;
@@ -292,6 +293,7 @@ namespace ImportacaoProposta
         protected double item_cob_rcfdc_premio;
         protected double item_cob_rcfdm_premio;
         protected double item_cob_dmh_premio;
+        protected double DMH_Morte;
         protected double item_cob_app_premio;
         protected double item_cob_app_is;
         protected double item_cob_appmorte_is;
@@ -306,6 +308,7 @@ namespace ImportacaoProposta
         protected double item_cob_blindagem_is;
         protected double item_cob_carroreserva_premio;
         protected double item_cob_despextra_premio;
+        protected double despextra_perc;
         protected double item_cob_diariacapotamento_premio;
         protected double item_cob_diariaindisp_premio;
         protected double item_cob_estepe_premio;
@@ -668,7 +671,7 @@ namespace ImportacaoProposta
 
                 // Shows the wait cursor for the length of the run. The finally block further down
                 // sets it back to the default.
-                Cursor.Current = Cursors.WaitCursor;
+                if (this._applicationType == "F") Cursor.Current = Cursors.WaitCursor;
                 // Sets dates to dd/MM/yyyy, the decimal separator to comma, the date separator to
                 // slash and the thousands separator to dot, so "1.234,56" reads as 1234.56. The
                 // file values parsed later during the search depend on these settings, so this
@@ -743,7 +746,7 @@ namespace ImportacaoProposta
                     // cursor are restored even when ProcuraArquivos throws. If the restore itself
                     // fails, its exception replaces any exception raised during the search, and
                     // the outer catch records only the restore message.
-                    try { Meldarel.Lib.cTelveTro.restaurarConfiguracoesRegionais(); Cursor.Current = Cursors.Default; }
+                    try { Meldarel.Lib.cTelveTro.restaurarConfiguracoesRegionais(); if (this._applicationType == "F") Cursor.Current = Cursors.Default; }
                     catch { throw new Exception("Erro ao restaurar as Configuracoes Regionais"); }
                 }
             }

@@ -32,7 +32,7 @@ namespace ImportacaoProposta
         private int contTelRes;
 
         //Parcelas
-        private int _casas_decimais;
+        private int _casas_decimais = 100;
         private int auxContadorParcelas;
 
         private bool LeuRegistroFinalizadorCobertura;

@@ -1,7 +1,3 @@
-using Seguros.FuncoesMELDAREL;
-using Seguros.MELDAREL;
-using Seguros.Propostas.Seguradora.Impressao;
-using Seguros.Utils;
 using System;
 
 namespace ImportacaoProposta

@@ -1,4 +1,3 @@
-using Seguros.MELDAREL;
 using System;
 
 namespace ImportacaoProposta

@@ -23,11 +23,11 @@ namespace ImportacaoProposta
         private string _NoDocumento;
         protected StreamReader srArquivoProposta;
         bool existeItem;
-        private int _casas_decimais;
+        private int _casas_decimais = 10000;
         int linhas_parcelas;
         private string _conteudo_linha_arquivo;
         private string aux_conteudo;
-        private string total_itens;
+        private string total_itens = "1";
         private string codigoLibertyouIndiana;
         private string codAliro;
         private string _linha_prim_parcela;
@@ -612,7 +612,7 @@ namespace ImportacaoProposta
 
                     tot_itens = total_itens;
                     // Amounts are implied-decimal integers divided by _casas_decimais. For
-                    // example, with a divisor of 100, "000000000012345" becomes 123.45.
+                    // example, "000000001234500" becomes 123.45.
                     apoe_premio_total_orig = Convert.ToDouble(_conteudo_linha_arquivo.Substring(70, 15).Trim()) / _casas_decimais;
                     apoe_premio_liquido_orig = Convert.ToDouble(_conteudo_linha_arquivo.Substring(85, 15).Trim()) / _casas_decimais;
                     apoe_custo_apolice_orig = Convert.ToDouble(_conteudo_linha_arquivo.Substring(100, 15).Trim()) / _casas_decimais;

@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using System.Xml;
-using ImportacaoProposta.Properties;
 using Meldarel.Lib;
 using Meldarel.Lib.Constantes;
-using Meldarel.Data;
 using System.IO;
 using System.Web.Hosting;
 using Meldarel.JSON;

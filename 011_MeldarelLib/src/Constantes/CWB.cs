@@ -654,7 +654,7 @@ namespace Meldarel.Lib.Constantes
         public static readonly string SELECT_TOP_NUMERO_INSTANCIAS_ENTIDADE_DASHBOARD = "TOP 10 ";
         public static readonly string palavra_seguranca_dashboard = "JalleVioDashboard";
 
-        public enum DashboardEntidadeDefault { dedCorretor, dedSeguradora, dedGrupoDeRamos, dedRamo }
+        public enum DashboardEntidadeDefault { dedCorretor = 'C', dedSeguradora = 'S', dedGrupoDeRamos = 'G', dedRamo = 'R' }
 
         /// <summary>
         /// Literals of the quick search: "Cadastro Clientes" and "Cadastro de Documentos" are also
@@ -1089,7 +1089,7 @@ namespace Meldarel.Lib.Constantes
         public static readonly string strPARAM_WB_MALA_VENCCNH_MALA_ASSUNTO_EMAIL = "@wb_mala_venccnh_mala_assunto_email";
         public static readonly string strPARAM_WB_MALA_VENCCNH_MALA_CAMINHO_DOC = "@wb_mala_venccnh_mala_caminho_doc";
         public static readonly string strPARAM_WB_MALA_VENCCNH_MALA_DIAS_ANTEC = "@wb_mala_venccnh_mala_dias_antec";
-        public static readonly string strPARAM_WB_SEGURADORAS_SEG_CODIGO = "@wb_seguradoras_seg_codigo";
+        public static readonly string strPARAM_WB_SEGURADORAS_SEG_CODIGO = "@seg_codigo";
         public static readonly string strPARAM_WB_USUARIOS_CLIENTE = "@wb_usuarios_cliente";
         public static readonly string strPARAM_WB_USUARIOS_DIAS_ACESSO = "@wb_usuarios_dias_acesso";
         public static readonly string strPARAM_WB_USUARIOS_DIAS_RENOVAR_SENHA = "@wb_usuarios_dias_renovar_senha";

@@ -1,4 +1,4 @@
-// Caminho and Classes are namespaces that pages import and draw nothing from; a namespace only
+// Caminho, Classes, Internal and crBonus are namespaces that pages import and draw nothing from; a namespace only
 // exists in an assembly through a type.
 namespace Meldarel.Lib.Constantes.Caminho
 {
@@ -10,6 +10,20 @@ namespace Meldarel.Lib.Constantes.Caminho
 namespace Meldarel.Lib.Constantes.Classes
 {
     internal static class CClasses
+    {
+    }
+}
+
+namespace Meldarel.Lib.Internal
+{
+    internal static class CInternal
+    {
+    }
+}
+
+namespace crBonus
+{
+    internal static class CCrBonus
     {
     }
 }

@@ -9,7 +9,7 @@ namespace RaltaTec
     /// Replaces the make and model tables with the contents of the spreadsheet. The steps are
     /// delete, then makes, then models, each committed separately.
     /// </summary>
-    public class TabelasDeApoioElmeliaSeguro
+    public class TabelasDeApoioAllianzSeguro
     {
         /// <summary>
         /// This transaction is shared by all the methods. Each method opens its own and resets the
@@ -21,7 +21,7 @@ namespace RaltaTec
         private string mensagemErro;
         private DataRow[] marca_ja_existe;
 
-        public TabelasDeApoioElmeliaSeguro(string ConnectionString)
+        public TabelasDeApoioAllianzSeguro(string ConnectionString)
         {
             this.ConnectionString = ConnectionString;
         }
@@ -37,10 +37,10 @@ namespace RaltaTec
                 sqlCmd.Transaction = transacao;
                 // Models are deleted before makes because each model row holds its make's
                 // description.
-                sqlCmd.CommandText = "delete from elmelia_veiculo_modelo";
+                sqlCmd.CommandText = "delete from allianz_veiculo_modelo";
                 sqlCmd.ExecuteNonQuery();
 
-                sqlCmd.CommandText = "delete from elmelia_veiculo_marca";
+                sqlCmd.CommandText = "delete from allianz_veiculo_marca";
                 sqlCmd.ExecuteNonQuery();
 
                 transacao.Commit();
@@ -64,7 +64,7 @@ namespace RaltaTec
             return true;
         }
 
-        public bool alimenarTabelasElmelia(string path_planilha_excel)
+        public bool alimenarTabelasAllianz(string path_planilha_excel)
         {
             OleDbDataReader oleDreader;
             // HDR=YES takes column names such as MARCA, MODELO, VERSÃO and CÓDIGO from the first
@@ -149,7 +149,7 @@ namespace RaltaTec
                         sqlCmd.Parameters.Clear();
                         // A spreadsheet row whose MARCA has no matching make row is skipped and no
                         // model is inserted for it.
-                        sqlCmd.CommandText = "select avm_descricao from elmelia_veiculo_marca where avm_descricao = @marca";
+                        sqlCmd.CommandText = "select avm_descricao from allianz_veiculo_marca where avm_descricao = @marca";
                         sqlCmd.Parameters.AddWithValue("@marca", oleDreader["MARCA"].ToString());
                         sqlDataReader = sqlCmd.ExecuteReader();
                         if (sqlDataReader.HasRows)
@@ -160,7 +160,7 @@ namespace RaltaTec
                             sqlCmd.Parameters.Clear();
                             // Only the first spreadsheet row for a given CÓDIGO is inserted. Later
                             // rows with the same code are ignored.
-                            sqlCmd.CommandText = "select 1 from elmelia_veiculo_modelo where avmod_codigo_elmelia = @codigo";
+                            sqlCmd.CommandText = "select 1 from allianz_veiculo_modelo where avmod_codigo_allianz = @codigo";
                             sqlCmd.Parameters.AddWithValue("@codigo", codigoM);
                             sqlDataReader = sqlCmd.ExecuteReader();
                             if (!sqlDataReader.HasRows)
@@ -168,11 +168,11 @@ namespace RaltaTec
                                 sqlDataReader.Close();
                                 //insere novo modelo aqui
                                 sqlCmd.Parameters.Clear();
-                                sqlCmd.CommandText = "insert into elmelia_veiculo_modelo(avmod_codigo_elmelia, avmod_descricao, avm_descricao) values(@codigo, @descricao, @marca)";
+                                sqlCmd.CommandText = "insert into allianz_veiculo_modelo(avmod_codigo_allianz, avmod_descricao, avm_descricao) values(@codigo, @descricao, @marca)";
                                 sqlCmd.Parameters.AddWithValue("@codigo", codigoM);
                                 sqlCmd.Parameters.AddWithValue("@descricao", descricaoM);
                                 // mensagemErro holds the make description just read back from
-                                // elmelia_veiculo_marca, and it is stored as the model's make.
+                                // allianz_veiculo_marca, and it is stored as the model's make.
                                 sqlCmd.Parameters.AddWithValue("@marca", mensagemErro);
                                 sqlCmd.ExecuteNonQuery();
                             }
@@ -246,7 +246,7 @@ namespace RaltaTec
                     if (descricaoM != "")
                     {
                         sqlCmd.Parameters.Clear();
-                        sqlCmd.CommandText = "insert into elmelia_veiculo_marca (avm_descricao) values(@descricao)";
+                        sqlCmd.CommandText = "insert into allianz_veiculo_marca (avm_descricao) values(@descricao)";
                         sqlCmd.Parameters.AddWithValue("@descricao", descricaoM);
                         sqlCmd.ExecuteNonQuery();
                     }
