@@ -66,6 +66,12 @@ CREATE TABLE mala_emissao (mala_codigo int PRIMARY KEY, mala_dias_apos int, mala
 CREATE TABLE mala_venccnh (mala_codigo int PRIMARY KEY, mala_assunto_email varchar(200), mala_status_cli varchar(50),
   mala_caminho_doc varchar(255), mala_envio char(1), mala_dias_antec int, mala_enviar_sms char(1), mala_texto_sms varchar(500),
   mala_ultimo_envio datetime, mala_total_envio int, mala_ultimo_envio_sms datetime, mala_total_envio_sms int);
+CREATE TABLE mala_renovacao (mala_codigo int PRIMARY KEY, mala_assunto_email varchar(200), mala_caminho_doc varchar(255),
+  mala_envio char(1), mala_dias_antec int, mala_enviar_sms char(1), mala_texto_sms varchar(500), mala_ultimo_envio datetime,
+  mala_total_envio int, mala_ultimo_envio_sms datetime, mala_total_envio_sms int);
+CREATE TABLE mala_vencparcelas (mala_codigo int PRIMARY KEY, mala_assunto_email varchar(200), mala_caminho_doc varchar(255),
+  mala_envio char(1), mala_dias_antec int, mala_enviar_sms char(1), mala_texto_sms varchar(500), mala_ultimo_envio datetime,
+  mala_total_envio int, mala_ultimo_envio_sms datetime, mala_total_envio_sms int);
 
 -- Clients
 CREATE TABLE clientes (cliente int PRIMARY KEY, cli_codigo varchar(10), cli_nome varchar(100), cli_enviar_sms char(1),

@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
-# Starts JalleVio on this machine: the SQL Server stand-in (stubs/SqlServer), an SMTP server (Debian's aiosmtpd,
-# mail kept in $run/mail), fastcgi-mono-server4 for the site and nginx in front of it; prints the URL.
+# Starts JalleVio on this machine: the SQL Server stand-in (stubs/SqlServer), the CEP stand-in (stubs/WebCEP, addresses from $run/ceps.tsv), an SMTP server (Debian's aiosmtpd,
+# mail kept in $run/mail), the insurers' services and FIPE (stubs/Seguradoras, stubs/Fipe: files in $run/seguradoras,
+# $run/fipe.tsv), fastcgi-mono-server4 for the site and nginx in front of it; prints the URL.
 # Settings (environment): JALLEVIO_PORT (HTTP port, 8080), JALLEVIO_FRESH=1 (a fresh database from db/),
 # JALLEVIO_SITE (site folder, JalleVio/), JALLEVIO_RUN (pids, logs, database: run/). scripts/stop.sh stops it.
 set -euo pipefail
@@ -8,7 +9,7 @@ root=$(cd "$(dirname "$0")/.." && pwd)
 site=${JALLEVIO_SITE:-$root/JalleVio}
 run=${JALLEVIO_RUN:-$root/run}
 port=${JALLEVIO_PORT:-8080}
-mkdir -p "$run/nginx"; rm -rf "$run/mail"
+mkdir -p "$run/nginx" "$site/temp"; rm -rf "$run/mail"
 export MONO_IOMAP=all
 # meuprovedorRole names the server db-server.example\WB: point that name at this machine.
 grep -q "db-server.example" /etc/hosts || echo "127.0.0.1 db-server.example" >> /etc/hosts
@@ -17,8 +18,15 @@ sql=$root/stubs/SqlServer/bin/Debug/SqlServerStandIn.dll
 # One stand-in at a time owns 127.0.0.1:1433 and the SSRP port: wait for the machine-wide lock, then hold it while it runs.
 ( flock 9; exec dotnet "$sql" --db "$run/jallevio.db" ${JALLEVIO_FRESH:+--fresh} ) 9>/tmp/jallevio-sqlserver.lock >"$run/sql.log" 2>&1 &
 echo $! >"$run/sql.pid"
+/usr/bin/python3 "$root/stubs/WebCEP/webcep.py" $((port + 2)) "$run/ceps.tsv" >"$run/cep.log" 2>&1 & echo $! >"$run/cep.pid"
 /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "$run/mail" >"$run/smtp.log" 2>&1 & echo $! >"$run/smtp.pid"
-fastcgi-mono-server4 --applications=/:"$site" --socket=tcp:127.0.0.1:$((port + 1)) >"$run/fastcgi.log" 2>&1 & echo $! >"$run/fastcgi.pid"
+# The insurers' services have fixed https names (stubs/Seguradoras): point them here, with a certificate that only
+# this site's own Mono certificate store ($run/config) trusts.
+grep -q "api-sulamericaauto.sensedia.com" /etc/hosts || echo "127.0.0.1 api-sulamericaauto.sensedia.com" >> /etc/hosts
+openssl req -x509 -newkey rsa:2048 -nodes -days 30 -subj "/CN=api-sulamericaauto.sensedia.com" -addext "subjectAltName=DNS:api-sulamericaauto.sensedia.com" \
+  -keyout "$run/seguradoras.key" -out "$run/seguradoras.pem" 2>/dev/null
+XDG_CONFIG_HOME="$run/config" cert-sync --quiet --user "$run/seguradoras.pem" >/dev/null
+XDG_CONFIG_HOME="$run/config" fastcgi-mono-server4 --applications=/:"$site" --socket=tcp:127.0.0.1:$((port + 1)) >"$run/fastcgi.log" 2>&1 & echo $! >"$run/fastcgi.pid"
 cat >"$run/nginx.conf" <<CONF
 worker_processes 1; pid $run/nginx.pid; error_log $run/nginx.log;
 events { worker_connections 256; }
@@ -37,4 +45,7 @@ CONF
 nginx -c "$run/nginx.conf"
 for i in $(seq 1 3000); do grep -q ready "$run/sql.log" && break; kill -0 "$(cat "$run/sql.pid")" 2>/dev/null || break; sleep 0.2; done
 grep -q ready "$run/sql.log" || { echo "the SQL Server stand-in did not start: $run/sql.log" >&2; exit 1; }
+# Fixed ports of this machine (443, 8088), taken once this run holds the database's lock: the insurers' services and FIPE.
+/usr/bin/python3 "$root/stubs/Seguradoras/seguradoras.py" "$run/seguradoras" "$run/seguradoras.pem" "$run/seguradoras.key" >"$run/seguradoras.log" 2>&1 & echo $! >"$run/seguradoras.pid"
+/usr/bin/python3 "$root/stubs/Fipe/fipe.py" 8088 "$run/fipe.tsv" >"$run/fipe.log" 2>&1 & echo $! >"$run/fipe.pid"
 echo "JalleVio: http://127.0.0.1:$port/Login.aspx"

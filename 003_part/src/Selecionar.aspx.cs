@@ -15,7 +15,22 @@ public partial class Selecionar : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
-
+        // The list "gid" fills the grid, and the ticks saved for it come back.
+        if (!IsPostBack)
+        {
+            switch (Request.QueryString["gid"])
+            {
+                case "1": GridView1.DataSource = cg.PreencherGridFilial(); GridView1.DataBind(); GridFilial(); break;
+                case "2": GridView1.DataSource = cg.PreencherGridCorretor(); GridView1.DataBind(); GridCorretor(); break;
+                case "3": GridView1.DataSource = cg.PreencherGridGrupoClientes(); GridView1.DataBind(); GridGrupoCliente(); break;
+                case "5": GridView1.DataSource = cg.PreencherGridSeguradoras(); GridView1.DataBind(); GridSeguradoras(); break;
+                case "6": GridView1.DataSource = cg.PreencherGridRamos(); GridView1.DataBind(); GridRamos(); break;
+                case "7": GridView1.DataSource = cg.PreencherGridGrupoRamos(); GridView1.DataBind(); GridGrupoRamos(); break;
+                case "8": GridView1.DataSource = cg.PreencherGridProdutor(); GridView1.DataBind(); GridProdutor(); break;
+                case "9": GridView1.DataSource = cg.PreencherGridTipoProdutor(); GridView1.DataBind(); GridTipoProdutor(); break;
+                case "10": GridView1.DataSource = cg.PreencherGridGrupoProdutor(); GridView1.DataBind(); GridGrupoProdutor(); break;
+            }
+        }
     }
     /// <summary>
     /// Ticks every row of the grid.

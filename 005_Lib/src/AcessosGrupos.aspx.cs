@@ -108,7 +108,7 @@ public partial class AcessosGrupos : System.Web.UI.Page
         vDropGrupos_SelectedValue = cTelveTro.protegerSqlInjection(DropGrupos.SelectedValue);
 
         //Monta a MultiSeleção de Filiais
-        ArrayList listaFiliais = CGrupo.getListFiliaisGrupo(sqlComplemento: "", argCodigoGrupo: vDropGrupos_SelectedValue);
+        ArrayList listaFiliais = CGrupo.getListFiliaisGrupo(usuario: "", grupo: vDropGrupos_SelectedValue);
         if (listaFiliais.Count == 0)
         {
             //Não possui filiais cadastradas para este grupo
@@ -134,7 +134,7 @@ public partial class AcessosGrupos : System.Web.UI.Page
         Session.Add(CWB.SESSION_KEY_LISTA_FILIAIS_SELECIONADAS, listaFiliais);
 
         //Monta a MultiSeleção de Corretores
-        ArrayList listaCorretores = CGrupo.getListCorretoresGrupo(sqlComplemento: "", argCodigoGrupo: vDropGrupos_SelectedValue);
+        ArrayList listaCorretores = CGrupo.getListCorretoresGrupo(usuario: "", grupo: vDropGrupos_SelectedValue);
         if (listaCorretores.Count == 0)
         {
             //Não possui corretores cadastrados para este grupo
@@ -159,7 +159,7 @@ public partial class AcessosGrupos : System.Web.UI.Page
         }
         Session.Add(CWB.SESSION_KEY_LISTA_CORRETORES_SELECIONADOS, listaCorretores);
 
-        DataTable drPermissoesGrupo = CGrupo.getPermissoesAvancadasGrupos(sqlComplemento: "", argCodigoGrupo: vDropGrupos_SelectedValue);
+        DataTable drPermissoesGrupo = CGrupo.getPermissoesAvancadasGrupos(usuario: "", grupo: vDropGrupos_SelectedValue);
         exibeOpcoesAvancadas(drPermissoesGrupo);
     }
 
@@ -606,7 +606,7 @@ public partial class AcessosGrupos : System.Web.UI.Page
             //FIM - MULTISELEÇÕES - MULTIFILIAL/MULTICORRETOR
 
             //INÍCIO DEMAIS OPÇÕES
-            DataTable drPermissoesGrupo = CGrupo.getPermissoesAvancadasGrupos(sqlComplemento: "", argCodigoGrupo: gruposSelecionados_Copiado);
+            DataTable drPermissoesGrupo = CGrupo.getPermissoesAvancadasGrupos(usuario: "", grupo: gruposSelecionados_Copiado);
 
             using (SqlCommand cmd = new SqlCommand("", cn))
             {

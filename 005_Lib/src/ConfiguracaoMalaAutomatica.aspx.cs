@@ -26,9 +26,9 @@ public partial class ConfiguracaoMalaAutomatica : System.Web.UI.Page
     /// <summary>
     /// Typed access to the application instance of the current request.
     /// </summary>
-    protected global_asax ApplicationInstance
+    protected Global ApplicationInstance
     {
-        get { return (global_asax)Context.ApplicationInstance; }
+        get { return (Global)Context.ApplicationInstance; }
     }
 
     protected void Page_Load(object sender, EventArgs e)

@@ -12,12 +12,8 @@ using System.Data.SqlClient;
 using System.IO;
 using CrystalDecisions.CrystalReports.Engine;
 using Meldarel.Lib;
-using Financeiro;
 using Meldarel.Lib.Constantes;
 using Meldarel.Lib.Logo;
-using TabelasDeApoioAllianz;
-using LogonTrustWB;
-using TabelasDeApoioAllianz.CotacaoOnLine;
 
 
 public class LogEnvioSMS : System.Web.UI.Page

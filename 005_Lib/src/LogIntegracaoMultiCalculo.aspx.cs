@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Data;
 using Meldarel.Lib;
 using System.Web.SessionState;
-using Meldarel.Lib.Reports.Facade;
 using Meldarel.Lib.Constantes;
 using CrystalDecisions.CrystalReports.Engine;
 using System.Data.SqlClient;
@@ -356,6 +355,7 @@ public partial class LogIntegracaoMultiCalculo : System.Web.UI.Page, IRequiresSe
                         // The popup page reads the report from Session under this key. It must be
                         // stored before the script opens the window.
                         HttpContext.Current.Session[Nome_Session_Rel_Inj] = rptConsulta;
+                        HttpContext.Current.Session["rdLogErrosIntMultiCalculo"] = rptConsulta;
 
                         //envia para pagina nova onde chama o relatorio
                         Page objpage = this.Page;

@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.Profile;
-using Meldarel.Lib.DAO.Security;
 using System.Data.SqlClient;
 using System.Collections.Generic;
 using AjaxControlToolkit;

@@ -439,6 +439,8 @@ public partial class clientes : System.Web.UI.Page
                 Session[CRel.getNomeSessionRelJalleVio(ref queryString)] = cli.populaDataTableRelatorioClientesPlanilha(DropOrdenarGrid.SelectedValue, ordena_detalhe_dia, volta_ordenacao, (List<Object>)Session["sql_where_clientes_parameters"]);
             else
                 Session[CRel.getNomeSessionRelJalleVio(ref queryString)] = cli.populaDataTableRelatorioClientesDetalhe(CbTipoRelatorio, CbTipoRelatorio2, DropOrdenarGrid.SelectedValue, volta_ordenacao, 0, (Boolean)this.ViewState["acesso_total"], ordena_detalhe_dia, (List<Object>)Session["sql_where_clientes_parameters"]);
+            // menuRelatorioClientes.aspx exports the same report to Word and Excel.
+            Session["rdClientes"] = Session[CWB.NOME_SESSION_REL_JALLEVIO + queryString];
 
             //PROTEGE SQL INJECTION
             queryString = cTelveTro.protegerSqlInjection(queryString, "");

@@ -18,7 +18,7 @@ public partial class janelas : System.Web.UI.Page
         
         if (!IsPostBack)
         {
-            TreeView TreeView8 = (TreeView) this.Page.Master.FindControl("TreeView08");
+            TreeView TreeView8 = (TreeView) this.Page.Master.FindControl("TvMenuLateral");
             TreeView8.Visible = true;
 
 

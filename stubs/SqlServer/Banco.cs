@@ -301,6 +301,9 @@ namespace SqlServerStandIn
 					List<Tok> item = posicional && ins.Itens != null && i < ins.Itens.Count ? ins.Itens[i] : null;
 					if (item != null && item.Count > 0 && item[item.Count - 1].Is("*")) { posicional = false; item = null; }
 					string nome = r.GetName(i);
+					// SQLite names a column repeated inside a parenthesised join "x:1"; SQL Server keeps "x".
+					int dois = nome.LastIndexOf(':');
+					if (dois > 0 && nome.Substring(dois + 1).All(char.IsDigit)) nome = nome.Substring(0, dois);
 					if (item != null && ins.Alias[i] == null && !Simples(item)) nome = "";
 					TipoSql t = decl[i] ?? (item != null ? Inferir(item, ins, tipos) : null);
 					res.Colunas.Add(new Coluna(nome, Ajustar(t, res.Linhas, i)));

@@ -32,7 +32,7 @@ namespace JalleVio.Tests
             Copiar(Path.Combine(Raiz, "WINBONUS"), Path.Combine(Pasta, "WINBONUS"));
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "JalleVio.Tests.dll"), Path.Combine(Site, "bin", "JalleVio.Tests.dll"), true);
             string config = Path.Combine(Site, "Web.config");
-            File.WriteAllText(config, File.ReadAllText(config).Replace("<system.web>",
+            File.WriteAllText(config, File.ReadAllText(config).Replace("127.0.0.1:8082/", "127.0.0.1:" + (Porta + 2) + "/").Replace("<system.web>",
                 "<system.web><httpHandlers><add verb=\"*\" path=\"EntrarTeste.axd\" type=\"JalleVio.Tests.EntrarTeste, JalleVio.Tests\" /></httpHandlers>"));
             string saida = Script("start.sh", true);
             if (!saida.Contains("http://")) throw new Exception("start.sh: " + saida);
@@ -135,6 +135,27 @@ namespace JalleVio.Tests
             var req = (HttpWebRequest)WebRequest.Create(new Uri(Endereco, HttpUtility.HtmlDecode(acao)));
             var corpo = string.Join("&", campos.Select(c => HttpUtility.UrlEncode(c.Key) + "=" + HttpUtility.UrlEncode(c.Value)));
             return Enviar(req, Encoding.UTF8.GetBytes(corpo));
+        }
+
+        // Posts the form as multipart/form-data, with a file chosen in the FileUpload whose name is given.
+        public string PostarArquivo(string campoArquivo, string arquivo, params string[] camposEValores)
+        {
+            var campos = CamposDoFormulario(Html);
+            for (int i = 0; i + 1 < camposEValores.Length; i += 2) campos[camposEValores[i]] = camposEValores[i + 1];
+            var acao = Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"", RegexOptions.IgnoreCase).Groups[1].Value;
+            var req = (HttpWebRequest)WebRequest.Create(new Uri(Endereco, HttpUtility.HtmlDecode(acao)));
+            string limite = "----jallevio" + DateTime.Now.Ticks;
+            req.ContentType = "multipart/form-data; boundary=" + limite;
+            var corpo = new MemoryStream();
+            Action<string> escrever = t => { var b = Encoding.UTF8.GetBytes(t); corpo.Write(b, 0, b.Length); };
+            foreach (var c in campos)
+                escrever("--" + limite + "\r\nContent-Disposition: form-data; name=\"" + c.Key + "\"\r\n\r\n" + c.Value + "\r\n");
+            escrever("--" + limite + "\r\nContent-Disposition: form-data; name=\"" + campoArquivo + "\"; filename=\"" + Path.GetFileName(arquivo) +
+                     "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+            var conteudo = File.ReadAllBytes(arquivo);
+            corpo.Write(conteudo, 0, conteudo.Length);
+            escrever("\r\n--" + limite + "--\r\n");
+            return Enviar(req, corpo.ToArray());
         }
 
         // Calls a script service (ASMX or page method) as a page's client script does: a JSON body, a JSON answer.

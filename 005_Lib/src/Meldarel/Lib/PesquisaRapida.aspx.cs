@@ -102,7 +102,7 @@ namespace Meldarel.Lib
                 // Saved so the details page can return here with "pi" and reopen the same grid
                 // page.
                 Session["page_index"] = this.GridPesquisaRapida.PageIndex.ToString();
-                String nomeSession = CCliente.getNomeSessionDetalhesCliente();
+                String nomeSession = global::CCliente.getNomeSessionDetalhesCliente();
                 Session[nomeSession] = e.CommandArgument.ToString();
                 Session["botao_back_off_clientes_" + nomeSession] = true;
                 Session["codigo_aleatorio"] = nomeSession;
@@ -128,7 +128,7 @@ namespace Meldarel.Lib
             else if (e.CommandName == "Cadastro de Documentos")
             {
                 Session["page_index"] = this.GridPesquisaRapida.PageIndex.ToString();
-                String nomeSession = CCliente.getNomeSessionDetalhesCliente();
+                String nomeSession = global::CCliente.getNomeSessionDetalhesCliente();
                 // Only this branch passes the command argument through protegerSqlInjection; the
                 // client branch stores it as is.
                 Session[nomeSession] = cTelveTro.protegerSqlInjection(e.CommandArgument.ToString());

@@ -1,0 +1,4 @@
+public partial class CorrigirCpfCnpjImpAzul
+{
+    protected global::System.Web.UI.WebControls.Label LblInformar;
+}

@@ -1,0 +1,7 @@
+public partial class AFazer
+{
+    public new Inicial Master
+    {
+        get { return (Inicial)base.Master; }
+    }
+}

@@ -1,0 +1,7 @@
+public partial class ImportacaoEmissaoAlvavik
+{
+    public new ImportacaoEmissaoWEB Master
+    {
+        get { return (ImportacaoEmissaoWEB)base.Master; }
+    }
+}

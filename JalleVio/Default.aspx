@@ -1,0 +1,3 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="_Default" MasterPageFile="~/Site.Master" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+</asp:Content>

@@ -1,0 +1,132 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using Meldarel.Lib;
+using Xunit;
+
+namespace JalleVio.Tests
+{
+    // J04 forgotten password, J05 request to an administrator, J06 password change, J08 home, J09 Cadastrar/Alterar, J17 pickers, J20 downloads, J23 reports in the session.
+    [Collection("Site")]
+    public class ContaHomeRelatoriosTests
+    {
+        readonly SiteFixture site;
+        public ContaHomeRelatoriosTests(SiteFixture site) { this.site = site; }
+
+        [Fact]
+        public void RecuperarSenha_UsuarioDesconhecidoVaiAoPedidoAoAdministrador()
+        {
+            // On Mono, OpenWebConfiguration(null) in Page_Load opens the site's own Web.config (on .NET, the root one) and
+            // rewrites it: the copy's is put back at once, so the other tests keep their settings.
+            string config = Path.Combine(site.Site, "Web.config"), original = File.ReadAllText(config);
+            var n = new Navegador();
+            try { n.Get("recuperarsenha.aspx"); }
+            finally { File.WriteAllText(config, original); }
+            n.Postar(n.Nome("UserName"), "ninguem", n.Nome("SubmitButton"), "Enviar");
+            Assert.Contains("window.open('recuperarsenhaADM.aspx'", n.Html);
+        }
+
+        [Fact]
+        public void PedidoAoAdministrador_ListaOsAdministradoresERecusaUsuarioDesconhecido()
+        {
+            var n = new Navegador();
+            n.Get("recuperarsenhaADM.aspx");
+            Assert.Contains("<option value=\"admin@localhost\">Administrador</option>", n.Html);
+            n.Postar(n.Nome("TxtUsuario"), "ninguem", n.Nome("BtEnviarNotificacao"), "Enviar");
+            Assert.Contains("Usuário inexistente!", n.Texto());
+        }
+
+        [Fact]
+        public void AlterarSenha_RecusaASenhaAtualErradaEDepoisTroca()
+        {
+            string id = Guid.NewGuid().ToString();
+            site.Executar("insert into aspnet_Users (ApplicationId, UserId, UserName, LoweredUserName, IsAnonymous, LastActivityDate) select ApplicationId, @p0, 'trocasenha', 'trocasenha', 0, '2026-12-01' from aspnet_Applications", id);
+            site.Executar("insert into aspnet_Membership (ApplicationId, UserId, Password, PasswordFormat, PasswordSalt, Email, IsApproved, IsLockedOut, CreateDate, LastLoginDate, LastPasswordChangedDate, LastLockoutDate, FailedPasswordAttemptCount, FailedPasswordAttemptWindowStart, FailedPasswordAnswerAttemptCount, FailedPasswordAnswerAttemptWindowStart) select ApplicationId, @p0, 'Vlh@2025x', 0, '', 'troca@localhost', 1, 0, '2026-12-01', '2026-12-01', '2026-12-01', '1754-01-01', 0, '1754-01-01', 0, '1754-01-01' from aspnet_Applications", id);
+            site.Executar("insert into usuarios (nome, grupo, e_mail, nome_completo, situacao, dias_de_acesso, senha) values ('TROCASENHA', 1, 'troca@localhost', 'Troca Senha', 'A', 'T', @p0)", cTelveTro.Cript("Vlh@2025x", true, 100));
+            var n = Navegador.Entrar("trocasenha");
+            n.Get("alterarsenha.aspx");
+            n.Postar(n.Nome("TxtSenhaAntiga"), "Errada@1", n.Nome("TxtSenhaNova"), "Nv@2025x", n.Nome("TxtConSenhaNova"), "Nv@2025x", n.Nome("BtOk"), "OK");
+            Assert.Contains("Senha antiga incorreta!", n.Texto());
+            n.Postar(n.Nome("TxtSenhaAntiga"), "Vlh@2025x", n.Nome("TxtSenhaNova"), "Nv@2025x", n.Nome("TxtConSenhaNova"), "Nv@2025x", n.Nome("BtOk"), "OK");
+            Assert.Contains("Senha alterada com sucesso!", n.Texto());
+            Assert.Equal("Nv@2025x", site.Valor("select Password from aspnet_Membership where UserId = @p0", id));
+            Assert.Equal(cTelveTro.Cript("Nv@2025x", true, 100), site.Valor("select senha from usuarios where nome = 'TROCASENHA'"));
+        }
+
+        [Fact]
+        public void Home_NoMasterESinistroVoltaParaEla()
+        {
+            var n = Navegador.Entrar();
+            Assert.Matches("<h2><span id=\"[^\"]*LblTituloPagina\">Home</span></h2>", n.Html);
+            n.Get("sinistro.aspx");
+            Assert.EndsWith("/Default.aspx", n.Endereco.AbsolutePath);
+        }
+
+        [Fact]
+        public void CadastrarComRegraEAlterarARegra()
+        {
+            var n = Navegador.Entrar();
+            n.Get("Cadastrar.aspx");
+            n.Postar(n.Nome("UserName"), "regra7", n.Nome("Password"), "Rg@2025x", n.Nome("ConfirmPassword"), "Rg@2025x",
+                n.Nome("Email"), "regra7@localhost", n.Nome("DropDownList1"), "Administrador", n.Nome("StepNextButtonButton"), "Create User");
+            Assert.Equal("Administrador", Regra("regra7"));
+            n.Get("Alterar.aspx");
+            n.Postar(n.Nome("DropDownList1"), "regra7", "__EVENTTARGET", n.Nome("DropDownList1"), "__EVENTARGUMENT", "");
+            n.Postar(n.Nome("DropDownList2"), "MELDAREL", n.Nome("Button1"), "Alterar");
+            Assert.EndsWith("/Default.aspx", n.Endereco.AbsolutePath);
+            Assert.Equal("MELDAREL", Regra("regra7"));
+        }
+
+        object Regra(string usuario)
+        {
+            return site.Valor("select r.RoleName from aspnet_UsersInRoles ur join aspnet_Roles r on r.RoleId = ur.RoleId join aspnet_Users u on u.UserId = ur.UserId where u.LoweredUserName = @p0", usuario);
+        }
+
+        [Fact]
+        public void Selecionar_GuardaOsItensMarcadosEOsMostraDeNovo()
+        {
+            var n = Navegador.Entrar();
+            n.Get("Selecionar.aspx?gid=5");
+            n.Postar("GridView1$ctl03$CheckBox1", "on", "GridView1$ctl04$CheckBox1", "on", "Button4", "OK");
+            Assert.Contains("window.opener.location.href", n.Html);
+            n.Get("Selecionar.aspx?gid=5");
+            Assert.Equal(new[] { "ctl03", "ctl04" }, Regex.Matches(n.Html, "GridView1_(ctl\\d+)_CheckBox1[^>]*checked").Cast<Match>().Select(m => m.Groups[1].Value));
+        }
+
+        [Fact]
+        public void Downloads_TrazOArquivoDoSiteDeDownloads()
+        {
+            string pasta = Path.Combine(site.Pasta, "downloads");
+            Directory.CreateDirectory(pasta);
+            File.WriteAllText(Path.Combine(pasta, "InstalarWINBONUS.exe"), "instalador " + pasta);
+            using (var servidor = Process.Start("/usr/bin/python3", Path.Combine(SiteFixture.Raiz, "stubs", "Downloads", "downloads.py") + " " + pasta + " 8089"))
+            {
+                try
+                {
+                    var n = Navegador.Entrar();
+                    n.Get("DownloadsMELDAREL.aspx");
+                    n.Postar("__EVENTTARGET", "ctl00$ContentPlaceHolder1$lnkDownloadInstalarWinBonus", "__EVENTARGUMENT", "");
+                    Assert.Equal("instalador " + pasta, Encoding.UTF8.GetString(n.Bytes));
+                }
+                finally { servidor.Kill(); }
+            }
+        }
+
+        [Fact]
+        public void RelatorioDaSessao_VoltaComoPdfComAsLinhas()
+        {
+            site.Executar("insert into clientes (cliente, cli_codigo, cli_fantasia) values (70007, '70007', 'CLIENTE REL SETE')");
+            site.Executar("insert into log_envio_sms (cliente, les_cel_cliente, les_data_envio, les_texto_sms, les_resposta_envio, les_tipo_envio) values (70007, '11999990007', '2031-03-05', 'TEXTO SMS SETE', 'OK', 'ANIV')");
+            var n = Navegador.Entrar();
+            n.Get("LogEnvioSMS.aspx");
+            n.Postar(n.Nome("txtDataEnvioDesde"), "01/01/2031", n.Nome("txtDataEnvioAte"), "12/12/2031", n.Nome("ImgBtVisualizar") + ".x", "1", n.Nome("ImgBtVisualizar") + ".y", "1");
+            string num = Regex.Match(n.Html, "ExibicaoRelatorio.aspx\\?num=([^' ]+)").Groups[1].Value;
+            n.Get("ExibicaoRelatorio.aspx?num=" + num);
+            Assert.Equal("application/pdf", n.TipoConteudo);
+            Assert.Contains("TEXTO SMS SETE", Encoding.GetEncoding(28591).GetString(n.Bytes));
+        }
+    }
+}
