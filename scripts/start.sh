@@ -44,7 +44,7 @@ http {
 CONF
 nginx -c "$run/nginx.conf"
 for i in $(seq 1 3000); do grep -q ready "$run/sql.log" && break; kill -0 "$(cat "$run/sql.pid")" 2>/dev/null || break; sleep 0.2; done
-grep -q ready "$run/sql.log" || { echo "the SQL Server stand-in did not start: $run/sql.log" >&2; exit 1; }
+grep -q ready "$run/sql.log" || { kill "$(cat "$run/sql.pid")" 2>/dev/null; echo "the SQL Server stand-in did not start: $run/sql.log" >&2; exit 1; }
 # Fixed ports of this machine (443, 8088), taken once this run holds the database's lock: the insurers' services and FIPE.
 /usr/bin/python3 "$root/stubs/Seguradoras/seguradoras.py" "$run/seguradoras" "$run/seguradoras.pem" "$run/seguradoras.key" >"$run/seguradoras.log" 2>&1 & echo $! >"$run/seguradoras.pid"
 /usr/bin/python3 "$root/stubs/Fipe/fipe.py" 8088 "$run/fipe.tsv" >"$run/fipe.log" 2>&1 & echo $! >"$run/fipe.pid"

@@ -16,9 +16,9 @@ namespace JalleVio.Tests
     // the copy's Web.config also registers EntrarTeste.axd (see EntrarTeste.cs).
     public class SiteFixture : IDisposable
     {
-        public static int Porta = 18080 + System.Diagnostics.Process.GetCurrentProcess().Id % 1000 * 2;
+        public static readonly int Porta = PortaLivre();
         public static readonly string Raiz = AcharRaiz();
-        public readonly string Pasta = Path.Combine(Path.GetTempPath(), "jallevio-testes-" + Porta);
+        public readonly string Pasta = Path.Combine(Path.GetTempPath(), "jallevio-testes-" + Process.GetCurrentProcess().Id);
         public string Site { get { return Path.Combine(Pasta, "JalleVio"); } }
         public string Execucao { get { return Path.Combine(Pasta, "run"); } }
         public string PastaEmails { get { return Path.Combine(Execucao, "mail", "new"); } }
@@ -26,29 +26,44 @@ namespace JalleVio.Tests
 
         public SiteFixture()
         {
-            Script("stop.sh");
-            if (Directory.Exists(Pasta)) Directory.Delete(Pasta, true);
+            // Runs left behind by a test process that was killed hold the database's lock: stop them first.
+            foreach (var d in Directory.GetDirectories(Path.GetTempPath(), "jallevio-testes-*"))
+            {
+                int pid;
+                if (int.TryParse(d.Substring(d.LastIndexOf('-') + 1), out pid) && Process.GetProcesses().Any(p => p.Id == pid)) continue;
+                Script("stop.sh", Path.Combine(d, "run"));
+                Directory.Delete(d, true);
+            }
             Copiar(Path.Combine(Raiz, "JalleVio"), Site);
             Copiar(Path.Combine(Raiz, "WINBONUS"), Path.Combine(Pasta, "WINBONUS"));
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "JalleVio.Tests.dll"), Path.Combine(Site, "bin", "JalleVio.Tests.dll"), true);
             string config = Path.Combine(Site, "Web.config");
             File.WriteAllText(config, File.ReadAllText(config).Replace("127.0.0.1:8082/", "127.0.0.1:" + (Porta + 2) + "/").Replace("<system.web>",
                 "<system.web><httpHandlers><add verb=\"*\" path=\"EntrarTeste.axd\" type=\"JalleVio.Tests.EntrarTeste, JalleVio.Tests\" /></httpHandlers>"));
-            string saida = Script("start.sh", true);
+            string saida = Script("start.sh", Execucao, true);
             if (!saida.Contains("http://")) throw new Exception("start.sh: " + saida);
         }
 
         public void Dispose()
         {
-            Script("stop.sh");
+            Script("stop.sh", Execucao);
         }
 
-        string Script(string nome, bool novo = false)
+        static int PortaLivre()
+        {
+            var l = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int porta = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return porta;
+        }
+
+        string Script(string nome, string execucao, bool novo = false)
         {
             var psi = new ProcessStartInfo("bash", Path.Combine(Raiz, "scripts", nome))
             { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
             psi.EnvironmentVariables["JALLEVIO_SITE"] = Site;
-            psi.EnvironmentVariables["JALLEVIO_RUN"] = Execucao;
+            psi.EnvironmentVariables["JALLEVIO_RUN"] = execucao;
             psi.EnvironmentVariables["JALLEVIO_PORT"] = Porta.ToString();
             if (novo) psi.EnvironmentVariables["JALLEVIO_FRESH"] = "1";
             using (var p = Process.Start(psi))
