@@ -33,6 +33,72 @@ namespace JalleVio.Tests
             return copia;
         }
 
+        // Uploads a copy of the insurer's file (texts replaced) to its import page, into this call's own folder, and imports it.
+        Navegador Importar(string pagina, string susep, string arquivo, params string[] trocas)
+        {
+            string coluna = pagina.StartsWith("ImportacaoProposta") ? "seg_caminho_proposta" : "seg_caminho_apolice", copia = Copia(arquivo, trocas);
+            site.Executar("update seguradoras set " + coluna + " = @p0 where seg_codigo = @p1", Pasta(pagina + trocas[1]), susep);
+            if (arquivo == "AZUL.TXT") File.Copy(copia, copia = Path.ChangeExtension(copia, ".X" + System.DateTime.Now.ToString("yy")), true);
+            var n = Navegador.Entrar();
+            n.Get(pagina + ".aspx");
+            n.PostarArquivo(n.Nome("FuUploadArquivos"), copia, n.Nome("BtUpload"), "Upload");
+            n.Postar(n.Nome("BtImportar"), "Importar");
+            return n;
+        }
+
+        [Theory]
+        [InlineData("Azul", "5355", "AZUL.TXT", "00009876541", "00009873301", "159753486-25", "9BWAA05U0AP000009")]
+        [InlineData("Bradesco", "5444", "BRADESCO_PROPOSTA.TXT", "BRA123456", "BRA123301", "987654321-00", "9BWAA05U0AP000008")]
+        [InlineData("HDI", "6572", "HDI.TXT", "00000031000001", "00000031003301", "844348958-85", "9BWAA05U0AP000006")]
+        [InlineData("Liberty", "5185", "LIBERTY.TXT", "123456", "123301", "390533447-05", "9BWAA05U0AP000004")]
+        [InlineData("Mapfre", "6238", "MAPFRE.TXT", "12345678901234", "12345678903301", "248438034-80", "9BWAA05U0AP000005")]
+        [InlineData("SulAmerica", "5118", "SULAMERICA.XML", "5118000123", "5118003301", "111444777-35", "9BWAA05U0AP000002")]
+        [InlineData("Tokio", "5916", "TOKIO.XML", "5916000777", "5916003301", "714602380-01", "9BWAA05U0AP000007")]
+        public void Proposta_ImportaOArquivoDaSeguradora(string seguradora, string susep, string arquivo, string numero, string nosso, string cpf, string chassi)
+        {
+            var n = Importar("ImportacaoProposta" + seguradora, susep, arquivo, numero, nosso);
+            Assert.Contains("Lidas: 1 Importadas: 1", Regex.Replace(n.Texto(), "\\s+", " "));
+            System.Func<string, object> valor = campo => site.Valor("select " + campo + " from apolices_elem a join clientes c on c.cliente = a.cliente " +
+                "join tpl_1 t on t.apoe_num_proposta = a.apoe_num_proposta join apolice_elem_parcelas p on p.apoe_num_proposta = a.apoe_num_proposta " +
+                "where a.apoe_num_seg = @p0 and a.apoe_status = 'P'", nosso);
+            Assert.Equal(cpf, valor("c.cli_fis_cpf"));
+            Assert.Equal(chassi, valor("t.campo_00010"));
+            Assert.Equal(1073.80m, valor("a.apoe_premio_total_orig"));
+            Assert.Equal(1073.80m, valor("p.apoepar_valor"));
+        }
+
+        [Theory]
+        [InlineData("Allianz", "5177", "ALLIANZ.XML", "ALLIANZ.XML", "987654", "984401", "9BWAA05U0AP000003", "123456789")]
+        [InlineData("Alvavik", "5720", "ALVAVIK.TXT", "ALVAVIK.TXT", "PROP000001", "PROP004401", "9BWZZZ377VT004251", "123456")]
+        [InlineData("Azul", "5355", "AZUL.TXT", "AZUL.TXT", "00009876541", "00009874401", "9BWAA05U0AP000009", "53550000001234")]
+        [InlineData("Bradesco", "5444", "BRADESCO_PROPOSTA.TXT", "BRADESCO_EMISSAO.TXT", "BRA123456", "BRA124401", "9BWAA05U0AP000008", "5444000001")]
+        [InlineData("HDI", "6572", "HDI.TXT", "HDI.TXT", "00000031000001", "00000031004401", "9BWAA05U0AP000006", "00000031004401")]
+        [InlineData("Liberty", "5185", "LIBERTY.TXT", "LIBERTY.TXT", "123456", "124401", "9BWAA05U0AP000004", "0098765432")]
+        [InlineData("Mapfre", "6238", "MAPFRE.TXT", "MAPFRE.TXT", "12345678901234", "12345678904401", "9BWAA05U0AP000005", "6238000012345")]
+        [InlineData("SulAmerica", "5118", "SULAMERICA.XML", "SULAMERICA.XML", "5118000123", "5118004401", "9BWAA05U0AP000002", "5118004401")]
+        [InlineData("Tokio", "5916", "TOKIO.XML", "TOKIO.XML", "5916000777", "5916004401", "9BWAA05U0AP000007", "59160000001")]
+        public void Emissao_EmiteAPropostaImportada(string seguradora, string susep, string proposta, string emissao, string numero, string nosso, string chassi, string apolice)
+        {
+            // Its own chassis too: the importer takes a chassis already on file for a proposal already imported.
+            string[] trocas = { numero, nosso, chassi, chassi.Substring(0, 11) + "44" + chassi.Substring(13) };
+            Importar("ImportacaoProposta" + seguradora, susep, proposta, trocas);
+            var n = Importar("ImportacaoEmissao" + seguradora, susep, emissao, trocas);
+            Assert.Contains("Lidas: 1 Importadas: 1", Regex.Replace(n.Texto(), "\\s+", " "));
+            Assert.Equal(apolice, site.Valor("select apoe_num_apolice from apolices_elem where apoe_num_seg = @p0 and apoe_status = 'D'", nosso));
+        }
+
+        [Fact]
+        public void Proposta_RecusaOPercentualDeIofForaDaMargem()
+        {
+            // IOF 200.00 on a net premium of 1000.00: 20%, out of 7.38% +-10%.
+            var n = Importar("ImportacaoPropostaAlvavik", "5720", "ALVAVIK.TXT", "PROP000001", "PROP005501", "9BWZZZ377VT004251", "9BWZZZ377VT005501", "0000000000738000000000107380", "0000000002000000000000120000");
+            Assert.Contains("Não Importadas: 1", Regex.Replace(n.Texto(), "\\s+", " "));
+            n.Postar("__EVENTTARGET", "ctl00$ctl00$ContentPlaceHolder1$LkVisualizarRelatorio", "__EVENTARGUMENT", "");
+            n.Get("ExibicaoRelatorio.aspx?num=" + Regex.Match(n.Html, "ExibicaoRelatorio.aspx\\?num=(\\d+)").Groups[1].Value);
+            Assert.Contains("fora da margem de mais ou menos 10% do percentual cadastrado", Regex.Replace(n.Html, "\\)'\n\\(", ""));
+            Assert.Null(site.Valor("select apoe_num_proposta from apolices_elem where apoe_num_seg = 'PROP005501'"));
+        }
+
         [Fact]
         public void Proposta_UploadEImportacaoDoArquivoTextoGravaAProposta()
         {
