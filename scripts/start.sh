@@ -45,7 +45,11 @@ CONF
 nginx -c "$run/nginx.conf"
 for i in $(seq 1 3000); do grep -q ready "$run/sql.log" && break; kill -0 "$(cat "$run/sql.pid")" 2>/dev/null || break; sleep 0.2; done
 grep -q ready "$run/sql.log" || { kill "$(cat "$run/sql.pid")" 2>/dev/null; echo "the SQL Server stand-in did not start: $run/sql.log" >&2; exit 1; }
-# Fixed ports of this machine (443, 8088), taken once this run holds the database's lock: the insurers' services and FIPE.
+# Fixed ports of this machine (443, 8088, 8087, 8089), taken once this run holds the database's lock: the insurers'
+# services, FIPE, TWW SMS, the download site (files in $run/downloads).
 /usr/bin/python3 "$root/stubs/Seguradoras/seguradoras.py" "$run/seguradoras" "$run/seguradoras.pem" "$run/seguradoras.key" >"$run/seguradoras.log" 2>&1 & echo $! >"$run/seguradoras.pid"
 /usr/bin/python3 "$root/stubs/Fipe/fipe.py" 8088 "$run/fipe.tsv" >"$run/fipe.log" 2>&1 & echo $! >"$run/fipe.pid"
+/usr/bin/python3 "$root/stubs/SmsTWW/tww.py" 8087 "$run/sms.txt" 100 >"$run/sms.log" 2>&1 & echo $! >"$run/sms.pid"
+mkdir -p "$run/downloads"
+/usr/bin/python3 "$root/stubs/Downloads/downloads.py" "$run/downloads" 8089 >"$run/downloads.log" 2>&1 & echo $! >"$run/downloads.pid"
 echo "JalleVio: http://127.0.0.1:$port/Login.aspx"

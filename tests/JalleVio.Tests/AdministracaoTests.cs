@@ -56,7 +56,10 @@ namespace JalleVio.Tests
         {
             var n = Navegador.Entrar();
             n.Get("Usuarios.aspx");
-            Assert.Contains("ADMIN", n.Texto());
+            Clicar(n, "ImgBtExportPlanilhaToExcel");
+            Assert.Equal("application/vnd.ms-excel", n.TipoConteudo.Split(';')[0]);
+            Assert.Contains("ADMIN", n.Html);
+            n.Get("Usuarios.aspx");
             Clicar(n, "ImgBtIncluir");
             Clicar(n, "ImgBtSalvar", n.Nome("UserName"), "USU9", n.Nome("NomeCompleto"), "Usuario Nove", n.Nome("Email"), "usu9@localhost");
             Assert.Contains("Usuário USU9 inserido com sucesso.", n.Texto());

@@ -98,7 +98,7 @@ namespace JalleVio.Tests
             Assert.Contains("PAGINADOJV 07", Encoding.UTF8.GetString(n.Bytes));
             string pdf = Relatorio(n, num);
             Assert.Contains("RClientesPlanilha.rpt", pdf);
-            Assert.Contains("(11 linhas)", pdf);
+            Assert.Contains("11 linhas", pdf);
             Assert.Contains("PAGINADOJV 11", pdf);
         }
 

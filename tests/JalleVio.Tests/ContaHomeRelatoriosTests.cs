@@ -99,20 +99,12 @@ namespace JalleVio.Tests
         [Fact]
         public void Downloads_TrazOArquivoDoSiteDeDownloads()
         {
-            string pasta = Path.Combine(site.Pasta, "downloads");
-            Directory.CreateDirectory(pasta);
+            string pasta = Path.Combine(site.Execucao, "downloads");
             File.WriteAllText(Path.Combine(pasta, "InstalarWINBONUS.exe"), "instalador " + pasta);
-            using (var servidor = Process.Start("/usr/bin/python3", Path.Combine(SiteFixture.Raiz, "stubs", "Downloads", "downloads.py") + " " + pasta + " 8089"))
-            {
-                try
-                {
-                    var n = Navegador.Entrar();
-                    n.Get("DownloadsMELDAREL.aspx");
-                    n.Postar("__EVENTTARGET", "ctl00$ContentPlaceHolder1$lnkDownloadInstalarWinBonus", "__EVENTARGUMENT", "");
-                    Assert.Equal("instalador " + pasta, Encoding.UTF8.GetString(n.Bytes));
-                }
-                finally { servidor.Kill(); }
-            }
+            var n = Navegador.Entrar();
+            n.Get("DownloadsMELDAREL.aspx");
+            n.Postar("__EVENTTARGET", "ctl00$ContentPlaceHolder1$lnkDownloadInstalarWinBonus", "__EVENTARGUMENT", "");
+            Assert.Equal("instalador " + pasta, Encoding.UTF8.GetString(n.Bytes));
         }
 
         [Fact]
@@ -122,7 +114,7 @@ namespace JalleVio.Tests
             site.Executar("insert into log_envio_sms (cliente, les_cel_cliente, les_data_envio, les_texto_sms, les_resposta_envio, les_tipo_envio) values (70007, '11999990007', '2031-03-05', 'TEXTO SMS SETE', 'OK', 'ANIV')");
             var n = Navegador.Entrar();
             n.Get("LogEnvioSMS.aspx");
-            n.Postar(n.Nome("txtDataEnvioDesde"), "01/01/2031", n.Nome("txtDataEnvioAte"), "12/12/2031", n.Nome("ImgBtVisualizar") + ".x", "1", n.Nome("ImgBtVisualizar") + ".y", "1");
+            n.Postar(n.Nome("txtDataEnvioDesde"), "01/03/2031", n.Nome("txtDataEnvioAte"), "31/03/2031", n.Nome("ImgBtVisualizar") + ".x", "1", n.Nome("ImgBtVisualizar") + ".y", "1");
             string num = Regex.Match(n.Html, "ExibicaoRelatorio.aspx\\?num=([^' ]+)").Groups[1].Value;
             n.Get("ExibicaoRelatorio.aspx?num=" + num);
             Assert.Equal("application/pdf", n.TipoConteudo);
