@@ -19,13 +19,12 @@ sql=$root/stubs/SqlServer/bin/Debug/SqlServerStandIn.dll
 ( flock 9; exec dotnet "$sql" --db "$run/jallevio.db" ${JALLEVIO_FRESH:+--fresh} ) 9>/tmp/jallevio-sqlserver.lock >"$run/sql.log" 2>&1 &
 echo $! >"$run/sql.pid"
 /usr/bin/python3 "$root/stubs/WebCEP/webcep.py" $((port + 2)) "$run/ceps.tsv" >"$run/cep.log" 2>&1 & echo $! >"$run/cep.pid"
-/usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "$run/mail" >"$run/smtp.log" 2>&1 & echo $! >"$run/smtp.pid"
 # The insurers' services have fixed https names (stubs/Seguradoras): point them here, with a certificate that only
 # this site's own Mono certificate store ($run/config) trusts.
 grep -q "api-sulamericaauto.sensedia.com" /etc/hosts || echo "127.0.0.1 api-sulamericaauto.sensedia.com" >> /etc/hosts
-openssl req -x509 -newkey rsa:2048 -nodes -days 30 -subj "/CN=api-sulamericaauto.sensedia.com" -addext "subjectAltName=DNS:api-sulamericaauto.sensedia.com" \
-  -keyout "$run/seguradoras.key" -out "$run/seguradoras.pem" 2>/dev/null
-XDG_CONFIG_HOME="$run/config" cert-sync --quiet --user "$run/seguradoras.pem" >/dev/null
+openssl req -x509 -newkey rsa:2048 -nodes -days 30 -subj "/CN=localhost" -addext "subjectAltName=DNS:api-sulamericaauto.sensedia.com,DNS:localhost" \
+  -keyout "$run/certificado.key" -out "$run/certificado.pem" 2>/dev/null
+XDG_CONFIG_HOME="$run/config" cert-sync --quiet --user "$run/certificado.pem" >/dev/null
 XDG_CONFIG_HOME="$run/config" fastcgi-mono-server4 --applications=/:"$site" --socket=tcp:127.0.0.1:$((port + 1)) >"$run/fastcgi.log" 2>&1 & echo $! >"$run/fastcgi.pid"
 cat >"$run/nginx.conf" <<CONF
 worker_processes 1; pid $run/nginx.pid; error_log $run/nginx.log;
@@ -46,10 +45,11 @@ nginx -c "$run/nginx.conf"
 for i in $(seq 1 3000); do grep -q ready "$run/sql.log" && break; kill -0 "$(cat "$run/sql.pid")" 2>/dev/null || break; sleep 0.2; done
 grep -q ready "$run/sql.log" || { kill "$(cat "$run/sql.pid")" 2>/dev/null; echo "the SQL Server stand-in did not start: $run/sql.log" >&2; exit 1; }
 # Fixed ports of this machine (443, 8088, 8087, 8089), taken once this run holds the database's lock: the insurers'
-# services, FIPE, TWW SMS, the download site (files in $run/downloads).
-/usr/bin/python3 "$root/stubs/Seguradoras/seguradoras.py" "$run/seguradoras" "$run/seguradoras.pem" "$run/seguradoras.key" >"$run/seguradoras.log" 2>&1 & echo $! >"$run/seguradoras.pid"
+# services, FIPE, TWW SMS, SMTP (587, STARTTLS), the download site (files in $run/downloads).
+/usr/bin/python3 "$root/stubs/Seguradoras/seguradoras.py" "$run/seguradoras" "$run/certificado.pem" "$run/certificado.key" >"$run/seguradoras.log" 2>&1 & echo $! >"$run/seguradoras.pid"
 /usr/bin/python3 "$root/stubs/Fipe/fipe.py" 8088 "$run/fipe.tsv" >"$run/fipe.log" 2>&1 & echo $! >"$run/fipe.pid"
 /usr/bin/python3 "$root/stubs/SmsTWW/tww.py" 8087 "$run/sms.txt" 100 >"$run/sms.log" 2>&1 & echo $! >"$run/sms.pid"
+/usr/bin/python3 "$root/stubs/Smtp/smtp.py" 587 "$run/mail" "$run/certificado.pem" "$run/certificado.key" >"$run/smtp.log" 2>&1 & echo $! >"$run/smtp.pid"
 mkdir -p "$run/downloads"
 /usr/bin/python3 "$root/stubs/Downloads/downloads.py" "$run/downloads" 8089 >"$run/downloads.log" 2>&1 & echo $! >"$run/downloads.pid"
 echo "JalleVio: http://127.0.0.1:$port/Login.aspx"

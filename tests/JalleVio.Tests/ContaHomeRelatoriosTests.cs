@@ -37,6 +37,8 @@ namespace JalleVio.Tests
             Assert.Contains("<option value=\"admin@localhost\">Administrador</option>", n.Html);
             n.Postar(n.Nome("TxtUsuario"), "ninguem", n.Nome("BtEnviarNotificacao"), "Enviar");
             Assert.Contains("Usuário inexistente!", n.Texto());
+            n.Postar(n.Nome("TxtUsuario"), "admin", n.Nome("BtEnviarNotificacao"), "Enviar");
+            Assert.Contains(site.Emails(), m => m.Contains("To: admin@localhost") && m.Contains("Resetar Senha - admin"));
         }
 
         [Fact]

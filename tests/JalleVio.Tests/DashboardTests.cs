@@ -31,6 +31,7 @@ namespace JalleVio.Tests
         public void Dashboard_SomaAsApolicesPorEntidadeDefault()
         {
             DateTime hoje = DateTime.Today, outroDia = new DateTime(hoje.Year, hoje.Month, hoje.Day == 1 ? 2 : 1);
+            // Amounts large enough to keep these rows in the charts' top entities whatever other tests imported.
             site.Executar("insert into corretores (corretor, cor_codigo, cor_nome, cor_dashboard) values (9240, 'D9240', 'CORRETOR DASH', 'S')");
             site.Executar("insert into seguradoras (seguradora, seg_fantasia) values (9241, 'SEG DASH A'), (9242, 'SEG DASH B')");
             site.Executar("insert into grupos_ramos (grupo_ramo, gruram_descricao) values (9241, 'GRUPO DASH A'), (9242, 'GRUPO DASH B')");
@@ -38,14 +39,14 @@ namespace JalleVio.Tests
             site.Executar("insert into clientes (cliente, cli_nome, cli_fantasia, grupo_cliente, corretor) values (9240, 'CLIENTE DASH', 'CLIENTE DASH', '000', 9240)");
             string apolice = "insert into apolices_elem (apoe_num_proposta, corretor, cliente, filial, seguradora, ramo, apoe_premio_liquido_orig, apoe_status, " +
                 "apoe_tipo_documento, apoe_cancelada, apoe_tipo_apolice, apoe_dt_efetivacao, apoe_vigencia_desde) values (@p0, 9240, 9240, 1, @p1, @p1, @p2, @p3, @p4, 'N', 'N', @p5, @p6)";
-            site.Executar(apolice, "9240D00001", 9241, 1000, "D", "E", hoje, hoje);
-            site.Executar(apolice, "9240D00002", 9242, 500, "D", "E", outroDia, outroDia);
-            site.Executar(apolice, "9240D00003", 9241, 300, "P", "E", null, hoje.AddDays(-40));
+            site.Executar(apolice, "9240D00001", 9241, 1000000, "D", "E", hoje, hoje);
+            site.Executar(apolice, "9240D00002", 9242, 500000, "D", "E", outroDia, outroDia);
+            site.Executar(apolice, "9240D00003", 9241, 300000, "P", "E", null, hoje.AddDays(-40));
             // An annual policy counts its installments by due date, only those the broker's commission covers (up to 2).
-            site.Executar(apolice, "9240D00004", 9242, 1200, "D", "A", hoje.AddMonths(-2), hoje.AddMonths(-2));
+            site.Executar(apolice, "9240D00004", 9242, 1200000, "D", "A", hoje.AddMonths(-2), hoje.AddMonths(-2));
             site.Executar("insert into comiss_corretor_perc (apoe_num_proposta, corretor, comcorperc_parcela_ate, vitalicio) values ('9240D00004', 9240, 2, 'N')");
             site.Executar("insert into apolice_elem_parcelas (apoe_num_proposta, apoepar_num_parcela, apoepar_dt_vencimento, apoepar_premio_liq) " +
-                "values ('9240D00004', 1, @p0, 400), ('9240D00004', 2, @p1, 100), ('9240D00004', 3, @p1, 100)", hoje.AddMonths(-2), hoje);
+                "values ('9240D00004', 1, @p0, 400000), ('9240D00004', 2, @p1, 100000), ('9240D00004', 3, @p1, 100000)", hoje.AddMonths(-2), hoje);
             try
             {
                 foreach (var entidade in new[] { "C", "S", "G", "R" })
@@ -59,12 +60,12 @@ namespace JalleVio.Tests
                     string a = new Dictionary<string, string> { { "C", "D9240" }, { "S", "SEG DASH A" }, { "G", "GRUPO DASH A" }, { "R", "RAMO DASH A" } }[entidade];
                     if (entidade == "C")
                     {
-                        Assert.Equal(new[] { 1600.0, 1100.0, 300.0 }, g.Select(x => x[a]));
+                        Assert.Equal(new[] { 1600000.0, 1100000.0, 300000.0 }, g.Select(x => x[a]));
                         continue;
                     }
                     string b = a.Replace(" A", " B");
-                    Assert.Equal(new[] { 1000.0, 1000.0, 300.0 }, g.Select(x => x[a]));
-                    Assert.Equal(new[] { 600.0, 100.0 }, g.Take(2).Select(x => x[b]));
+                    Assert.Equal(new[] { 1000000.0, 1000000.0, 300000.0 }, g.Select(x => x[a]));
+                    Assert.Equal(new[] { 600000.0, 100000.0 }, g.Take(2).Select(x => x[b]));
                 }
             }
             finally

@@ -88,10 +88,18 @@ namespace JalleVio.Tests
             foreach (var d in Directory.GetDirectories(de)) Copiar(d, Path.Combine(para, Path.GetFileName(d)));
         }
 
-        // The e-mails the SMTP server received so far (raw messages).
+        // The e-mails the SMTP server received so far: headers (encoded words decoded) and body (base64 decoded).
         public List<string> Emails()
         {
-            return Directory.Exists(PastaEmails) ? Directory.GetFiles(PastaEmails).Select(File.ReadAllText).ToList() : new List<string>();
+            if (!Directory.Exists(PastaEmails)) return new List<string>();
+            return Directory.GetFiles(PastaEmails).Select(File.ReadAllText).Select(m =>
+            {
+                m = Regex.Replace(m, "=\\?utf-8\\?([QB])\\?(.*?)\\?=", p => p.Groups[1].Value == "B" ? Encoding.UTF8.GetString(Convert.FromBase64String(p.Groups[2].Value))
+                    : Encoding.UTF8.GetString(Regex.Replace(p.Groups[2].Value, "=([0-9A-F]{2})|_", c => c.Value == "_" ? " " : ((char)Convert.ToInt32(c.Groups[1].Value, 16)).ToString()).Select(c => (byte)c).ToArray()), RegexOptions.IgnoreCase);
+                int corpo = m.IndexOf("\n\n");
+                return corpo > 0 && m.Contains("Content-Transfer-Encoding: base64")
+                    ? m.Substring(0, corpo) + "\n\n" + Encoding.UTF8.GetString(Convert.FromBase64String(m.Substring(corpo).Trim())) : m;
+            }).ToList();
         }
 
         public void Executar(string sql, params object[] valores)
