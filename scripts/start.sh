@@ -52,4 +52,5 @@ grep -q ready "$run/sql.log" || { kill "$(cat "$run/sql.pid")" 2>/dev/null; echo
 /usr/bin/python3 "$root/stubs/Smtp/smtp.py" 587 "$run/mail" "$run/certificado.pem" "$run/certificado.key" >"$run/smtp.log" 2>&1 & echo $! >"$run/smtp.pid"
 mkdir -p "$run/downloads"
 /usr/bin/python3 "$root/stubs/Downloads/downloads.py" "$run/downloads" 8089 >"$run/downloads.log" 2>&1 & echo $! >"$run/downloads.pid"
+for i in $(seq 1 150); do (exec 3<>"/dev/tcp/127.0.0.1/$((port + 1))") 2>/dev/null && break; sleep 0.2; done
 echo "JalleVio: http://127.0.0.1:$port/Login.aspx"

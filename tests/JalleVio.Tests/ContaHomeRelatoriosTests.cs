@@ -17,19 +17,6 @@ namespace JalleVio.Tests
         public ContaHomeRelatoriosTests(SiteFixture site) { this.site = site; }
 
         [Fact]
-        public void RecuperarSenha_UsuarioDesconhecidoVaiAoPedidoAoAdministrador()
-        {
-            // On Mono, OpenWebConfiguration(null) in Page_Load opens the site's own Web.config (on .NET, the root one) and
-            // rewrites it: the copy's is put back at once, so the other tests keep their settings.
-            string config = Path.Combine(site.Site, "Web.config"), original = File.ReadAllText(config);
-            var n = new Navegador();
-            try { n.Get("recuperarsenha.aspx"); }
-            finally { File.WriteAllText(config, original); }
-            n.Postar(n.Nome("UserName"), "ninguem", n.Nome("SubmitButton"), "Enviar");
-            Assert.Contains("window.open('recuperarsenhaADM.aspx'", n.Html);
-        }
-
-        [Fact]
         public void PedidoAoAdministrador_ListaOsAdministradoresERecusaUsuarioDesconhecido()
         {
             var n = new Navegador();
@@ -121,6 +108,22 @@ namespace JalleVio.Tests
             n.Get("ExibicaoRelatorio.aspx?num=" + num);
             Assert.Equal("application/pdf", n.TipoConteudo);
             Assert.Contains("TEXTO SMS SETE", Encoding.GetEncoding(28591).GetString(n.Bytes));
+        }
+    }
+
+    // J04 forgotten password. On Mono, OpenWebConfiguration(null) in its Page_Load opens the site's own Web.config (on
+    // .NET, the root one) and Save() rewrites it with the SMTP settings, dropping most other sections and keeping the
+    // new settings in memory: the page gets a served site of its own.
+    [Collection("SiteWebConfig")]
+    public class RecuperarSenhaTests
+    {
+        [Fact]
+        public void RecuperarSenha_UsuarioDesconhecidoVaiAoPedidoAoAdministrador()
+        {
+            var n = new Navegador();
+            n.Get("recuperarsenha.aspx");
+            n.Postar(n.Nome("UserName"), "ninguem", n.Nome("SubmitButton"), "Enviar");
+            Assert.Contains("window.open('recuperarsenhaADM.aspx'", n.Html);
         }
     }
 }

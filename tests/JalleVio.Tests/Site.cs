@@ -10,15 +10,17 @@ using System.Text.RegularExpressions;
 using System.Web;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace JalleVio.Tests
 {
     // Serves a copy of the site (JalleVio/ and WINBONUS/ beside it) through scripts/start.sh, on a fresh database;
     // the copy's Web.config also registers EntrarTeste.axd (see EntrarTeste.cs).
     public class SiteFixture : IDisposable
     {
-        public static readonly int Porta = PortaLivre();
+        public static int Porta;
         public static readonly string Raiz = AcharRaiz();
-        public readonly string Pasta = Path.Combine(Path.GetTempPath(), "jallevio-testes-" + Process.GetCurrentProcess().Id);
+        public readonly string Pasta;
         public string Site { get { return Path.Combine(Pasta, "JalleVio"); } }
         public string Execucao { get { return Path.Combine(Pasta, "run"); } }
         public string PastaEmails { get { return Path.Combine(Execucao, "mail", "new"); } }
@@ -26,14 +28,17 @@ namespace JalleVio.Tests
 
         public SiteFixture()
         {
+            Porta = PortaLivre();
+            Pasta = Path.Combine(Path.GetTempPath(), "jallevio-testes-" + Process.GetCurrentProcess().Id + "-" + Porta);
             // Runs left behind by a test process that was killed hold the database's lock: stop them first.
             foreach (var d in Directory.GetDirectories(Path.GetTempPath(), "jallevio-testes-*"))
             {
                 int pid;
-                if (int.TryParse(d.Substring(d.LastIndexOf('-') + 1), out pid) && Process.GetProcesses().Any(p => p.Id == pid)) continue;
+                if (int.TryParse(d.Split('-')[2], out pid) && Process.GetProcesses().Any(p => p.Id == pid)) continue;
                 Script("stop.sh", Path.Combine(d, "run"));
                 Directory.Delete(d, true);
             }
+
             Copiar(Path.Combine(Raiz, "JalleVio"), Site);
             Copiar(Path.Combine(Raiz, "WINBONUS"), Path.Combine(Pasta, "WINBONUS"));
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "JalleVio.Tests.dll"), Path.Combine(Site, "bin", "JalleVio.Tests.dll"), true);
@@ -123,8 +128,13 @@ namespace JalleVio.Tests
         }
     }
 
+    // Test classes share one served site per collection; collections run one after the other (one database stand-in).
     [CollectionDefinition("Site")]
     public class SiteCollection : ICollectionFixture<SiteFixture> { }
+
+    // A site of its own for the page that rewrites the site's Web.config on Mono (recuperarsenha.aspx).
+    [CollectionDefinition("SiteWebConfig")]
+    public class SiteWebConfigCollection : ICollectionFixture<SiteFixture> { }
 
     // A browser's part of a conversation with the site: cookies, redirects, and postbacks of the page's own form.
     public class Navegador
