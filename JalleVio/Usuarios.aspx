@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="Usuarios" MasterPageFile="~/Site.Master" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Usuarios" EnableEventValidation="false" MasterPageFile="~/Site.Master" %>
 <%@ Register Src="~/SelecionaModal.ascx" TagPrefix="uc" TagName="SelecionaModal" %>
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
 <asp:ImageButton ID="ImgBtIncluir" runat="server" AlternateText="Incluir" OnClick="ImgBtIncluir_Click" />
