@@ -44,12 +44,13 @@ CONF
 nginx -c "$run/nginx.conf"
 for i in $(seq 1 3000); do grep -q ready "$run/sql.log" && break; kill -0 "$(cat "$run/sql.pid")" 2>/dev/null || break; sleep 0.2; done
 grep -q ready "$run/sql.log" || { kill "$(cat "$run/sql.pid")" 2>/dev/null; echo "the SQL Server stand-in did not start: $run/sql.log" >&2; exit 1; }
-# Fixed ports of this machine (443, 8088, 8087, 8089), taken once this run holds the database's lock: the insurers'
-# services, FIPE, TWW SMS, SMTP (587, STARTTLS), the download site (files in $run/downloads).
+# Fixed ports of this machine (443, 8088, 8087, 8089, 8090), taken once this run holds the database's lock: the insurers'
+# services, FIPE, TWW SMS, SMTP (587, STARTTLS), the download site (files in $run/downloads), the new JalleVio's sign-in API.
 /usr/bin/python3 "$root/stubs/Seguradoras/seguradoras.py" "$run/seguradoras" "$run/certificado.pem" "$run/certificado.key" >"$run/seguradoras.log" 2>&1 & echo $! >"$run/seguradoras.pid"
 /usr/bin/python3 "$root/stubs/Fipe/fipe.py" 8088 "$run/fipe.tsv" >"$run/fipe.log" 2>&1 & echo $! >"$run/fipe.pid"
 /usr/bin/python3 "$root/stubs/SmsTWW/tww.py" 8087 "$run/sms.txt" 100 >"$run/sms.log" 2>&1 & echo $! >"$run/sms.pid"
 /usr/bin/python3 "$root/stubs/Smtp/smtp.py" 587 "$run/mail" "$run/certificado.pem" "$run/certificado.key" >"$run/smtp.log" 2>&1 & echo $! >"$run/smtp.pid"
+/usr/bin/python3 "$root/stubs/NovoJalleVio/jwt.py" 8090 >"$run/jwt.log" 2>&1 & echo $! >"$run/jwt.pid"
 mkdir -p "$run/downloads"
 /usr/bin/python3 "$root/stubs/Downloads/downloads.py" "$run/downloads" 8089 >"$run/downloads.log" 2>&1 & echo $! >"$run/downloads.pid"
 for i in $(seq 1 150); do (exec 3<>"/dev/tcp/127.0.0.1/$((port + 1))") 2>/dev/null && break; sleep 0.2; done

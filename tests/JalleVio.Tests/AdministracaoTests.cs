@@ -7,7 +7,8 @@ using Xunit;
 
 namespace JalleVio.Tests
 {
-    // J09 users, J10 groups, J11 group rights, J18 settings, J19 automatic mailings, J20 contact, J21 SMS, J22 MultiCálculo log.
+    // J09 users, J10 groups, J11 group rights, J18 settings, J19 automatic mailings, J20 contact, J21 SMS, J22 MultiCálculo log,
+    // J25 hand-over to the new JalleVio.
     [Collection("Site")]
     public class AdministracaoTests
     {
@@ -205,6 +206,18 @@ namespace JalleVio.Tests
             Assert.Contains("SEGURADO NOVE", System.Text.Encoding.UTF8.GetString(n.Bytes));
             n.Get(url);
             Assert.Contains("COT9040", System.Text.Encoding.UTF8.GetString(n.Bytes));
+        }
+
+        [Fact]
+        public void AFazer_GuardaOTokenDoUsuarioEPassaAoOutroSite()
+        {
+            var n = Navegador.Entrar();
+            n.Get("AFazer.aspx", false);
+            Assert.Equal("http://newclient.example/", n.Destino);
+            string[] token = n.Cookie("token").Split('.');
+            Assert.Equal(3, token.Length);
+            string dados = token[1].Replace('-', '+').Replace('_', '/');
+            Assert.Contains("\"username\": \"admin\"", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(dados.PadRight((dados.Length + 3) / 4 * 4, '='))));
         }
     }
 }

@@ -144,6 +144,7 @@ namespace JalleVio.Tests
         public Uri Endereco { get; private set; }
         public string TipoConteudo { get; private set; }
         public byte[] Bytes { get; private set; }
+        public string Destino { get; private set; }
 
         // Signs a seeded user in, behind the licence check (EntrarTeste.axd).
         public static Navegador Entrar(string usuario = "admin")
@@ -153,9 +154,17 @@ namespace JalleVio.Tests
             return n;
         }
 
-        public string Get(string caminho)
+        public string Get(string caminho, bool seguirRedirecionamento = true)
         {
-            return Enviar((HttpWebRequest)WebRequest.Create(Url(caminho)), null);
+            var req = (HttpWebRequest)WebRequest.Create(Url(caminho));
+            req.AllowAutoRedirect = seguirRedirecionamento;
+            return Enviar(req, null);
+        }
+
+        public string Cookie(string nome)
+        {
+            var c = cookies.GetCookies(Url(""))[nome];
+            return c == null ? null : c.Value;
         }
 
         // Posts the current page's form as a browser would: its fields with their values, then the given ones
@@ -258,6 +267,7 @@ namespace JalleVio.Tests
                 resp.GetResponseStream().CopyTo(ms);
                 Bytes = ms.ToArray();
                 Endereco = resp.ResponseUri;
+                Destino = resp.Headers["Location"];
                 TipoConteudo = resp.ContentType;
                 Html = Encoding.UTF8.GetString(Bytes);
                 if ((int)resp.StatusCode >= 500) throw new Exception("HTTP " + (int)resp.StatusCode + " em " + Endereco + ":\n" + Texto());
