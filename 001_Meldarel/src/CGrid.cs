@@ -171,13 +171,13 @@ public class CGrid
     /// <summary>
     /// Date-range bound. When filtra_data_desde is true the column must be on or after the typed
     /// date; otherwise on or before it. The text goes to the server unparsed, and CONVERT style 103
-    /// reads it as day/month/year. Using the same column for both bounds gives two parameters with
-    /// one name.
+    /// reads it as day/month/year. Each bound has a parameter of its own, so both may filter one column.
     /// </summary>
     public void adicionaWHEREsql(TextBox txt, string coluna_tabela, bool filtra_data_desde)
     {
         string comp;
         string texto_pesquisa = cTelveTro.protegerSqlInjection(txt.Text, "");
+        string nome_parametro = "@" + coluna_tabela.Replace(".", "_") + (filtra_data_desde ? "_desde" : "_ate");
         if (texto_pesquisa.Trim() != "")
         {
             if (this.contador == 0)
@@ -191,13 +191,13 @@ public class CGrid
             }
             if (filtra_data_desde)
             {
-                this.sql += comp + coluna_tabela + " >= CONVERT(DateTime,@" + coluna_tabela.Replace(".", "_") + ",103)";
+                this.sql += comp + coluna_tabela + " >= CONVERT(DateTime," + nome_parametro + ",103)";
             }
             else
             {
-                this.sql += comp + coluna_tabela + " <= CONVERT(DateTime,@" + coluna_tabela.Replace(".", "_") + ",103)";
+                this.sql += comp + coluna_tabela + " <= CONVERT(DateTime," + nome_parametro + ",103)";
             }
-            SqlParameter param = new SqlParameter("@" + coluna_tabela.Replace(".", "_"), SqlDbType.VarChar);
+            SqlParameter param = new SqlParameter(nome_parametro, SqlDbType.VarChar);
             param.Value = texto_pesquisa;
             if (!this.sqlParametros.Contains(param))
             {

@@ -1188,7 +1188,7 @@ public partial class detalhescliente : Page, IRequiresSessionState {
                     //1 Atribuição de Valores
                     this.TxtAcao.Text = reader["p_num_acao"].ToString();
                     this.TxtUsuario.Text = reader["clia_usu_criacao"].ToString();
-                    this.LblTipoAcaoDescricao.Text = "Meu aniversario foi dia 8";
+                    this.LblTipoAcaoDescricao.Text = reader["ta_descricao"].ToString();
                     // The read-only dropdowns are cleared and given just the stored value, so the
                     // action modal shows values without offering choices.
                     this.DropResponsavelAcao.Items.Clear();

@@ -12,6 +12,6 @@ public partial class RelatorioClientes2 : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-
+        CrystalReportViewer1.ReportSource = Session["rdClientes"];
     }
 }

@@ -13,5 +13,6 @@ public partial class resumoapolice2 : System.Web.UI.Page
     {
         CUsuarioDAO daousuario = new CUsuarioDAO();
         this.ViewState["acesso_total"] = daousuario.verificaUsuarioTemAcessoPagina("apolices.aspx");
+        CrystalReportViewer1.ReportSource = Session["rdCarteiraVigenteCorrPlan"];
     }
 }

@@ -481,15 +481,7 @@ namespace ImportacaoProposta
 
                     }
 
-                    // Insured amount and deductible come from the first child of the coverage
-                    // list, which has to contain those elements.
-                    if (xnClienteVeiculo["listacoberturas_apolice"].FirstChild["vl_importancia_segurada"].InnerText != "")
-                        apoe_idx_is = Convert.ToDouble(xnClienteVeiculo["listacoberturas_apolice"].FirstChild["vl_importancia_segurada"].InnerText);
-
-                    if (xnClienteVeiculo["listacoberturas_apolice"].FirstChild["vl_franquia"].InnerText != "")
-                        apoe_idx_franquia = Convert.ToDouble(xnClienteVeiculo["listacoberturas_apolice"].FirstChild["vl_franquia"].InnerText);
-
-
+                    // The item's insured amount and deductible are the sums of its coverages (pegaDadosCoberturas).
                     // Coverages and clauses have to be added before Insere_Item_Dataset so they
                     // belong to this item.
                     if (!pegaDadosCoberturas(xnClienteVeiculo))

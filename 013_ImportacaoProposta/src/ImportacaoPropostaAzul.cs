@@ -630,7 +630,7 @@ namespace ImportacaoProposta
                 if (!Inclui_Coberturas_Dataset(_idx_coberturas, _evento_copy, "C", "31", item_cob_casco_is, valor_is_morat, Convert.ToDouble(_conteudo_linha_arquivo.Substring(2721, 16).Trim()) / _casas_decimais, "", 0, 0, false, ""))
                     return false;
 
-                if (!Incrementa_Totais_Item(valor_is_morat, 0, Convert.ToDouble(_conteudo_linha_arquivo.Substring(2721, 16).Trim()) / _casas_decimais))
+                if (!Incrementa_Totais_Item(valor_is_morat, Convert.ToDouble(_conteudo_linha_arquivo.Substring(2721, 16).Trim()) / _casas_decimais, item_cob_casco_is))
                     return false;
 
                 // ASSISTÊNCIA

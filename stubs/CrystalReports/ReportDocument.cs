@@ -69,9 +69,9 @@ namespace CrystalDecisions.CrystalReports.Engine
             File.WriteAllBytes(fileName, ((MemoryStream)ExportToStream(formatType)).ToArray());
         }
 
+        // The stand-in holds no engine resources; the data stays for the menus' other exports of the same report.
         public void Dispose()
         {
-            dados = null;
         }
 
         // Each section: a title and its rows of cells (a table's first row holds its column names).
@@ -112,7 +112,13 @@ namespace CrystalDecisions.CrystalReports.Engine
 
         private byte[] montaHtml()
         {
-            var html = new StringBuilder("<html><head><meta charset=\"utf-8\"></head><body><h1>");
+            return Encoding.UTF8.GetBytes("<html><head><meta charset=\"utf-8\"></head><body>" + montaCorpoHtml() + "</body></html>");
+        }
+
+        // The report's title and sections as HTML tables: the Word and Excel exports, and the viewer's page.
+        internal string montaCorpoHtml()
+        {
+            var html = new StringBuilder("<h1>");
             html.Append(System.Web.HttpUtility.HtmlEncode(Path.GetFileName(FileName))).Append("</h1>");
             foreach (var secao in montaSecoes())
             {
@@ -126,7 +132,7 @@ namespace CrystalDecisions.CrystalReports.Engine
                 }
                 html.Append("</table>");
             }
-            return Encoding.UTF8.GetBytes(html.Append("</body></html>").ToString());
+            return html.ToString();
         }
 
         // A plain PDF 1.4: Helvetica text, A4 pages of 66 lines, long lines wrapped at 130 characters.
@@ -220,9 +226,18 @@ namespace CrystalDecisions.Web
     {
     }
 
-    // The viewer the report pages declare; the reports reach the browser through ExibicaoRelatorio's export.
+    // The viewer the report pages declare: it renders the report handed to it as the HTML of its Word export.
     public class CrystalReportViewer : WebControl
     {
         public event NavigateEventHandler Navigate;
+
+        public object ReportSource { get; set; }
+
+        protected override void Render(System.Web.UI.HtmlTextWriter writer)
+        {
+            var relatorio = ReportSource as CrystalDecisions.CrystalReports.Engine.ReportDocument;
+            if (relatorio != null)
+                writer.Write(relatorio.montaCorpoHtml());
+        }
     }
 }

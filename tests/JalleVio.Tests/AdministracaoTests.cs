@@ -195,7 +195,7 @@ namespace JalleVio.Tests
                 "<Propostas><PropostaApoliceCotacao><DadosSegurado><nome>SEGURADO NOVE</nome></DadosSegurado></PropostaApoliceCotacao></Propostas>");
             var n = Navegador.Entrar();
             n.Get("LogIntegracaoMultiCalculo.aspx");
-            n.Postar(n.Nome("TxtIdCotacao"), "COT9040", n.Nome("BtFiltrar"), "Filtrar");
+            n.Postar(n.Nome("TxtIdCotacao"), "COT9040", n.Nome("TxtDataIntegracaoDesde"), "01/04/2025", n.Nome("TxtDataIntegracaoAte"), "03/04/2025", n.Nome("BtFiltrar"), "Filtrar");
             Assert.Contains("SEGURADO NOVE", n.Texto());
             Assert.Contains("Ramo nao cadastrado 9040", n.Texto());
 
@@ -204,6 +204,7 @@ namespace JalleVio.Tests
             n.Get("menuRelatorioLogErrosIntMultiCalculo.aspx");
             Clicar(n, "ImgBtBtExcel");
             Assert.Contains("SEGURADO NOVE", System.Text.Encoding.UTF8.GetString(n.Bytes));
+            Assert.Contains("SEGURADO NOVE", n.Get("RelatorioLogErrosIntMultiCalculo.aspx"));
             n.Get(url);
             Assert.Contains("COT9040", System.Text.Encoding.UTF8.GetString(n.Bytes));
         }

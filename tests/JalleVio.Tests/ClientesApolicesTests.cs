@@ -97,6 +97,8 @@ namespace JalleVio.Tests
             n.Postar("ImgBtBtExcel.x", "1", "ImgBtBtExcel.y", "1");
             Assert.Contains("PAGINADOJV 07", Encoding.UTF8.GetString(n.Bytes));
             string pdf = Relatorio(n, num);
+            n.Get("RelatorioClientes2.aspx");
+            Assert.Contains("PAGINADOJV 11", n.Texto());
             Assert.Contains("RClientesPlanilha.rpt", pdf);
             Assert.Contains("11 linhas", pdf);
             Assert.Contains("PAGINADOJV 11", pdf);
@@ -153,6 +155,7 @@ namespace JalleVio.Tests
             string pdf = Relatorio(n);
             Assert.Contains("RCarteiraVigenteCorrPlan.rpt", pdf);
             Assert.Contains("GOL JV8", pdf);
+            Assert.Contains("GOL JV8", n.Get("resumoapolice2.aspx"));
         }
 
         [Fact]

@@ -42,29 +42,35 @@ namespace JalleVio.Tests
             var n = Navegador.Entrar();
             n.Get(pagina + ".aspx");
             n.PostarArquivo(n.Nome("FuUploadArquivos"), copia, n.Nome("BtUpload"), "Upload");
+            Assert.Contains(Path.GetFileName(copia) + " foi adicionado na pasta de importação do servidor.", n.Texto());
             n.Postar(n.Nome("BtImportar"), "Importar");
             return n;
         }
 
         [Theory]
-        [InlineData("Azul", "5355", "AZUL.TXT", "00009876541", "00009873301", "159753486-25", "9BWAA05U0AP000009")]
+        [InlineData("Allianz", "5177", "ALLIANZ.XML", "987654", "983301", "529982247-25", "9BWAA05U0AP000003", "40000/2000")]
+        [InlineData("Alvavik", "5720", "ALVAVIK.TXT", "PROP000001", "PROP003301", "123456789-09", "9BWZZZ377VT004251")]
+        [InlineData("Azul", "5355", "AZUL.TXT", "00009876541", "00009873301", "159753486-25", "9BWAA05U0AP000009", "40000/2000")]
         [InlineData("Bradesco", "5444", "BRADESCO_PROPOSTA.TXT", "BRA123456", "BRA123301", "987654321-00", "9BWAA05U0AP000008")]
         [InlineData("HDI", "6572", "HDI.TXT", "00000031000001", "00000031003301", "844348958-85", "9BWAA05U0AP000006")]
         [InlineData("Liberty", "5185", "LIBERTY.TXT", "123456", "123301", "390533447-05", "9BWAA05U0AP000004")]
         [InlineData("Mapfre", "6238", "MAPFRE.TXT", "12345678901234", "12345678903301", "248438034-80", "9BWAA05U0AP000005")]
         [InlineData("SulAmerica", "5118", "SULAMERICA.XML", "5118000123", "5118003301", "111444777-35", "9BWAA05U0AP000002")]
         [InlineData("Tokio", "5916", "TOKIO.XML", "5916000777", "5916003301", "714602380-01", "9BWAA05U0AP000007")]
-        public void Proposta_ImportaOArquivoDaSeguradora(string seguradora, string susep, string arquivo, string numero, string nosso, string cpf, string chassi)
+        public void Proposta_ImportaOArquivoDaSeguradora(string seguradora, string susep, string arquivo, string numero, string nosso, string cpf, string chassi, string isEFranquiaDoItem = null)
         {
             var n = Importar("ImportacaoProposta" + seguradora, susep, arquivo, numero, nosso);
             Assert.Contains("Lidas: 1 Importadas: 1", Regex.Replace(n.Texto(), "\\s+", " "));
             System.Func<string, object> valor = campo => site.Valor("select " + campo + " from apolices_elem a join clientes c on c.cliente = a.cliente " +
                 "join tpl_1 t on t.apoe_num_proposta = a.apoe_num_proposta join apolice_elem_parcelas p on p.apoe_num_proposta = a.apoe_num_proposta " +
-                "where a.apoe_num_seg = @p0 and a.apoe_status = 'P'", nosso);
+                "join apolice_elem_itens i on i.apoe_num_proposta = a.apoe_num_proposta join seguradoras s on s.seguradora = a.seguradora where a.apoe_num_seg = @p0 and a.apoe_status = 'P'", nosso);
+            Assert.Equal(susep, valor("s.seg_codigo"));
             Assert.Equal(cpf, valor("c.cli_fis_cpf"));
             Assert.Equal(chassi, valor("t.campo_00010"));
             Assert.Equal(1073.80m, valor("a.apoe_premio_total_orig"));
             Assert.Equal(1073.80m, valor("p.apoepar_valor"));
+            if (isEFranquiaDoItem != null)
+                Assert.Equal(isEFranquiaDoItem, System.Convert.ToDouble(valor("i.apoeit_idx_is")) + "/" + System.Convert.ToDouble(valor("i.apoeit_idx_franquia")));
         }
 
         [Theory]
@@ -97,19 +103,6 @@ namespace JalleVio.Tests
             n.Get("ExibicaoRelatorio.aspx?num=" + Regex.Match(n.Html, "ExibicaoRelatorio.aspx\\?num=(\\d+)").Groups[1].Value);
             Assert.Contains("fora da margem de mais ou menos 10% do percentual cadastrado", Regex.Replace(n.Html, "\\)'\n\\(", ""));
             Assert.Null(site.Valor("select apoe_num_proposta from apolices_elem where apoe_num_seg = 'PROP005501'"));
-        }
-
-        [Fact]
-        public void Proposta_UploadEImportacaoDoArquivoTextoGravaAProposta()
-        {
-            site.Executar("update seguradoras set seg_caminho_proposta = @p0 where seg_codigo = '5720'", Pasta("alvavik"));
-            var n = Navegador.Entrar();
-            n.Get("ImportacaoPropostaAlvavik.aspx");
-            n.PostarArquivo(n.Nome("FuUploadArquivos"), Copia("ALVAVIK.TXT", "PROP000001", "PROP001101"), n.Nome("BtUpload"), "Upload");
-            Assert.Contains("ALVAVIK.TXT foi adicionado na pasta de importação do servidor.", n.Texto());
-            n.Postar(n.Nome("BtImportar"), "Importar");
-            Assert.Contains("Lidas: 1 Importadas: 1", Regex.Replace(n.Texto(), "\\s+", " "));
-            Assert.Equal(2, site.Valor("select seguradora from apolices_elem where apoe_num_seg = 'PROP001101'"));
         }
 
         [Fact]
@@ -146,7 +139,7 @@ namespace JalleVio.Tests
             site.Executar("update seguradoras set seg_caminho_proposta = @p0 where seg_codigo = '5177'", Pasta("allianz"));
             var n = Navegador.Entrar();
             n.Get("ImportacaoPropostaAllianz.aspx");
-            n.PostarArquivo(n.Nome("FuUploadArquivos"), Copia("ALLIANZ.XML", "<cd_fipe></cd_fipe>", "<cd_fipe>0012345</cd_fipe>", "987654", "981101"), n.Nome("BtUpload"), "Upload");
+            n.PostarArquivo(n.Nome("FuUploadArquivos"), Copia("ALLIANZ.XML", "<cd_fipe></cd_fipe>", "<cd_fipe>0012345</cd_fipe>", "987654", "981101", "9BWAA05U0AP000003", "9BWAA05U0AP110003"), n.Nome("BtUpload"), "Upload");
             n.Postar(n.Nome("BtImportar"), "Importar");
             Assert.Contains("Importadas: 1", Regex.Replace(n.Texto(), "\\s+", " "));
             Assert.Contains("GOL ONZE", (string)site.Valor("select i.apoeit_objeto_seguro from apolice_elem_itens i join apolices_elem a on a.apoe_num_proposta = i.apoe_num_proposta where a.apoe_num_seg = '981101'"));

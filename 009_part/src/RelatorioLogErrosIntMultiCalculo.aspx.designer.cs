@@ -1,0 +1,5 @@
+public partial class RelatorioLogErrosIntMultiCalculo
+{
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    protected global::CrystalDecisions.Web.CrystalReportViewer CrystalReportViewer1;
+}
