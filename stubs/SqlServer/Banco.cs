@@ -461,20 +461,22 @@ namespace SqlServerStandIn
 			}
 			if (e[0].Is("CASE"))
 			{
-				int th = e.FindIndex(x => x.Is("THEN"));
-				if (th < 0) return null;
-				int fim = th + 1, d = 0;
-				for (; fim < e.Count; fim++)
+				// SQL Server gives CASE the type of highest precedence among its THEN and ELSE results.
+				var ramos = new List<TipoSql>();
+				int inicio = -1, d = 0;
+				for (int j = 1; j < e.Count; j++)
 				{
-					if (e[fim].Is("(")) { fim = Tradutor.Par(e, fim); continue; }
-					if (e[fim].Is("CASE")) d++;
-					else if (e[fim].Is("END") && d-- == 0) break;
-					else if (d == 0 && e[fim].IsAny("WHEN", "ELSE")) break;
+					if (e[j].Is("(")) { j = Tradutor.Par(e, j); continue; }
+					if (e[j].Is("CASE")) d++;
+					else if (d > 0 && e[j].Is("END")) d--;
+					else if (d == 0 && e[j].IsAny("WHEN", "ELSE", "END"))
+					{
+						if (inicio >= 0 && !(j == inicio + 1 && e[inicio].Is("NULL"))) ramos.Add(Inferir(e.GetRange(inicio, j - inicio), ins, tipos));
+						inicio = -1;
+					}
+					if (d == 0 && e[j].IsAny("THEN", "ELSE")) inicio = j + 1;
 				}
-				var t = Inferir(e.GetRange(th + 1, fim - th - 1), ins, tipos);
-				if (t != null) return t;
-				int el = e.FindLastIndex(x => x.Is("ELSE"));
-				return el < 0 ? null : Inferir(e.GetRange(el + 1, e.Count - el - 2), ins, tipos);
+				return ramos.Count == 0 ? null : Precedencia(ramos, 0);
 			}
 			// arithmetic at depth 0
 			var partes = new List<List<Tok>>();
@@ -492,13 +494,19 @@ namespace SqlServerStandIn
 			}
 			partes.Add(cur);
 			if (partes.Count == 1) return partes[0].Count < e.Count ? Inferir(partes[0], ins, tipos) : null;
-			var ts = partes.Select(p => Inferir(p, ins, tipos)).ToList();
+			// A decimal quotient keeps at least 6 decimal places, as on SQL Server.
+			return Precedencia(partes.Select(p => Inferir(p, ins, tipos)).ToList(), ops.Contains("/") ? 6 : 0);
+		}
+
+		/// <summary>The type of mixed operands by SQL Server's precedence (float, decimal, bigint, int); null when one is unknown.</summary>
+		static TipoSql Precedencia(List<TipoSql> ts, int escalaMinima)
+		{
 			if (ts.Any(t => t == null)) return null;
 			if (ts.All(t => t.Texto)) return TipoSql.NVarChar;
 			ts = ts.Where(t => !t.Texto).ToList();
 			if (ts.Any(t => t.Nome == "datetime")) return TipoSql.DateTime;
 			if (ts.Any(t => t.Nome == "float" || t.Nome == "real")) return TipoSql.Float;
-			if (ts.Any(t => t.Nome == "decimal" || t.Nome == "money")) return new TipoSql("decimal", 0, 38, ts.Max(t => t.Nome == "decimal" || t.Nome == "money" ? t.Escala : 0));
+			if (ts.Any(t => t.Nome == "decimal" || t.Nome == "money")) return new TipoSql("decimal", 0, 38, Math.Max(escalaMinima, ts.Max(t => t.Nome == "decimal" || t.Nome == "money" ? t.Escala : 0)));
 			if (ts.Any(t => t.Nome == "bigint")) return TipoSql.BigInt;
 			return ts.All(t => t.Numerico) ? TipoSql.Int : null;
 		}

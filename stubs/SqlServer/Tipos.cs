@@ -23,12 +23,13 @@ namespace SqlServerStandIn
 		public bool Texto { get { return Nome == "nvarchar" || Nome == "char"; } }
 		public bool Numerico { get { return Inteiro || Nome == "decimal" || Nome == "money" || Nome == "float" || Nome == "real" || Nome == "bit"; } }
 
-		/// <summary>Reads a declared type: "varchar_60", "numeric_15_2", "nvarchar_max", "varchar(10)", "DateTime".</summary>
+		/// <summary>Reads a declared type: "varchar_60", "numeric_15_2_real", "nvarchar_max", "varchar(10)", "DateTime".</summary>
 		public static TipoSql De(string decl)
 		{
 			if (string.IsNullOrEmpty(decl) || decl == "INTEGER" || decl == "REAL" || decl == "TEXT" || decl == "BLOB" || decl == "NUMERIC") return null;
 			var p = decl.ToLowerInvariant().Split(new[] { '_', '(', ')', ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			if (p.Length == 0) return null;
+			if (p.Length > 1 && p[p.Length - 1] == "real") p = p.Take(p.Length - 1).ToArray();   // decimal kinds stored with REAL affinity
 			int a1 = p.Length > 1 ? (p[1] == "max" ? -1 : int.TryParse(p[1], out int x) ? x : 0) : 0;
 			int a2 = p.Length > 2 && int.TryParse(p[2], out int y) ? y : 0;
 			switch (p[0])

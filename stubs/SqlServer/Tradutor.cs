@@ -530,6 +530,10 @@ namespace SqlServerStandIn
 			"char", "varchar", "nchar", "nvarchar", "text", "ntext", "uniqueidentifier", "sysname" };
 		public static readonly HashSet<string> TiposData = new HashSet<string>(StringComparer.OrdinalIgnoreCase) {
 			"datetime", "smalldatetime", "date", "datetime2" };
+		// Declared "<type>_real", SQLite gives them REAL affinity: kept as floating point, they divide as SQL Server's
+		// decimals do (indeniz/pliq*100 with 320 and 1600 gives 20), where NUMERIC affinity keeps whole amounts as integers.
+		static readonly HashSet<string> TiposDecimais = new HashSet<string>(StringComparer.OrdinalIgnoreCase) {
+			"numeric", "decimal", "dec", "money", "smallmoney" };
 
 		static string Ddl(List<Tok> t)
 		{
@@ -626,6 +630,7 @@ namespace SqlServerStandIn
 			}
 			// SQLite upper-cases INT, INTEGER, REAL, TEXT, BLOB and ANY, which then read like storage classes
 			string decl = args.Count > 0 ? tipo + "_" + string.Join("_", args) : tipo is "int" or "integer" or "real" or "text" or "blob" or "any" ? tipo + "_" : tipo;
+			if (TiposDecimais.Contains(tipo)) decl += "_real";
 			var resto = Restricoes(el.GetRange(j, el.Count - j));
 			int id = resto.FindIndex(x => x.Is("IDENTITY"));
 			if (id >= 0)

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace JalleVio.Tests
 {
-    // J12 client search and reports, J13 client record, J14 policy search, J15 policy details and summary, J16 quick search.
+    // J12 client search and reports, J23 reports in the session, J13 client record, J14 policy search, J15 policy details and summary, J16 quick search.
     [Collection("Site")]
     public class ClientesApolicesTests
     {
@@ -29,6 +29,8 @@ namespace JalleVio.Tests
                     "values ('2026A78001', 1, 'APO-78001', 'D', 1, 31, 78001, 1000, 1073.8, 0, 0, 0, @p0, @p1, 1, @p0, 7.38, 'N', 'A', 'E', @p0, 'ADMIN', 1, 0, 1, 'R', 'B', 'N')", DateTime.Today.AddDays(-30), DateTime.Today.AddDays(335));
                 site.Executar("insert into apolice_elem_itens (apoe_num_proposta, apoeit_sequencial, apoeit_objeto_seguro, ramo, modalidade, apoeit_idx_premio) values ('2026A78001', 1, 'GOL JV8', 31, 'JV8', 1000)");
                 site.Executar("insert into modalidades (ramo, modalidade, modal_descricao) values (31, 'JV8', 'PASSEIO')");
+                site.Executar("insert into sinistros_elem (sin_num_proposta, apoe_num_proposta, apoeit_sequencial, sin_status) values ('S78001', '2026A78001', 1, 'A')");
+                site.Executar("insert into indenizacoes (sin_num_proposta, cob_sequencial, ind_valor) values ('S78001', 1, 200)");
                 site.Executar("insert into apolice_elem_parcelas (apoe_num_proposta, apoepar_num_parcela, apoepar_dt_vencimento, apoepar_valor, apoepar_premio_liq) values ('2026A78001', 1, @p0, 1073.8, 1000)", DateTime.Today);
                 semeado = true;
             }
@@ -105,6 +107,21 @@ namespace JalleVio.Tests
         }
 
         [Fact]
+        public void RelatorioDaSessao_DetalhadoDeClientesVoltaComoPdfComOIndiceDeSinistros()
+        {
+            var n = Navegador.Entrar();
+            n.Get("clientes.aspx");
+            n.Postar(n.Nome("TxtPesquisaFantasia"), "JOAQUIM JV8", n.Nome("Button1"), "Filtrar");
+            Imagem(n, "ImgBtVisualizar");
+            n.Postar("__EVENTTARGET", n.Nome("RbTipoRelatorio_1"), n.Nome("RbTipoRelatorio_1"), "D");
+            n.Postar(n.Nome("CbTipoRelatorio2_3"), "HA", n.Nome("BtVisualizarRelatorio"), "OK");
+            string pdf = Relatorio(n);
+            Assert.Contains("JOAQUIM JV8 SILVA", pdf);
+            Assert.Contains("APO-78001", pdf);
+            Assert.Contains("| 200 | N | 20 |", pdf);
+        }
+
+        [Fact]
         public void DetalhesCliente_MostraOCadastroEOCepPreencheOEndereco()
         {
             File.WriteAllText(Path.Combine(site.Execucao, "ceps.tsv"), "01310-100\tSP\tSão Paulo\tBela Vista\tAvenida\tPaulista\n");
@@ -117,6 +134,7 @@ namespace JalleVio.Tests
             Assert.Equal("RUA VELHA", Campo(n, "TxtLogradouro"));
             n.Postar(n.Nome("BtApolice"), "Mais ...");
             Assert.Contains("APO-78001", n.Texto());
+            Assert.Contains(" 200 20 N ", Regex.Replace(n.Texto(), "\\s+", " "));
             n.Postar("__EVENTTARGET", n.Nome("TxtCEP"), n.Nome("TxtCEP"), "01310-100", n.Nome("CheckBuscaCEP"), "on");
             Assert.Equal("Avenida Paulista", Campo(n, "TxtLogradouro"));
             Assert.Equal("Bela Vista", Campo(n, "TxtBairro"));

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace JalleVio.Tests
 {
-    // J04 forgotten password, J05 request to an administrator, J06 password change, J08 home, J09 Cadastrar/Alterar, J17 pickers, J20 downloads, J23 reports in the session.
+    // J04 forgotten password, J05 request to an administrator, J06 password change, J08 home, J09 Cadastrar/Alterar, J17 pickers, J20 downloads.
     [Collection("Site")]
     public class ContaHomeRelatoriosTests
     {
@@ -93,20 +93,6 @@ namespace JalleVio.Tests
             n.Get("DownloadsMELDAREL.aspx");
             n.Postar("__EVENTTARGET", "ctl00$ContentPlaceHolder1$lnkDownloadInstalarWinBonus", "__EVENTARGUMENT", "");
             Assert.Equal("instalador " + pasta, Encoding.UTF8.GetString(n.Bytes));
-        }
-
-        [Fact]
-        public void RelatorioDaSessao_VoltaComoPdfComAsLinhas()
-        {
-            site.Executar("insert into clientes (cliente, cli_codigo, cli_fantasia) values (70007, '70007', 'CLIENTE REL SETE')");
-            site.Executar("insert into log_envio_sms (cliente, les_cel_cliente, les_data_envio, les_texto_sms, les_resposta_envio, les_tipo_envio) values (70007, '11999990007', '2031-03-05', 'TEXTO SMS SETE', 'OK', 'ANIV')");
-            var n = Navegador.Entrar();
-            n.Get("LogEnvioSMS.aspx");
-            n.Postar(n.Nome("txtDataEnvioDesde"), "01/03/2031", n.Nome("txtDataEnvioAte"), "31/03/2031", n.Nome("ImgBtVisualizar") + ".x", "1", n.Nome("ImgBtVisualizar") + ".y", "1");
-            string num = Regex.Match(n.Html, "ExibicaoRelatorio.aspx\\?num=([^' ]+)").Groups[1].Value;
-            n.Get("ExibicaoRelatorio.aspx?num=" + num);
-            Assert.Equal("application/pdf", n.TipoConteudo);
-            Assert.Contains("TEXTO SMS SETE", Encoding.GetEncoding(28591).GetString(n.Bytes));
         }
     }
 
