@@ -291,10 +291,11 @@ namespace Meldarel.Lib
             try
             {
                 using (SqlCommand cmdRisco = new SqlCommand("select isnull(sum(aec.apoeitcob_is), 0) from apoeit_coberturas aec, coberturas cob " +
-                                                            "where aec.cob_sequencial = cob.cob_sequencial and cob.cob_tipo = " + QuotedStr(CWB.TIPO_COBERTURA) +
+                                                            "where aec.cob_sequencial = cob.cob_sequencial and cob.cob_tipo = @cob_tipo" +
                                                             " and isnull(aec.apoeitcob_excluida, 'N') <> 'S' and aec.apoe_num_proposta = " + CWB.strPARAM_WB_APOLICES_ELEM_APOE_NUM_PROPOSTA, conn))
                 {
                     cmdRisco.Parameters.Add(CWB.paramWB_APOLICES_ELEM_APOE_NUM_PROPOSTA).Value = proposta;
+                    cmdRisco.Parameters.AddWithValue("@cob_tipo", CWB.TIPO_COBERTURA);
                     return Convert.ToDouble(cmdRisco.ExecuteScalar());
                 }
             }

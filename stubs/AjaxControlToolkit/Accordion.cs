@@ -11,13 +11,6 @@ using System.Web.UI.WebControls;
 
 namespace AjaxControlToolkit
 {
-    public enum AutoSize
-    {
-        None,
-        Fill,
-        Limit
-    }
-
     [ParseChildren(true)]
     [PersistChildren(false)]
     public class Accordion : WebControl, INamingContainer, IPostBackDataHandler
@@ -35,18 +28,6 @@ namespace AjaxControlToolkit
             get { return ViewState["SelectedIndex"] == null ? 0 : (int)ViewState["SelectedIndex"]; }
             set { ViewState["SelectedIndex"] = value; }
         }
-
-        public string HeaderCssClass { get; set; }
-        public string HeaderSelectedCssClass { get; set; }
-        public string ContentCssClass { get; set; }
-
-        // Animation and sizing settings of the toolkit's client script, which this stand-in has not.
-        public AutoSize AutoSize { get; set; }
-        public bool FadeTransitions { get; set; }
-        public int TransitionDuration { get; set; }
-        public int FramesPerSecond { get; set; }
-        public bool RequireOpenedPane { get; set; }
-        public bool SuppressHeaderPostbacks { get; set; }
 
         protected override HtmlTextWriterTag TagKey
         {
@@ -78,11 +59,11 @@ namespace AjaxControlToolkit
             {
                 if (!Panes[i].Visible)
                     continue;
-                Abas.cabecalho(writer, this, i, Panes.Count, i == SelectedIndex, HeaderCssClass, HeaderSelectedCssClass, "");
+                Abas.cabecalho(writer, this, i, Panes.Count, i == SelectedIndex, null, null);
                 writer.RenderBeginTag(HtmlTextWriterTag.Div);
                 Panes[i].renderParte(writer, true);
                 writer.RenderEndTag();
-                Abas.inicioConteudo(writer, this, i, i == SelectedIndex, ContentCssClass);
+                Abas.inicioConteudo(writer, this, i, i == SelectedIndex, null);
                 Panes[i].renderParte(writer, false);
                 writer.RenderEndTag();
             }

@@ -53,11 +53,8 @@ namespace AjaxControlToolkit
         private bool exibir;
 
         public string PopupControlID { get; set; }
-        public string BackgroundCssClass { get; set; }
         public string OkControlID { get; set; }
         public string CancelControlID { get; set; }
-        public string PopupDragHandleControlID { get; set; }
-        public bool DropShadow { get; set; }
 
         public void Show()
         {
@@ -95,8 +92,6 @@ namespace AjaxControlToolkit
         protected override void Render(HtmlTextWriter writer)
         {
             writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
-            if (!string.IsNullOrEmpty(BackgroundCssClass))
-                writer.AddAttribute(HtmlTextWriterAttribute.Class, BackgroundCssClass);
             writer.AddAttribute(HtmlTextWriterAttribute.Style, "position:fixed;left:0;top:0;width:100%;height:100%;z-index:10000;background:rgba(0,0,0,0.4);display:" + (exibir && Enabled ? "block" : "none"));
             writer.RenderBeginTag(HtmlTextWriterTag.Div);
             writer.RenderEndTag();
@@ -118,7 +113,5 @@ namespace AjaxControlToolkit
     public class CalendarExtender : ExtenderControlBase
     {
         public string Format { get; set; }
-        public string PopupButtonID { get; set; }
-        public string CssClass { get; set; }
     }
 }

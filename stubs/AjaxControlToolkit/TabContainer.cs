@@ -1,7 +1,7 @@
 // Stand-in for AjaxControlToolkit's TabContainer and TabPanel (no registry serves the toolkit), in plain HTML.
 // Every tab panel renders, the inactive ones with display:none, so their controls keep their posted values; a
 // header click shows its panel in the browser and writes its index to a hidden field, which the next postback
-// reads into ActiveTabIndex (raising ActiveTabChanged). With AutoPostBack the click posts back at once.
+// reads into ActiveTabIndex.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -15,12 +15,6 @@ namespace AjaxControlToolkit
     [ParseChildren(typeof(TabPanel))]
     public class TabContainer : WebControl, INamingContainer, IPostBackDataHandler
     {
-        private string posta = "";
-
-        public event EventHandler ActiveTabChanged;
-
-        public bool AutoPostBack { get; set; }
-
         public int ActiveTabIndex
         {
             get { return ViewState["ActiveTabIndex"] == null ? 0 : (int)ViewState["ActiveTabIndex"]; }
@@ -46,24 +40,19 @@ namespace AjaxControlToolkit
         public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
         {
             int indice;
-            if (!int.TryParse(postCollection[postDataKey], out indice) || indice == ActiveTabIndex)
-                return false;
-            ActiveTabIndex = indice;
-            return true;
+            if (int.TryParse(postCollection[postDataKey], out indice))
+                ActiveTabIndex = indice;
+            return false;
         }
 
         public void RaisePostDataChangedEvent()
         {
-            if (ActiveTabChanged != null)
-                ActiveTabChanged(this, EventArgs.Empty);
         }
 
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
             Abas.registra(Page);
-            if (AutoPostBack)
-                posta = Page.ClientScript.GetPostBackEventReference(this, "") + ";";
         }
 
         protected override void RenderContents(HtmlTextWriter writer)
@@ -80,7 +69,7 @@ namespace AjaxControlToolkit
                 if (!lista[i].Visible)
                     continue;
                 writer.AddAttribute(HtmlTextWriterAttribute.Href, "#");
-                Abas.cabecalho(writer, this, i, lista.Count, i == ativa, "ajax__tab_tab", "ajax__tab_active", posta);
+                Abas.cabecalho(writer, this, i, lista.Count, i == ativa, "ajax__tab_tab", "ajax__tab_active");
                 writer.RenderBeginTag(HtmlTextWriterTag.A);
                 lista[i].renderCabecalho(writer);
                 writer.RenderEndTag();
@@ -174,13 +163,13 @@ namespace AjaxControlToolkit
             writer.RenderEndTag();
         }
 
-        internal static void cabecalho(HtmlTextWriter writer, Control dono, int i, int n, bool ativo, string classe, string classeAtivo, string posta)
+        internal static void cabecalho(HtmlTextWriter writer, Control dono, int i, int n, bool ativo, string classe, string classeAtivo)
         {
             string css = ativo && !string.IsNullOrEmpty(classeAtivo) ? classeAtivo : classe;
             writer.AddAttribute(HtmlTextWriterAttribute.Id, dono.ClientID + "_cab" + i);
             if (!string.IsNullOrEmpty(css))
                 writer.AddAttribute(HtmlTextWriterAttribute.Class, css);
-            writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "ajaxToolkitMostra('" + dono.ClientID + "'," + i + "," + n + ",'" + classe + "','" + classeAtivo + "');" + posta + "return false;");
+            writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "ajaxToolkitMostra('" + dono.ClientID + "'," + i + "," + n + ",'" + classe + "','" + classeAtivo + "');return false;");
         }
 
         internal static void inicioConteudo(HtmlTextWriter writer, Control dono, int i, bool ativo, string classe)

@@ -34,12 +34,6 @@ namespace SqlServerStandIn
 					r.Add(Tabela(ColunasUsuario, TiposUsuario, l));
 					return Ret(r, l.Count > 0 ? 0 : -1);
 
-				case "aspnet_membership_getuserbyemail":
-					l = b.Q("SELECT u.UserName FROM aspnet_Applications a JOIN aspnet_Users u ON u.ApplicationId = a.ApplicationId JOIN aspnet_Membership m ON m.UserId = u.UserId"
-						+ " WHERE a.LoweredApplicationName = lower(@app) AND ((@email IS NULL AND m.Email IS NULL) OR m.LoweredEmail = lower(@email))", "@app", app, "@email", Arg(a, "@Email"));
-					r.Add(Tabela("UserName", new[] { Nv }, l));
-					return Ret(r, l.Count > 0 ? 0 : 1);
-
 				case "aspnet_membership_getpasswordwithformat":
 					l = b.Q("SELECT m.Password, m.PasswordFormat, m.PasswordSalt, m.FailedPasswordAttemptCount, m.FailedPasswordAnswerAttemptCount, m.IsApproved, m.LastLoginDate, u.LastActivityDate, u.UserId" + DoUsuario, "@app", app, "@user", user);
 					if (l.Count == 0) return Ret(r, 1);
@@ -89,29 +83,8 @@ namespace SqlServerStandIn
 						+ " FailedPasswordAnswerAttemptWindowStart = @d0, LastLockoutDate = @d0 WHERE UserId = @id", "@d0", Data0, "@id", id);
 					return Ret(r, 0);
 
-				case "aspnet_membership_updateuser":
-					id = IdUsuario(b, app, user);
-					if (id == null) return Ret(r, 1);
-					object email = Arg(a, "@Email");
-					if (Bool(a, "@UniqueEmail") && b.Q("SELECT 1 FROM aspnet_Membership WHERE ApplicationId = (SELECT ApplicationId FROM aspnet_Users WHERE UserId = @id) AND UserId <> @id AND LoweredEmail = lower(@e)", "@id", id, "@e", email).Count > 0)
-						return Ret(r, 7);
-					b.X("UPDATE aspnet_Users SET LastActivityDate = @act WHERE UserId = @id", "@act", Arg(a, "@LastActivityDate"), "@id", id);
-					b.X("UPDATE aspnet_Membership SET Email = @e, LoweredEmail = lower(@e), Comment = @c, IsApproved = @ap, LastLoginDate = @log WHERE UserId = @id",
-						"@e", email, "@c", Arg(a, "@Comment"), "@ap", Arg(a, "@IsApproved"), "@log", Arg(a, "@LastLoginDate"), "@id", id);
-					return Ret(r, 0);
-
 				case "aspnet_membership_createuser":
 					return Ret(r, CriarUsuario(b, a, app, user, saidas));
-
-				case "aspnet_membership_getallusers":
-				case "aspnet_membership_findusersbyname":
-					string filtro = nome.EndsWith("findusersbyname", StringComparison.OrdinalIgnoreCase) ? " AND u.LoweredUserName LIKE lower(@m)" : "";
-					string de = " FROM aspnet_Applications a JOIN aspnet_Users u ON u.ApplicationId = a.ApplicationId JOIN aspnet_Membership m ON m.UserId = u.UserId WHERE a.LoweredApplicationName = lower(@app)" + filtro;
-					long tam = Conv.Long(Arg(a, "@PageSize") ?? 0L), pag = Conv.Long(Arg(a, "@PageIndex") ?? 0L);
-					long total = Conv.Long(b.Q("SELECT count(*)" + de, "@app", app, "@m", Arg(a, "@UserNameToMatch"))[0][0]);
-					l = b.Q("SELECT u.UserName, " + ColunasUsuario + de + " ORDER BY u.UserName LIMIT @t OFFSET @o", "@app", app, "@m", Arg(a, "@UserNameToMatch"), "@t", tam, "@o", tam * pag);
-					r.Add(Tabela("UserName, " + ColunasUsuario, new[] { Nv }.Concat(TiposUsuario).ToArray(), l));
-					return Ret(r, (int)total);
 
 				case "aspnet_users_deleteuser":
 					return Ret(r, ApagarUsuario(b, a, app, user, saidas));
@@ -129,27 +102,10 @@ namespace SqlServerStandIn
 					if (papel == null) return Ret(r, 3);
 					return Ret(r, b.Q("SELECT 1 FROM aspnet_UsersInRoles WHERE UserId = @u AND RoleId = @r", "@u", id, "@r", papel).Count > 0 ? 1 : 0);
 
-				case "aspnet_usersinroles_getusersinroles":
-					papel = IdPapel(b, app, Arg(a, "@RoleName"));
-					if (papel == null) return Ret(r, 1);
-					r.Add(Tabela("UserName", new[] { Nv }, b.Q("SELECT u.UserName FROM aspnet_UsersInRoles ur JOIN aspnet_Users u ON u.UserId = ur.UserId WHERE ur.RoleId = @r ORDER BY u.UserName", "@r", papel)));
-					return Ret(r, 0);
-
 				case "aspnet_usersinroles_adduserstoroles":
 				case "aspnet_usersinroles_removeusersfromroles":
 					return Ret(r, Associar(b, a, app, nome.EndsWith("addusersToRoles", StringComparison.OrdinalIgnoreCase), agora));
 
-				case "aspnet_roles_roleexists":
-					return Ret(r, IdPapel(b, app, Arg(a, "@RoleName")) != null ? 1 : 0);
-
-				case "aspnet_roles_createrole":
-					if (IdPapel(b, app, Arg(a, "@RoleName")) != null) return Ret(r, 1);
-					b.X("INSERT INTO aspnet_Roles (ApplicationId, RoleId, RoleName, LoweredRoleName) VALUES (@a, newid(), @n, lower(@n))", "@a", IdAplicacao(b, app, true), "@n", Arg(a, "@RoleName"));
-					return Ret(r, 0);
-
-				case "aspnet_roles_getallroles":
-					r.Add(Tabela("RoleName", new[] { Nv }, b.Q("SELECT r.RoleName FROM aspnet_Roles r JOIN aspnet_Applications a ON a.ApplicationId = r.ApplicationId WHERE a.LoweredApplicationName = lower(@app) ORDER BY r.RoleName", "@app", app)));
-					return Ret(r, 0);
 			}
 			return null;
 		}

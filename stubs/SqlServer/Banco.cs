@@ -25,7 +25,6 @@ namespace SqlServerStandIn
 		public int Comando;                           // DONE CurCmd
 		public int? Retorno;                          // RETURNSTATUS of a procedure
 		public byte Transacao;                        // ENVCHANGE 8 begin, 9 commit, 10 rollback
-		public string NovoBanco;                      // ENVCHANGE 1 (USE)
 	}
 
 	/// <summary>State of one client connection that the database needs.</summary>
@@ -156,20 +155,12 @@ namespace SqlServerStandIn
 
 		void Executar(List<List<Tok>> instrucoes, Dictionary<string, object> pars, Dictionary<string, TipoSql> tipos, Sessao s, List<Resultado> saida)
 		{
-			bool pular = false, ultimoIf = true;
 			foreach (var st in instrucoes)
 			{
 				Instrucao ins = Tradutor.Traduzir(st);
-				if (ins.Tipo == "ELSE") { pular = ultimoIf; continue; }
-				if (pular) { pular = false; continue; }
 				switch (ins.Tipo)
 				{
 					case "NOOP":
-						break;
-					case "IF":
-						var c = Consulta(ins, pars, tipos);
-						ultimoIf = c.Linhas.Count > 0 && Conv.Long(c.Linhas[0][0]) == 1;
-						pular = !ultimoIf;
 						break;
 					case "BEGIN":
 						saida.Add(Iniciar(s));
@@ -179,10 +170,6 @@ namespace SqlServerStandIn
 						break;
 					case "ROLLBACK":
 						saida.Add(Terminar(s, false));
-						break;
-					case "USE":
-						s.Banco = ins.Toks.Count > 1 ? ins.Toks[1].T : s.Banco;
-						saida.Add(new Resultado { NovoBanco = s.Banco });
 						break;
 					case "EXEC":
 						Exec(ins.Toks, pars, s, saida);
@@ -428,18 +415,14 @@ namespace SqlServerStandIn
 					case "CONVERT": return TipoSql.De(Tradutor.Texto(args[0]));
 					case "GETDATE":
 					case "GETUTCDATE":
-					case "SYSDATETIME":
 					case "DATEADD":
 						return TipoSql.DateTime;
 					case "DATEDIFF":
-					case "DATEPART":
 					case "YEAR":
 					case "MONTH":
 					case "DAY":
 					case "LEN":
 					case "CHARINDEX":
-					case "DATALENGTH":
-					case "ISNUMERIC":
 						return TipoSql.Int;
 					case "NEWID": return TipoSql.Guid;
 					case "UPPER":

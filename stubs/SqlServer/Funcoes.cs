@@ -20,12 +20,10 @@ namespace SqlServerStandIn
 		{
 			c.CreateCollation("NOCASE", (a, b) => Cmp.Compare(a.TrimEnd(' '), b.TrimEnd(' '), CompareOptions.IgnoreCase));
 			c.CreateFunction("getdate", () => Datas.Canonica(DateTime.Now));
-			c.CreateFunction("sysdatetime", () => Datas.Canonica(DateTime.Now));
 			c.CreateFunction("getutcdate", () => Datas.Canonica(DateTime.UtcNow));
 			c.CreateFunction("newid", () => Guid.NewGuid().ToString().ToUpperInvariant());
 			c.CreateFunction<string, object, object, object>("dateadd", (p, n, d) => Nulo(n, d) ? null : Datas.Canonica(Somar(p, Conv.Long(n), Dt(d))), true);
 			c.CreateFunction<string, object, object, object>("datediff", (p, a, b) => Nulo(a, b) ? null : (object)Diferenca(p, Dt(a), Dt(b)), true);
-			c.CreateFunction<string, object, object>("datepart", (p, d) => Nulo(d) ? null : (object)Parte(p, Dt(d)), true);
 			c.CreateFunction<object, object>("year", d => Nulo(d) ? null : (object)(long)Dt(d).Year, true);
 			c.CreateFunction<object, object>("month", d => Nulo(d) ? null : (object)(long)Dt(d).Month, true);
 			c.CreateFunction<object, object>("day", d => Nulo(d) ? null : (object)(long)Dt(d).Day, true);
@@ -37,14 +35,11 @@ namespace SqlServerStandIn
 			c.CreateFunction("charindex", (object[] a) => Nulo(a[0], a[1]) ? null : (object)(long)(Conv.Str(a[1]).IndexOf(Conv.Str(a[0]),
 				Math.Min(Conv.Str(a[1]).Length, Math.Max(0, a.Length > 2 ? (int)Conv.Long(a[2]) - 1 : 0)), StringComparison.OrdinalIgnoreCase) + 1), true);
 			c.CreateFunction<object, object>("len", s => Nulo(s) ? null : (object)(long)Conv.Str(s).TrimEnd(' ').Length, true);
-			c.CreateFunction<object, object>("datalength", s => Nulo(s) ? null : (object)(long)(s is byte[] b ? b.Length : Conv.Str(s).Length), true);
 			c.CreateFunction<object, object, object, object>("replace", (s, a, b) => Nulo(s, a, b) ? null : Trocar(Conv.Str(s), Conv.Str(a), Conv.Str(b)), true);
 			c.CreateFunction<object, object>("upper", s => Nulo(s) ? null : Conv.Str(s).ToUpperInvariant(), true);
 			c.CreateFunction<object, object>("lower", s => Nulo(s) ? null : Conv.Str(s).ToLowerInvariant(), true);
-			c.CreateFunction<object, object>("isnumeric", s => (long)(!Nulo(s) && double.TryParse(Conv.Str(s), NumberStyles.Float, CultureInfo.InvariantCulture, out _) ? 1 : 0), true);
 			c.CreateFunction<object, object>("tdate", d => d is string s && Datas.Ler(s) is DateTime x ? Datas.Canonica(x) : d, true);
 			c.CreateFunction<object, string, object>("xmlvalue", (x, p) => Nulo(x) ? null : Xml(Conv.Str(x), "string(" + p + ")"), true);
-			c.CreateFunction<object, string, object>("xmlexist", (x, p) => Nulo(x) ? null : (object)(Xml(Conv.Str(x), "boolean(" + p + ")") == "True" ? 1L : 0L), true);
 			c.CreateFunction<object, object, object>("like", (p, s) => Nulo(p, s) ? null : (object)(Como(Conv.Str(p), null).IsMatch(Conv.Str(s)) ? 1L : 0L), true);
 			c.CreateFunction<object, object, object, object>("like", (p, s, e) => Nulo(p, s) ? null : (object)(Como(Conv.Str(p), Conv.Str(e)).IsMatch(Conv.Str(s)) ? 1L : 0L), true);
 		}
@@ -112,24 +107,6 @@ namespace SqlServerStandIn
 
 		static long Trunc(DateTime d, long unidade) { return d.Ticks - d.Ticks % unidade; }
 
-		static long Parte(string p, DateTime d)
-		{
-			switch (Parte(p))
-			{
-				case "year": return d.Year;
-				case "quarter": return (d.Month - 1) / 3 + 1;
-				case "month": return d.Month;
-				case "dayofyear": return d.DayOfYear;
-				case "week": return (d.DayOfYear + (int)new DateTime(d.Year, 1, 1).DayOfWeek - 1) / 7 + 1;
-				case "weekday": return (int)d.DayOfWeek + 1;
-				case "hour": return d.Hour;
-				case "minute": return d.Minute;
-				case "second": return d.Second;
-				case "millisecond": return d.Millisecond;
-				default: return d.Day;
-			}
-		}
-
 		/// <summary>CAST / CONVERT to a T-SQL type.</summary>
 		public static object Cast(object v, string tipo, long estilo)
 		{
@@ -140,7 +117,7 @@ namespace SqlServerStandIn
 			{
 				case "nvarchar":
 				case "char":
-					string s = PareceData(v) && estilo >= 0 ? Datas.Formatar(Datas.Ler((string)v).Value, estilo) : Conv.Str(v);
+					string s = Conv.Str(v);
 					if (v is double d && !nome.StartsWith("n")) s = d.ToString("0.######", CultureInfo.InvariantCulture);
 					return t.Tam > 0 && s.Length > t.Tam ? s.Substring(0, t.Tam) : s;
 				case "int":

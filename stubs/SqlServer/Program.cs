@@ -3,8 +3,7 @@
 // It also answers SQL Server Browser (SSRP, UDP 1434) for the named instance, so "host\WB" finds the port.
 // At start it creates the database file from db/schema.sql and db/seed.sql, or opens the existing file.
 //
-//   dotnet stubs/SqlServer/bin/Debug/SqlServerStandIn.dll [--db FILE] [--fresh] [--port 1433]
-//       [--schema FILE] [--seed FILE] [--instance WB] [--no-ssrp]
+//   dotnet stubs/SqlServer/bin/Debug/SqlServerStandIn.dll [--db FILE] [--fresh]
 using System;
 using System.IO;
 using System.Net;
@@ -21,29 +20,24 @@ namespace SqlServerStandIn
 			string raiz = Raiz();
 			string db = Path.Combine(raiz, "stubs", "SqlServer", "bin", "jallevio.db");
 			string schema = Path.Combine(raiz, "db", "schema.sql"), seed = Path.Combine(raiz, "db", "seed.sql");
-			string instancia = "WB";
-			int porta = 1433;
-			bool novo = false, ssrp = true;
+			const string instancia = "WB";
+			const int porta = 1433;
+			bool novo = false;
 			for (int i = 0; i < args.Length; i++)
 			{
 				switch (args[i])
 				{
 					case "--db": db = args[++i]; break;
 					case "--fresh": novo = true; break;
-					case "--port": porta = int.Parse(args[++i]); break;
-					case "--schema": schema = args[++i]; break;
-					case "--seed": seed = args[++i]; break;
-					case "--instance": instancia = args[++i]; break;
-					case "--no-ssrp": ssrp = false; break;
 					default:
-						Console.Error.WriteLine("usage: SqlServerStandIn [--db FILE] [--fresh] [--port N] [--schema FILE] [--seed FILE] [--instance NAME] [--no-ssrp]");
+						Console.Error.WriteLine("usage: SqlServerStandIn [--db FILE] [--fresh]");
 						return 2;
 				}
 			}
 			var banco = new Banco(db, novo, new[] { schema, seed });
 			var escuta = new TcpListener(IPAddress.Loopback, porta);
 			escuta.Start();
-			if (ssrp) new Thread(() => Browser(instancia, porta)) { IsBackground = true }.Start();
+			new Thread(() => Browser(instancia, porta)) { IsBackground = true }.Start();
 			Console.WriteLine("SqlServerStandIn ready on 127.0.0.1:" + porta + " (database " + Path.GetFullPath(db) + ")");
 			while (true)
 			{

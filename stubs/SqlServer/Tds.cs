@@ -669,7 +669,6 @@ namespace SqlServerStandIn
 			{
 				if (r.Transacao == 8) w.EnvChange(8, BitConverter.GetBytes(sessao.TransacaoId), new byte[0]);
 				else if (r.Transacao != 0) w.EnvChange(r.Transacao, new byte[0], BitConverter.GetBytes(sessao.TransacaoId));
-				if (r.NovoBanco != null) w.EnvChange(1, r.NovoBanco, bancoLogin);
 				if (r.Retorno != null) { w.ReturnStatus(r.Retorno.Value); continue; }
 				if (r.Colunas != null) w.Linhas(r);
 				w.Done(token, 0x01 | (r.Afetadas >= 0 ? 0x10 : 0), r.Comando, r.Afetadas);

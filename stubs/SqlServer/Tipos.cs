@@ -201,34 +201,12 @@ namespace SqlServerStandIn
 			return d.ToString(d.Millisecond == 0 ? "yyyy-MM-dd HH:mm:ss" : "yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
 		}
 
-		/// <summary>CONVERT(datetime, text, style): 103/3 dd/MM/yyyy, 101/1 MM/dd/yyyy, 112 yyyyMMdd, else as Ler.</summary>
+		/// <summary>CONVERT(datetime, text, style): 103 dd/MM/yyyy, else as Ler.</summary>
 		public static DateTime? Estilo(string s, long estilo)
 		{
-			string[] f = estilo == 103 || estilo == 3 ? new[] { "d/M/yyyy", "d/M/yy", "d/M/yyyy H:mm:ss", "d/M/yyyy H:mm" }
-				: estilo == 104 ? new[] { "d.M.yyyy" } : estilo == 105 ? new[] { "d-M-yyyy" } : null;
-			if (f != null && DateTime.TryParseExact(s.Trim(), f, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime d)) return d;
+			string[] f = { "d/M/yyyy", "d/M/yy", "d/M/yyyy H:mm:ss", "d/M/yyyy H:mm" };
+			if (estilo == 103 && DateTime.TryParseExact(s.Trim(), f, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime d)) return d;
 			return Ler(s);
-		}
-
-		public static string Formatar(DateTime d, long estilo)
-		{
-			string f;
-			switch (estilo)
-			{
-				case 103: f = "dd/MM/yyyy"; break;
-				case 3: f = "dd/MM/yy"; break;
-				case 101: f = "MM/dd/yyyy"; break;
-				case 1: f = "MM/dd/yy"; break;
-				case 104: f = "dd.MM.yyyy"; break;
-				case 105: f = "dd-MM-yyyy"; break;
-				case 108: f = "HH:mm:ss"; break;
-				case 112: f = "yyyyMMdd"; break;
-				case 120: f = "yyyy-MM-dd HH:mm:ss"; break;
-				case 121: f = "yyyy-MM-dd HH:mm:ss.fff"; break;
-				case 23: f = "yyyy-MM-dd"; break;
-				default: f = "MMM d yyyy h:mmtt"; break;
-			}
-			return d.ToString(f, CultureInfo.InvariantCulture);
 		}
 	}
 }

@@ -39,7 +39,7 @@ namespace SqlServerStandIn
 		public List<List<Tok>> Itens;     // top-level select list (T-SQL), for result types
 		public List<string> Alias;        // alias given to each item, or null
 		public Dictionary<string, string> Tabelas = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase); // alias -> table
-		public List<Tok> Toks;            // for EXEC / USE
+		public List<Tok> Toks;            // for EXEC
 	}
 
 	static class Tradutor
@@ -52,8 +52,8 @@ namespace SqlServerStandIn
 			"CREATE", "DROP", "ALTER", "USE", "TRUNCATE", "PRINT", "RETURN", "OPTION" };
 
 		static readonly HashSet<string> Inicios = new HashSet<string>(StringComparer.OrdinalIgnoreCase) {
-			"SELECT", "INSERT", "UPDATE", "DELETE", "SET", "IF", "ELSE", "DECLARE", "CREATE", "DROP", "ALTER", "EXEC", "EXECUTE",
-			"BEGIN", "COMMIT", "ROLLBACK", "USE", "TRUNCATE", "PRINT", "RETURN" };
+			"SELECT", "INSERT", "UPDATE", "DELETE", "SET", "DECLARE", "CREATE", "DROP", "ALTER", "EXEC", "EXECUTE",
+			"BEGIN", "COMMIT", "ROLLBACK", "TRUNCATE", "PRINT", "RETURN" };
 
 		static readonly HashSet<string> Dicas = new HashSet<string>(StringComparer.OrdinalIgnoreCase) {
 			"NOLOCK", "TABLOCK", "TABLOCKX", "UPDLOCK", "ROWLOCK", "HOLDLOCK", "READPAST", "PAGLOCK", "XLOCK", "READUNCOMMITTED",
@@ -240,7 +240,6 @@ namespace SqlServerStandIn
 					else if (x.Is("SET") && p == "UPDATE" && Achar(cur, 0, cur.Count, "SET") < 0) novo = false;
 					else if (p == "BEGIN" && cur.Count == 1 && x.IsAny("TRAN", "TRANSACTION")) novo = false;
 					else if (p == "SET" && cur.Count == 2 && cur[1].Is("TRANSACTION")) novo = false;
-					else if (p == "CREATE" && x.Is("SELECT")) novo = false;
 				}
 				if (novo)
 				{
@@ -248,7 +247,6 @@ namespace SqlServerStandIn
 					cur = new List<Tok>();
 				}
 				cur.Add(x);
-				if (cur.Count == 1 && x.Is("ELSE") && cases == 0) { r.Add(cur); cur = new List<Tok>(); }
 			}
 			if (cur.Count > 0) r.Add(cur);
 			return r;
@@ -270,19 +268,11 @@ namespace SqlServerStandIn
 				case "DECLARE":
 					ins.Tipo = "NOOP";
 					return ins;
-				case "USE":
-					ins.Toks = t;
-					return ins;
 				case "BEGIN":
 					if (t.Count > 1 && t[1].IsAny("TRAN", "TRANSACTION")) return ins;
 					throw new ErroSql(156, "BEGIN ... END blocks are not supported by the stand-in.");
 				case "COMMIT":
 				case "ROLLBACK":
-					return ins;
-				case "ELSE":
-					return ins;
-				case "IF":
-					ins.Sql = "SELECT CASE WHEN " + Texto(Expressoes(t.GetRange(1, t.Count - 1))) + " THEN 1 ELSE 0 END";
 					return ins;
 				case "EXEC":
 				case "EXECUTE":
@@ -309,10 +299,6 @@ namespace SqlServerStandIn
 					if (t.Count > 1 && !t[1].Is("INTO")) t.Insert(1, new Tok(TT.Ident, "INTO"));
 					break;
 				case "SELECT":
-					t = SelectInto(t, ins);
-					break;
-				case "WITH":
-					ins.Tipo = "SELECT";
 					break;
 				default:
 					if (t[0].K == TT.Ident || t[0].K == TT.QIdent)
@@ -509,21 +495,6 @@ namespace SqlServerStandIn
 			return r;
 		}
 
-		/// <summary>SELECT .. INTO #t FROM .. becomes CREATE TEMP TABLE "#t" AS SELECT ..</summary>
-		static List<Tok> SelectInto(List<Tok> t, Instrucao ins)
-		{
-			int a = 1;
-			while (a < t.Count && t[a].IsAny("ALL", "DISTINCT", "TOP")) a = t[a].Is("TOP") ? FimTop(t, a) : a + 1;
-			int i = FimLista(t, a);
-			if (i >= t.Count || !t[i].Is("INTO")) return t;
-			Tok alvo = t[i + 1];
-			t.RemoveRange(i, 2);
-			ins.Tipo = "DDL";
-			var r = Tokens((alvo.T.StartsWith("#") ? "CREATE TEMP TABLE " : "CREATE TABLE ") + alvo.Sql() + " AS");
-			r.AddRange(t);
-			return r;
-		}
-
 		// ---------------------------------------------------------------- DDL
 
 		static readonly HashSet<string> TiposTexto = new HashSet<string>(StringComparer.OrdinalIgnoreCase) {
@@ -538,11 +509,6 @@ namespace SqlServerStandIn
 		static string Ddl(List<Tok> t)
 		{
 			if (t.Count > 2 && t[0].Is("CREATE") && t[1].Is("TABLE")) return CriarTabela(t);
-			if (t.Count > 2 && t[0].Is("ALTER") && t[1].Is("TABLE") && Achar(t, 3, t.Count, "ADD") == 3)
-			{
-				if (t.Count > 4 && t[4].IsAny("CONSTRAINT", "PRIMARY", "FOREIGN", "UNIQUE", "CHECK", "DEFAULT")) return null;
-				return "ALTER TABLE " + t[2].Sql() + " ADD COLUMN " + Coluna(t.GetRange(4, t.Count - 4), null);
-			}
 			var r = new List<Tok>();
 			for (int j = 0; j < t.Count; j++)
 			{
@@ -552,11 +518,6 @@ namespace SqlServerStandIn
 				if (t[j].IsAny("PROCEDURE", "PROC", "FUNCTION", "TRIGGER") && t[0].IsAny("CREATE", "ALTER"))
 					throw new ErroSql(2812, "CREATE " + t[j].Up + " is not supported by the stand-in.");
 				r.Add(t[j]);
-			}
-			if (r.Count > 1 && r[0].Is("CREATE") && r[1].Is("VIEW"))
-			{
-				int a = Achar(r, 2, r.Count, "AS");
-				return Texto(r.Take(a + 1)) + " " + Texto(Expressoes(r.Skip(a + 1).ToList()));
 			}
 			return Texto(r);
 		}
@@ -632,13 +593,7 @@ namespace SqlServerStandIn
 			string decl = args.Count > 0 ? tipo + "_" + string.Join("_", args) : tipo is "int" or "integer" or "real" or "text" or "blob" or "any" ? tipo + "_" : tipo;
 			if (TiposDecimais.Contains(tipo)) decl += "_real";
 			var resto = Restricoes(el.GetRange(j, el.Count - j));
-			int id = resto.FindIndex(x => x.Is("IDENTITY"));
-			if (id >= 0)
-			{
-				resto.RemoveRange(id, Abre(resto, id + 1) ? Par(resto, id + 1) - id + 1 : 1);
-				decl = "INTEGER";
-			}
-			if (TiposData.Contains(tipo) && datas != null) datas.Add(nome);
+			if (TiposData.Contains(tipo)) datas.Add(nome);
 			return nome + " " + decl + (TiposTexto.Contains(tipo) ? " COLLATE NOCASE" : "") + (resto.Count > 0 ? " " + Texto(resto) : "");
 		}
 
@@ -681,7 +636,7 @@ namespace SqlServerStandIn
 					int m = Par(t, j + 1);
 					string f = x.Up;
 					var args = Dividir(t, j + 2, m).Select(g => Funcoes(g, 0, g.Count)).ToList();
-					if (j > 0 && t[j - 1].Is(".") && (f == "VALUE" || f == "EXIST" || f == "QUERY"))
+					if (j > 0 && t[j - 1].Is(".") && (f == "VALUE" || f == "QUERY"))
 					{
 						// xml method: col.value('xpath', 'type')
 						r.RemoveAt(r.Count - 1);
@@ -713,7 +668,7 @@ namespace SqlServerStandIn
 						args[1] = new List<Tok> { new Tok(TT.Str, Texto(tipo)) };
 						f = "tcast";
 					}
-					else if ((f == "DATEADD" || f == "DATEDIFF" || f == "DATEPART" || f == "DATENAME") && args[0].Count == 1 && args[0][0].K == TT.Ident)
+					else if ((f == "DATEADD" || f == "DATEDIFF" || f == "DATENAME") && args[0].Count == 1 && args[0][0].K == TT.Ident)
 						args[0] = new List<Tok> { new Tok(TT.Str, args[0][0].T.ToLowerInvariant()) };
 					else if (f == "ISNULL") f = "ifnull";
 					else if (f == "LEFT" || f == "RIGHT") f = "t" + f.ToLowerInvariant();
