@@ -47,7 +47,7 @@
                     <asp:ListItem Value="apoeit_objeto_seguro">Objeto segurado</asp:ListItem>
                     <asp:ListItem Value="apoe_premio_liquido_orig">Prêmio líquido</asp:ListItem>
                 </asp:DropDownList>
-                <asp:ImageButton ID="ImgSetaCima" runat="server" AlternateText="Decrescente" OnClick="ImgSetaCima_Click" />
+                <asp:ImageButton ID="ImgSetaCima" runat="server" AlternateText="Decrescente" OnClick="ImgSetaCima_Click" Visible="false" />
                 <asp:ImageButton ID="ImgSetaBaixo" runat="server" AlternateText="Crescente" OnClick="ImgSetaBaixo_Click" />
             </asp:Panel>
         </div>

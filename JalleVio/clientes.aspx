@@ -35,7 +35,7 @@
                 <asp:ListItem Value="grucli_descricao">Grupo</asp:ListItem>
                 <asp:ListItem Value="cli_dt_nascimento">Nascimento</asp:ListItem>
             </asp:DropDownList>
-            <asp:ImageButton ID="ImgSetaCima" runat="server" AlternateText="Decrescente" OnClick="ImgSetaCima_Click" />
+            <asp:ImageButton ID="ImgSetaCima" runat="server" AlternateText="Decrescente" OnClick="ImgSetaCima_Click" Visible="false" />
             <asp:ImageButton ID="ImgSetaBaixo" runat="server" AlternateText="Crescente" OnClick="ImgSetaBaixo_Click" />
             <asp:ImageButton ID="ImgBtVisualizar" runat="server" AlternateText="Visualizar" OnClick="ImgBtVisualizar_Click" />
         </asp:Panel>

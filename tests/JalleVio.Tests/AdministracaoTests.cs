@@ -128,7 +128,11 @@ namespace JalleVio.Tests
             var n = Navegador.Entrar();
             n.Get("configuracao.aspx");
             Assert.Contains("btnExecutarWebEmiAuto", n.Html);
-            n.Postar(n.Nome("TxtFax"), "(19) 3232-0909", n.Nome("TxtBairro"), "Cambui", n.Nome("BtSalvar"), "Salvar");
+            string logo = Path.Combine(site.Pasta, "logo9.png");
+            File.WriteAllBytes(logo, new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+            n.PostarArquivo(n.Nome("FuPaginaPrincipal"), logo, n.Nome("TxtFax"), "(19) 3232-0909", n.Nome("TxtBairro"), "Cambui", n.Nome("BtSalvar"), "Salvar");
+            Assert.True(File.Exists(Path.Combine(site.Pasta, "WINBONUS", "Imagens", "Logo", "logo9.png")));
+            Assert.Matches("<img[^>]*ImgLogoPrincipal[^>]*logo9.png", n.Html);
             Assert.Equal("(19) 3232-0909", site.Valor("select fax from controles"));
             Assert.Contains("(19) 3232-0909", n.Html);
             Assert.Contains("CORRETORA TESTE", n.Html);

@@ -79,6 +79,10 @@ namespace JalleVio.Tests
             n.Postar("__EVENTTARGET", "ctl00$ContentPlaceHolder1$Accordion1$GridClientes", "__EVENTARGUMENT", "Page$2");
             Assert.Contains("PAGINADOJV 11", n.Texto());
             Assert.DoesNotContain("PAGINADOJV 10", n.Texto());
+            n.Postar("__EVENTTARGET", Alvo(n, "LbCliente"));
+            Imagem(n, "ImgBtVoltar");
+            Assert.Contains("PAGINADOJV 11", n.Texto());
+            Assert.DoesNotContain("PAGINADOJV 01", n.Texto());
             n.Postar(n.Nome("TxtPesquisaFantasia"), "", n.Nome("TxtPesquisaCPFCNPJ"), "321.654.987-00", n.Nome("Button1"), "Filtrar");
             Assert.Contains("1 Registros", n.Texto());
             Assert.Contains("JOAQUIM JV8 SILVA", n.Texto());

@@ -58,6 +58,9 @@ namespace JalleVio.Tests
         {
             var n = Navegador.Entrar();
             n.Get("Cadastrar.aspx");
+            n.Postar(n.Nome("UserName"), "regra7", n.Nome("Password"), "Rg@2025x", n.Nome("ConfirmPassword"), "Zz@1999cd",
+                n.Nome("Email"), "regra7@localhost", n.Nome("DropDownList1"), "Administrador", n.Nome("StepNextButtonButton"), "Create User");
+            Assert.Null(site.Valor("select UserName from aspnet_Users where LoweredUserName = 'regra7'"));
             n.Postar(n.Nome("UserName"), "regra7", n.Nome("Password"), "Rg@2025x", n.Nome("ConfirmPassword"), "Rg@2025x",
                 n.Nome("Email"), "regra7@localhost", n.Nome("DropDownList1"), "Administrador", n.Nome("StepNextButtonButton"), "Create User");
             Assert.Equal("Administrador", Regra("regra7"));

@@ -46,6 +46,9 @@ namespace JalleVio.Tests
             Assert.EndsWith("/Default.aspx", n.Endereco.AbsolutePath);
             Assert.Contains("Documentos", n.Html);
             Assert.Contains("RelatoriosJalleVio.aspx", n.Html);
+            Assert.Contains("Pesquisar.aspx?pagina=", n.Html);
+            n.Get("naoexiste.aspx");
+            Assert.Contains("ImgErro404", n.Html);
             var anonimo = new Navegador();
             anonimo.Get("Default.aspx");
             Assert.EndsWith("/Login.aspx", anonimo.Endereco.AbsolutePath);
