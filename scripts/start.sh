@@ -31,6 +31,8 @@ worker_processes 1; pid $run/nginx.pid; error_log $run/nginx.log;
 events { worker_connections 256; }
 http {
   access_log off; client_max_body_size 100m; client_body_temp_path $run/nginx;
+  # Mono's HttpResponse names no charset in Content-Type (ASP.NET on IIS says utf-8): pages are UTF-8.
+  charset utf-8;
   fastcgi_temp_path $run/nginx; proxy_temp_path $run/nginx; uwsgi_temp_path $run/nginx; scgi_temp_path $run/nginx;
   server {
     listen 127.0.0.1:$port; root $site;

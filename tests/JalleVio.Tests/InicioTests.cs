@@ -46,7 +46,7 @@ namespace JalleVio.Tests
             Assert.EndsWith("/Default.aspx", n.Endereco.AbsolutePath);
             Assert.Contains("Documentos", n.Html);
             Assert.Contains("RelatoriosJalleVio.aspx", n.Html);
-            Assert.Contains("Pesquisar.aspx?pagina=", n.Html);
+            Assert.Contains("window.location = '/Pesquisar.aspx'", n.Html);
             n.Get("naoexiste.aspx");
             Assert.Contains("ImgErro404", n.Html);
             var anonimo = new Navegador();
