@@ -34,7 +34,7 @@ namespace SqlServerStandIn
 	/// <summary>One statement of a batch, translated.</summary>
 	sealed class Instrucao
 	{
-		public string Tipo;               // SELECT, INSERT, UPDATE, DELETE, DDL, NOOP, BEGIN, COMMIT, ROLLBACK, IF, ELSE, EXEC, USE
+		public string Tipo;               // SELECT, INSERT, UPDATE, DELETE, DDL, NOOP, BEGIN, COMMIT, ROLLBACK, EXEC
 		public string Sql;                // SQLite text
 		public List<List<Tok>> Itens;     // top-level select list (T-SQL), for result types
 		public List<string> Alias;        // alias given to each item, or null
