@@ -6,16 +6,26 @@ using Meldarel.Lib;
 
 /// <summary>
 /// Configuração (uma linha) da mala automática por e-mail e SMS antes da renovação das apólices, na tabela mala_renovacao; como CMalaAutomaticaVencCNH.
+/// CMalaAutomaticaVencParcelas guarda a mesma configuração em outra tabela.
 /// </summary>
 public class CMalaAutomaticaRenovacao
 {
+    private readonly string _tabela, _texto_sms_padrao;
+
     private int _mala_dias_antec;
 
     private string _mala_assunto_email, _mala_caminho_doc, _mala_ultimo_envio, _mala_envio, _mala_total_envio,
                    _mala_enviar_sms, _mala_texto_sms, _mala_ultimo_envio_sms, _mala_total_envio_sms;
 
     public CMalaAutomaticaRenovacao()
+        : this("mala_renovacao", "Cliente #Nome Fantasia da Corretora#, a apolice #numero da apolice# de #Ramo Fantasia# vence dia #DD/MM#. Entre em contato para renovar.")
     {
+    }
+
+    protected CMalaAutomaticaRenovacao(string tabela, string texto_sms_padrao)
+    {
+        _tabela = tabela;
+        _texto_sms_padrao = texto_sms_padrao;
     }
 
     public bool verificaSeExisteLinhaTabelaDeConfiguracao()
@@ -26,7 +36,7 @@ public class CMalaAutomaticaRenovacao
         {
             cn.Open();
 
-            using (SqlCommand cmd = new SqlCommand("select count(*) from mala_renovacao", cn))
+            using (SqlCommand cmd = new SqlCommand("select count(*) from " + _tabela, cn))
             {
                 return (int)cmd.ExecuteScalar() > 0;
             }
@@ -53,12 +63,12 @@ public class CMalaAutomaticaRenovacao
             {
                 if (verificaSeExisteLinhaTabelaDeConfiguracao())
                 {
-                    cmd.CommandText = "update mala_renovacao set mala_dias_antec = @dias_antec, mala_assunto_email = @assunto_email, " +
+                    cmd.CommandText = "update " + _tabela + " set mala_dias_antec = @dias_antec, mala_assunto_email = @assunto_email, " +
                         "mala_caminho_doc = @caminho_doc, mala_envio = @mala_habilitado, mala_enviar_sms = @enviar_sms";
                 }
                 else
                 {
-                    cmd.CommandText = "insert into mala_renovacao (mala_codigo, mala_assunto_email, mala_caminho_doc, mala_envio, " +
+                    cmd.CommandText = "insert into " + _tabela + " (mala_codigo, mala_assunto_email, mala_caminho_doc, mala_envio, " +
                         "mala_dias_antec, mala_enviar_sms, mala_texto_sms) " +
                         "VALUES (1, @assunto_email, @caminho_doc, @mala_habilitado, @dias_antec, @enviar_sms, @texto_sms)";
                 }
@@ -68,7 +78,7 @@ public class CMalaAutomaticaRenovacao
                 cmd.Parameters.AddWithValue("@mala_habilitado", _mala_envio);
                 cmd.Parameters.AddWithValue("@dias_antec", _mala_dias_antec);
                 cmd.Parameters.AddWithValue("@enviar_sms", _mala_enviar_sms);
-                cmd.Parameters.AddWithValue("@texto_sms", "Cliente #Nome Fantasia da Corretora#, a apolice #numero da apolice# de #Ramo Fantasia# vence dia #DD/MM#. Entre em contato para renovar.");
+                cmd.Parameters.AddWithValue("@texto_sms", _texto_sms_padrao);
 
                 cmd.ExecuteNonQuery();
             }
@@ -91,7 +101,7 @@ public class CMalaAutomaticaRenovacao
         {
             cn.Open();
 
-            using (SqlCommand cmd = new SqlCommand("select * from mala_renovacao", cn))
+            using (SqlCommand cmd = new SqlCommand("select * from " + _tabela, cn))
             using (SqlDataReader dr = cmd.ExecuteReader())
             {
                 if (dr.Read())

@@ -4,7 +4,6 @@
 // containers, so Accordion.FindControl reaches the controls in them.
 using System;
 using System.Collections.ObjectModel;
-using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -13,7 +12,7 @@ namespace AjaxControlToolkit
 {
     [ParseChildren(true)]
     [PersistChildren(false)]
-    public class Accordion : WebControl, INamingContainer, IPostBackDataHandler
+    public class Accordion : Abas
     {
         private AccordionPaneCollection panes;
 
@@ -25,45 +24,22 @@ namespace AjaxControlToolkit
 
         public int SelectedIndex
         {
-            get { return ViewState["SelectedIndex"] == null ? 0 : (int)ViewState["SelectedIndex"]; }
-            set { ViewState["SelectedIndex"] = value; }
-        }
-
-        protected override HtmlTextWriterTag TagKey
-        {
-            get { return HtmlTextWriterTag.Div; }
-        }
-
-        public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
-        {
-            int indice;
-            if (int.TryParse(postCollection[postDataKey], out indice))
-                SelectedIndex = indice;
-            return false;
-        }
-
-        public void RaisePostDataChangedEvent()
-        {
-        }
-
-        protected override void OnPreRender(EventArgs e)
-        {
-            base.OnPreRender(e);
-            Abas.registra(Page);
+            get { return Indice; }
+            set { Indice = value; }
         }
 
         protected override void RenderContents(HtmlTextWriter writer)
         {
-            Abas.campoIndice(writer, this, SelectedIndex);
+            campoIndice(writer, SelectedIndex);
             for (int i = 0; i < Panes.Count; i++)
             {
                 if (!Panes[i].Visible)
                     continue;
-                Abas.cabecalho(writer, this, i, Panes.Count, i == SelectedIndex, null, null);
+                cabecalho(writer, i, Panes.Count, i == SelectedIndex, null, null);
                 writer.RenderBeginTag(HtmlTextWriterTag.Div);
                 Panes[i].renderParte(writer, true);
                 writer.RenderEndTag();
-                Abas.inicioConteudo(writer, this, i, i == SelectedIndex, null);
+                inicioConteudo(writer, i, i == SelectedIndex, null);
                 Panes[i].renderParte(writer, false);
                 writer.RenderEndTag();
             }

@@ -13,12 +13,12 @@ using System.Web.UI.WebControls;
 namespace AjaxControlToolkit
 {
     [ParseChildren(typeof(TabPanel))]
-    public class TabContainer : WebControl, INamingContainer, IPostBackDataHandler
+    public class TabContainer : Abas
     {
         public int ActiveTabIndex
         {
-            get { return ViewState["ActiveTabIndex"] == null ? 0 : (int)ViewState["ActiveTabIndex"]; }
-            set { ViewState["ActiveTabIndex"] = value; }
+            get { return Indice; }
+            set { Indice = value; }
         }
 
         public TabPanel ActiveTab
@@ -27,32 +27,9 @@ namespace AjaxControlToolkit
             set { ActiveTabIndex = abas().IndexOf(value); }
         }
 
-        protected override HtmlTextWriterTag TagKey
-        {
-            get { return HtmlTextWriterTag.Div; }
-        }
-
         private List<TabPanel> abas()
         {
             return Controls.OfType<TabPanel>().ToList();
-        }
-
-        public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
-        {
-            int indice;
-            if (int.TryParse(postCollection[postDataKey], out indice))
-                ActiveTabIndex = indice;
-            return false;
-        }
-
-        public void RaisePostDataChangedEvent()
-        {
-        }
-
-        protected override void OnPreRender(EventArgs e)
-        {
-            base.OnPreRender(e);
-            Abas.registra(Page);
         }
 
         protected override void RenderContents(HtmlTextWriter writer)
@@ -61,7 +38,7 @@ namespace AjaxControlToolkit
             int ativa = ActiveTabIndex;
             if (ativa < 0 || ativa >= lista.Count || !lista[ativa].Visible)
                 ativa = lista.FindIndex(a => a.Visible);
-            Abas.campoIndice(writer, this, ativa);
+            campoIndice(writer, ativa);
             writer.AddAttribute(HtmlTextWriterAttribute.Class, "ajax__tab_header");
             writer.RenderBeginTag(HtmlTextWriterTag.Div);
             for (int i = 0; i < lista.Count; i++)
@@ -69,7 +46,7 @@ namespace AjaxControlToolkit
                 if (!lista[i].Visible)
                     continue;
                 writer.AddAttribute(HtmlTextWriterAttribute.Href, "#");
-                Abas.cabecalho(writer, this, i, lista.Count, i == ativa, "ajax__tab_tab", "ajax__tab_active");
+                cabecalho(writer, i, lista.Count, i == ativa, "ajax__tab_tab", "ajax__tab_active");
                 writer.RenderBeginTag(HtmlTextWriterTag.A);
                 lista[i].renderCabecalho(writer);
                 writer.RenderEndTag();
@@ -80,7 +57,7 @@ namespace AjaxControlToolkit
             {
                 if (!lista[i].Visible)
                     continue;
-                Abas.inicioConteudo(writer, this, i, i == ativa, "ajax__tab_body");
+                inicioConteudo(writer, i, i == ativa, "ajax__tab_body");
                 lista[i].RenderControl(writer);
                 writer.RenderEndTag();
             }
@@ -139,42 +116,71 @@ namespace AjaxControlToolkit
         }
     }
 
-    // The HTML and the one client function that TabContainer and Accordion share.
-    internal static class Abas
+    // What TabContainer and Accordion share: the index of the shown part, kept in view state and posted back in a
+    // hidden field, the one client function that shows a part, and the HTML of headers and parts.
+    public abstract class Abas : WebControl, INamingContainer, IPostBackDataHandler
     {
         private const string SCRIPT = "function ajaxToolkitMostra(id,i,n,c1,c2){document.getElementById(id+'_indice').value=i;" +
             "for(var k=0;k<n;k++){var p=document.getElementById(id+'_'+k);if(p)p.style.display=k==i?'':'none';" +
             "var h=document.getElementById(id+'_cab'+k);if(h&&c2)h.className=k==i?c2:c1;}return false;}";
 
-        internal static void registra(Page pagina)
+        internal Abas()
         {
+        }
+
+        protected int Indice
+        {
+            get { return ViewState["Indice"] == null ? 0 : (int)ViewState["Indice"]; }
+            set { ViewState["Indice"] = value; }
+        }
+
+        protected override HtmlTextWriterTag TagKey
+        {
+            get { return HtmlTextWriterTag.Div; }
+        }
+
+        public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
+        {
+            int indice;
+            if (int.TryParse(postCollection[postDataKey], out indice))
+                Indice = indice;
+            return false;
+        }
+
+        public void RaisePostDataChangedEvent()
+        {
+        }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
             // Through ScriptManager, so that an UpdatePanel's partial postback also carries it.
-            ScriptManager.RegisterClientScriptBlock(pagina, typeof(Abas), "mostra", SCRIPT, true);
+            ScriptManager.RegisterClientScriptBlock(Page, typeof(Abas), "mostra", SCRIPT, true);
         }
 
         // The hidden field is named after the control, so the postback hands its value to LoadPostData.
-        internal static void campoIndice(HtmlTextWriter writer, Control dono, int indice)
+        protected void campoIndice(HtmlTextWriter writer, int indice)
         {
             writer.AddAttribute(HtmlTextWriterAttribute.Type, "hidden");
-            writer.AddAttribute(HtmlTextWriterAttribute.Name, dono.UniqueID);
-            writer.AddAttribute(HtmlTextWriterAttribute.Id, dono.ClientID + "_indice");
+            writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+            writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_indice");
             writer.AddAttribute(HtmlTextWriterAttribute.Value, indice.ToString());
             writer.RenderBeginTag(HtmlTextWriterTag.Input);
             writer.RenderEndTag();
         }
 
-        internal static void cabecalho(HtmlTextWriter writer, Control dono, int i, int n, bool ativo, string classe, string classeAtivo)
+        protected void cabecalho(HtmlTextWriter writer, int i, int n, bool ativo, string classe, string classeAtivo)
         {
             string css = ativo && !string.IsNullOrEmpty(classeAtivo) ? classeAtivo : classe;
-            writer.AddAttribute(HtmlTextWriterAttribute.Id, dono.ClientID + "_cab" + i);
+            writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_cab" + i);
             if (!string.IsNullOrEmpty(css))
                 writer.AddAttribute(HtmlTextWriterAttribute.Class, css);
-            writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "ajaxToolkitMostra('" + dono.ClientID + "'," + i + "," + n + ",'" + classe + "','" + classeAtivo + "');return false;");
+            writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "ajaxToolkitMostra('" + ClientID + "'," + i + "," + n + ",'" + classe + "','" + classeAtivo + "');return false;");
         }
 
-        internal static void inicioConteudo(HtmlTextWriter writer, Control dono, int i, bool ativo, string classe)
+        protected void inicioConteudo(HtmlTextWriter writer, int i, bool ativo, string classe)
         {
-            writer.AddAttribute(HtmlTextWriterAttribute.Id, dono.ClientID + "_" + i);
+            writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_" + i);
             if (!string.IsNullOrEmpty(classe))
                 writer.AddAttribute(HtmlTextWriterAttribute.Class, classe);
             if (!ativo)

@@ -51,15 +51,10 @@ namespace SqlServerStandIn
 
 				case "aspnet_membership_getpassword":
 				case "aspnet_membership_resetpassword":
+					// No password answer: the site's membership requires no question and answer.
 					l = b.Q("SELECT u.UserId, m.IsLockedOut, m.PasswordAnswer, m.Password, m.PasswordFormat" + DoUsuario, "@app", app, "@user", user);
 					if (l.Count == 0) return Ret(r, 1);
 					if (Conv.Bool(l[0][1])) return Ret(r, 99);
-					object resposta = Arg(a, "@PasswordAnswer");
-					if (resposta != null && !string.Equals(Conv.Str(l[0][2]), (string)resposta, StringComparison.OrdinalIgnoreCase))
-					{
-						RespostaErrada(b, l[0][0], a, agora);
-						return Ret(r, 3);
-					}
 					if (nome.EndsWith("getpassword", StringComparison.OrdinalIgnoreCase))
 					{
 						r.Add(Tabela("Password, PasswordFormat", new[] { Nv, Int }, new List<object[]> { new[] { l[0][3], l[0][4] } }));
@@ -211,17 +206,6 @@ namespace SqlServerStandIn
 				b.X("UPDATE aspnet_Membership SET LastLoginDate = @d WHERE UserId = @id", "@d", Arg(a, "@LastLoginDate"), "@id", id);
 			}
 			return 0;
-		}
-
-		static void RespostaErrada(Banco b, object id, Dictionary<string, object> a, object agora)
-		{
-			var l = b.Q("SELECT FailedPasswordAnswerAttemptCount, FailedPasswordAnswerAttemptWindowStart FROM aspnet_Membership WHERE UserId = @id", "@id", id);
-			DateTime inicio = Conv.Data(l[0][1]) ?? new DateTime(1754, 1, 1);
-			DateTime now = (DateTime?)Arg(a, "@CurrentTimeUtc") ?? DateTime.UtcNow;
-			long n = now > inicio.AddMinutes(Conv.Long(Arg(a, "@PasswordAttemptWindow") ?? 10)) ? 1 : Conv.Long(l[0][0]) + 1;
-			bool bloquear = n >= Conv.Long(Arg(a, "@MaxInvalidPasswordAttempts") ?? 5);
-			b.X("UPDATE aspnet_Membership SET FailedPasswordAnswerAttemptCount = @n, FailedPasswordAnswerAttemptWindowStart = @now, IsLockedOut = @b, LastLockoutDate = CASE WHEN @b = 1 THEN @now ELSE LastLockoutDate END WHERE UserId = @id",
-				"@n", n, "@now", agora, "@b", bloquear, "@id", id);
 		}
 
 		static int ApagarUsuario(Banco b, Dictionary<string, object> a, object app, object user, Dictionary<string, object> saidas)
