@@ -1,3 +1,5 @@
+using System;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace JalleVio.Tests
@@ -47,6 +49,19 @@ namespace JalleVio.Tests
             Assert.Contains("Documentos", n.Html);
             Assert.Contains("RelatoriosJalleVio.aspx", n.Html);
             Assert.Contains("window.location = '/Pesquisar.aspx'", n.Html);
+            // The menu's icons: the master's stylesheets and the icon font that each one loads are served.
+            var folhas = Regex.Matches(n.Html, "<link href=\"([^\"]*)\" rel=\"stylesheet\"");
+            Assert.Equal(2, folhas.Count);
+            foreach (Match folha in folhas)
+            {
+                var css = new Uri(n.Endereco, folha.Groups[1].Value);
+                var arquivo = new Navegador();
+                arquivo.Get(css.PathAndQuery);
+                Assert.Equal(200, arquivo.Status);
+                arquivo.Get(new Uri(css, Regex.Match(arquivo.Html, "url\\('?([^')]*\\.woff2[^')]*)").Groups[1].Value).PathAndQuery);
+                Assert.Equal(200, arquivo.Status);
+                Assert.StartsWith("wOF2", arquivo.Html);
+            }
             n.Get("naoexiste.aspx");
             Assert.Contains("ImgErro404", n.Html);
             var anonimo = new Navegador();

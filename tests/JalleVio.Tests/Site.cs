@@ -145,6 +145,7 @@ namespace JalleVio.Tests
         public string TipoConteudo { get; private set; }
         public byte[] Bytes { get; private set; }
         public string Destino { get; private set; }
+        public int Status { get; private set; }
 
         // Signs a seeded user in, behind the licence check (EntrarTeste.axd).
         public static Navegador Entrar(string usuario = "admin")
@@ -269,6 +270,7 @@ namespace JalleVio.Tests
                 Endereco = resp.ResponseUri;
                 Destino = resp.Headers["Location"];
                 TipoConteudo = resp.ContentType;
+                Status = (int)resp.StatusCode;
                 Html = Encoding.UTF8.GetString(Bytes);
                 if ((int)resp.StatusCode >= 500) throw new Exception("HTTP " + (int)resp.StatusCode + " em " + Endereco + ":\n" + Texto());
                 return Html;
