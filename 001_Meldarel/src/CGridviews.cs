@@ -99,7 +99,7 @@ public class CGridviews : CDAO
             if (d7 == "2") { sql1 = sql1 + " and (cli_fantasia like '%' + @t7 + '%')"; }
         }
 
-        string sqlnovo = sql1.Remove(0, 4);
+        string sqlnovo = sql1.Length > 0 ? sql1.Remove(0, 4) : "1=1";
 
         string sql = "select top 10 cliente, cli_fantasia 'Fantasia ▲' from clientes WHERE cliente not in " +
         "(SELECT TOP " + num + " cliente FROM clientes where " + sqlnovo + " order by " + radio + ") " + sql1;
@@ -327,7 +327,7 @@ public class CGridviews : CDAO
             if (d7 == "2") { sql1 = sql1 + " and (cli_fantasia like '%' + @t7 + '%')"; }
         }
 
-        string sqlnovo = sql1.Remove(0, 4);
+        string sqlnovo = sql1.Length > 0 ? sql1.Remove(0, 4) : "1=1";
 
         string sql = "select top 10 cliente, cli_fantasia 'Fantasia' from clientes WHERE cliente not in " +
         "(SELECT TOP " + num2 + " cliente FROM clientes where " + sqlnovo + " order by " + radio + ") " + sql1;
