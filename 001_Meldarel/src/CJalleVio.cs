@@ -102,6 +102,7 @@ public class CJalleVio
             }
             catch
             { }
+            throw;
         }
     }
 
