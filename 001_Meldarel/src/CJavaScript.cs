@@ -59,16 +59,16 @@ public class CJavaScript
         sb.Append("document.getElementById('" + t1.ClientID + "').style.visibility='hidden';");
         sb.Append("document.getElementById('" + i4.ClientID + "').style.visibility='hidden';");
         // The preset text is written while t1 is hidden, so the user never sees it.
-        sb.Append("document.getElementById('" + t1.ClientID + "').innerText='01/01/2000';");
-        sb.Append("document.getElementById('" + t2.ClientID + "').innerText='';");
+        sb.Append("document.getElementById('" + t1.ClientID + "').value='01/01/2000';");
+        sb.Append("document.getElementById('" + t2.ClientID + "').value='';");
         sb.Append("} ");
         sb.Append("    else{ ");
         sb.Append("document.getElementById('" + l1.ClientID + "').style.visibility='visible';"); 
         sb.Append("document.getElementById('" + l8.ClientID + "').innerText='Vencimento:';");
         sb.Append("document.getElementById('" + t1.ClientID + "').style.visibility='visible';");
         sb.Append("document.getElementById('" + i4.ClientID + "').style.visibility='visible';");
-        sb.Append("document.getElementById('" + t1.ClientID + "').innerText='';");
-        sb.Append("document.getElementById('" + t2.ClientID + "').innerText='';");
+        sb.Append("document.getElementById('" + t1.ClientID + "').value='';");
+        sb.Append("document.getElementById('" + t2.ClientID + "').value='';");
         sb.Append("}  ");
         sb.AppendLine("}");                
         rels.ClientScript.RegisterClientScriptBlock(this.GetType(), "Target", sb.ToString(), true);
@@ -183,9 +183,8 @@ public class CJavaScript
         sb2.AppendLine("function readlist2(){");
         sb2.Append("var Control=document.getElementById('" + d1.ClientID + "');");
         sb2.Append("var NestedLabels;");
-        // d1 is a DropDownList, so its option elements are not inputs. The indexed checks below
-        // depend on what this collection holds.
-        sb2.Append("NestedLabels = Control.getElementsByTagName('input');");
+        // d1 is a DropDownList, so the indexed checks below read its option elements.
+        sb2.Append("NestedLabels = Control.getElementsByTagName('option');");
         sb2.Append("var Control2=document.getElementById('" + chk.ClientID + "');"); 
         sb2.Append("NestedLabels2 = Control2.getElementsByTagName('input');");
         sb2.Append("NestedLabels3 = Control2.getElementsByTagName('label');");
