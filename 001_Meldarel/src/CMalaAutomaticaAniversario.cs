@@ -117,7 +117,7 @@ public class CMalaAutomaticaAniversario
         }
         catch
         {
-
+            throw;
         }
         finally
         {
