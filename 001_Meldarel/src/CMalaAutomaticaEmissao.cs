@@ -103,6 +103,7 @@ public class CMalaAutomaticaEmissao
         }
         catch
         {
+            throw;
         }
         finally
         {
