@@ -22,7 +22,7 @@ public class CMalaAutomaticaVencCNH
 	}
 
     /// <summary>
-    /// Opens its own connection. Unlike the other methods, it lets database errors reach the
+    /// Opens its own connection. Unlike buscaConfiguracao, it lets database errors reach the
     /// caller.
     /// </summary>
     public bool verificaSeExisteLinhaTabelaDeConfiguracao()
@@ -100,7 +100,7 @@ public class CMalaAutomaticaVencCNH
                     cmd.Parameters.Add(Constantes.CWB.paramWB_MALA_VENCCNH_MALA_CAMINHO_DOC).Value = _mala_caminho_doc;
                     cmd.Parameters.AddWithValue("@mala_habilitado", _mala_envio);
                     // The number of days before expiry is bound as an int. Null string fields
-                    // would fail in AddWithValue and be swallowed by the outer catch, so nothing
+                    // make the command fail, and the error is passed on to the caller, so nothing
                     // is saved.
                     cmd.Parameters.Add(Constantes.CWB.paramWB_MALA_VENCCNH_MALA_DIAS_ANTEC).Value = _mala_dias_antec;
                     cmd.Parameters.AddWithValue("@enviar_sms", _mala_enviar_sms);
@@ -121,6 +121,7 @@ public class CMalaAutomaticaVencCNH
         }
         catch
         {
+            throw;
         }
         finally
         {
