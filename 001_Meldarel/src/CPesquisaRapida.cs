@@ -125,9 +125,9 @@ public class CPesquisaRapida
             while (drReader.Read())
             {
                 // The SQL WHERE only decides which records come back. These in-memory checks
-                // decide which grid rows each record adds and with which label. They compare
-                // without removing separators and in upper case, so a record the query matched can
-                // still add no row here.
+                // decide which grid rows each record adds and with which label. They compare in
+                // upper case and remove only the CPF/CNPJ separators, so a record the query matched
+                // can still add no row here.
                 if (drReader["cli_fantasia"].ToString().ToUpper().Contains(argTextoPesquisa.ToUpper()))
                 {
                     dtPesquisa.Rows.Add(new string[] {
@@ -151,10 +151,9 @@ public class CPesquisaRapida
                     });
                 }
 
-                // Only hyphens are removed from the CPF before comparing. A stored CPF that still
-                // holds dots will not match dot-free search text here, even though the SQL side
-                // matched it.
-                if (drReader["cli_fis_cpf"].ToString().Replace("-", "").ToUpper()
+                // Hyphens and dots are removed from the CPF before comparing, so a stored CPF with
+                // punctuation matches the separator-free search text as on the SQL side.
+                if (drReader["cli_fis_cpf"].ToString().Replace("-", "").Replace(".", "").ToUpper()
                     .Contains(argTextoPesquisa.ToUpper()))
                 {
                     dtPesquisa.Rows.Add(new string[] {
@@ -166,7 +165,7 @@ public class CPesquisaRapida
                         "CPF do Cliente"
                     });
                 }
-                else if (drReader["cli_jur_cgc"].ToString().Replace("-", "").Replace("/", "").ToUpper()
+                else if (drReader["cli_jur_cgc"].ToString().Replace("-", "").Replace("/", "").Replace(".", "").ToUpper()
                     .Contains(argTextoPesquisa.ToUpper()))
                 {
                     dtPesquisa.Rows.Add(new string[] {
@@ -513,6 +512,8 @@ public class CPesquisaRapida
                                         " or " +
                                         cTelveTro.UIC_Tira_Separadores("campo_00015", caracteresParaRemocao) + " like @texto" +
                                     ") " +
+                                    classeCritica.getCriticaApolice("ae", "ae", "ae", "ae", "ae", "ae") +
+                                    " and ae.apoe_vigencia_ate >= getDate() " +
                                     "UNION ALL " +
                                     "SELECT ae.apoe_num_proposta, ae.apoe_num_apolice, ae.apoe_tipo_documento, cli_fantasia, campo_00010, campo_00015 " +
                                     "FROM clientes cli INNER JOIN " +
@@ -577,7 +578,7 @@ public class CPesquisaRapida
             //========================================================
             local = "";
             // This follows the same two-branch rule as the vehicle section, applied to the insured
-            // object of each item. The trailing filters again apply only to the second SELECT.
+            // object of each item. The trailing validity filter applies only to the second SELECT.
             SqlCm.CommandText = "SELECT ae.apoe_num_proposta, ae.apoe_num_apolice, ae.apoe_tipo_documento, cli_fantasia, aei.apoeit_objeto_seguro " +
                                     "FROM apolices_elem ae, " +
                                         "apolices_elem ae1, " +
@@ -593,6 +594,7 @@ public class CPesquisaRapida
                                         "(select apoe_num_proposta from apolices_elem ae where ae.apoe_tipo_documento = 'A') " +
                                     "AND ae.apoe_cancelada = 'N' " +
                                     "AND " + cTelveTro.UIC_Tira_Separadores("aei.apoeit_objeto_seguro", caracteresParaRemocao) + " like @texto " +
+                                    classeCritica.getCriticaApolice("ae", "ae", "ae", "ae", "ae", "ae") + " " +
                                     "UNION ALL " +
                                     "SELECT ae.apoe_num_proposta, ae.apoe_num_apolice, ae.apoe_tipo_documento, cli_fantasia, aei.apoeit_objeto_seguro " +
                                     "FROM clientes cli INNER JOIN " +
