@@ -224,6 +224,7 @@ public class CSelecionaComModal : System.Web.UI.Page
         // The SQL to run is kept in Session, so later paging postbacks reuse the same query.
         // Opening the picker this way resets it to the unfiltered list.
         Session["sql_selecionaComModal"] = this.sql_padrao + this.order_by;
+        Session.Remove("auxListaSelecionados");
         this.exibirSelecionaModal();
         this.panel.Visible = true;
     }
@@ -291,9 +292,8 @@ public class CSelecionaComModal : System.Web.UI.Page
                 {
                     listaSelecionados = (ArrayList)Session["listaCorretoresSelecionados"];
                 }
-                // Throws if the saved list was never stored. The catch below turns that into a
-                // generic message.
-                if (listaSelecionados.Count > 0)
+                // A saved list that was never stored leaves every box unticked.
+                if (listaSelecionados != null && listaSelecionados.Count > 0)
                 {
                     foreach (GridViewRow row in grid.Rows)
                     {
@@ -302,9 +302,12 @@ public class CSelecionaComModal : System.Web.UI.Page
                     }
                 }
 
-                // The undo copy holds the same ArrayList object as the working list, so later
-                // Add/Remove calls on it also change what Cancel restores.
-                Session["auxListaSelecionados"] = listaSelecionados;
+                // The undo copy is a separate ArrayList taken once per opening, so later
+                // Add/Remove calls on the working list do not change what Cancel restores.
+                if (Session["auxListaSelecionados"] == null)
+                {
+                    Session["auxListaSelecionados"] = listaSelecionados == null ? null : new ArrayList(listaSelecionados);
+                }
                 Session["listaSelecionados"] = listaSelecionados;
             }
         }
