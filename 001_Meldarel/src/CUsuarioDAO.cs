@@ -448,7 +448,11 @@ public class CUsuarioDAO : CDAO, IRelatorioPlanilhaContexto, ICadastro
         }
         catch
         {
-            transacao.Rollback();
+            if (transacao != null)
+            {
+                transacao.Rollback();
+            }
+            throw;
         }
         finally
         {
@@ -611,6 +615,8 @@ public class CUsuarioDAO : CDAO, IRelatorioPlanilhaContexto, ICadastro
             {
                 throw new Exception(ex.Message);
             }
+
+            throw;
         }
         finally
         {
@@ -663,7 +669,10 @@ public class CUsuarioDAO : CDAO, IRelatorioPlanilhaContexto, ICadastro
                 cmd.Dispose();
             }
         }
-        catch { }
+        catch
+        {
+            return null;
+        }
         finally
         {
             if (con.State == System.Data.ConnectionState.Open)
@@ -877,7 +886,11 @@ public class CUsuarioDAO : CDAO, IRelatorioPlanilhaContexto, ICadastro
         }
         catch
         {
-            transacao.Rollback();
+            if (transacao != null)
+            {
+                transacao.Rollback();
+            }
+            throw;
         }
         finally
         {
@@ -1013,6 +1026,7 @@ public class CUsuarioDAO : CDAO, IRelatorioPlanilhaContexto, ICadastro
 
     public bool verificaUsuarioTemAcessoPagina(string pagina)
     {
+        _tipo_acesso = null;
         SqlConnection con = new SqlConnection(System.Web.HttpContext.Current.Application["CS"].ToString());
 
         try
@@ -1061,6 +1075,7 @@ public class CUsuarioDAO : CDAO, IRelatorioPlanilhaContexto, ICadastro
     /// </summary>
     public bool verificaTemAcessoPaginaClientes()
     {
+        _tipo_acesso = null;
         SqlConnection con = new SqlConnection(System.Web.HttpContext.Current.Application["CS"].ToString());
 
         try
@@ -1086,7 +1101,7 @@ public class CUsuarioDAO : CDAO, IRelatorioPlanilhaContexto, ICadastro
             }
         }
 
-        if (_tipo_acesso == "N")
+        if (_tipo_acesso != "T" && _tipo_acesso != "E")
         {
             return false;
         }
