@@ -1,3 +1,4 @@
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -12,9 +13,9 @@ public class CExibeTreeView : Page
     {
         // Master and both controls must exist, or the casts and member calls throw; numero_tree is
         // not used.
-        TreeView objTree = (TreeView)this.Page.Master.FindControl("TreeView02");
+        TreeView objTree = (TreeView)((Page)HttpContext.Current.Handler).Master.FindControl("TreeView02");
         objTree.Visible = true;
-        Label objLblTextoMenu = (Label)this.Page.Master.FindControl("LblTextoMenu");
+        Label objLblTextoMenu = (Label)((Page)HttpContext.Current.Handler).Master.FindControl("LblTextoMenu");
         objLblTextoMenu.Text = nome;
         objLblTextoMenu.Visible = true;
     }
