@@ -91,7 +91,7 @@ public partial class ExibicaoRelatorio : System.Web.UI.Page
                 string len = Response.Headers["content-disposition"];
                 if (!string.IsNullOrEmpty(len))
                 {
-                    string token = "filename=rassdk://";
+                    string token = "filename=";
                     int pos1 = len.IndexOf(token, StringComparison.CurrentCultureIgnoreCase);
                     if (pos1 >= 0)
                     {
