@@ -53,7 +53,9 @@ public partial class Alterar : System.Web.UI.Page
 
     protected void Button1_Click(object sender, EventArgs e)
     {
-        Roles.RemoveUserFromRoles(DropDownList1.SelectedItem.Text.ToString(), Roles.GetRolesForUser(DropDownList1.SelectedItem.Text.ToString()));
+        string[] rolesAtuais = Roles.GetRolesForUser(DropDownList1.SelectedItem.Text.ToString());
+        if (rolesAtuais.Length > 0)
+            Roles.RemoveUserFromRoles(DropDownList1.SelectedItem.Text.ToString(), rolesAtuais);
 
         Roles.AddUserToRole(DropDownList1.SelectedItem.Text.ToString(), DropDownList2.SelectedItem.Text.ToString());
 
@@ -70,7 +72,8 @@ public partial class Alterar : System.Web.UI.Page
 
         DropDownList2.Items.FindByText(role).Selected = false;
 
-        DropDownList2.Items.FindByText(_role[0]).Selected = true;
+        if (_role.Length > 0)
+            DropDownList2.Items.FindByText(_role[0]).Selected = true;
 
 
 
