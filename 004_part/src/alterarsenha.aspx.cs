@@ -64,7 +64,23 @@ public partial class alterarsenha : System.Web.UI.Page
                     String user = Session["unome"].ToString();
                     MembershipUser usuario = Membership.GetUser(user);
                     String randPass = usuario.ResetPassword();
-                    usuario.ChangePassword(randPass, vTxtSenhaNova_Text);
+                    bool alterou;
+                    try
+                    {
+                        alterou = usuario.ChangePassword(randPass, vTxtSenhaNova_Text);
+                    }
+                    catch (ArgumentException)
+                    {
+                        alterou = false;
+                    }
+                    if (!alterou)
+                    {
+                        usuario.ChangePassword(randPass, vTxtSenhaAntiga_Text);
+                        LblErro.Text = "Senha nao atende as regras de senha do sistema";
+                        LblErro.Visible = true;
+                        LblInforma.Visible = false;
+                        return;
+                    }
 
                     compara.setSenhaUsuarioWinbonus(vTxtSenhaNova_Text, Session["unome"].ToString(), true);
 
