@@ -262,6 +262,8 @@ public partial class apolices : System.Web.UI.Page {
             ViewState["filtro"] = 2;
             ViewState["fantasia"] = vTxtPesquisaFantasia2_Text;
             ViewState["cnpj"] = vTxtPesquisaCPFCNPJ2_Text;
+            ViewState["status"] = vDropPesquisaStatus_SelectedValue;
+            ViewState["corretor"] = vTxtPesquisaCorretor_Text;
 
             obj_grid.sql = getQueryFiltroApolice();
             obj_grid.adicionaWHEREsql(TxtPesquisaCPFCNPJ2, "cli_fis_cpf", "cli_jur_cgc");
