@@ -537,6 +537,7 @@ public partial class ConfiguracaoMalaAutomatica : System.Web.UI.Page
         bool mala_emissao_configurada = false;
         bool mala_venc_cnh_configurada = false;
         bool mala_venc_parcelas_configurada = false;
+        int dias;
 
         // Hides the messages from the previous postback before validating, so only errors from
         // this submit are shown.
@@ -647,7 +648,7 @@ public partial class ConfiguracaoMalaAutomatica : System.Web.UI.Page
         #endregion
 
         #region Mala Renovação
-        // Renewal lead days are filtered as text. Only emptiness is checked before the conversion.
+        // Renewal lead days are filtered as text. They must be empty or a whole number before the conversion.
         vTxtAssuntoEmailRenovacao_Text = cTelveTro.protegerSqlInjection(TxtAssuntoEmailRenovacao.Text.Trim(), "");
         vTxtNumeroDiasAntecipacaoRenovacao_Text = cTelveTro.protegerSqlInjection(TxtNumeroDiasAntecipacaoRenovacao.Text.Trim(), "");
         oMalaAutomaticaRenovacao.Mala_assunto_email = vTxtAssuntoEmailRenovacao_Text.Trim();
@@ -683,7 +684,9 @@ public partial class ConfiguracaoMalaAutomatica : System.Web.UI.Page
                 oMalaAutomaticaRenovacao.Mala_caminho_doc = "";
         }
 
-        if (oMalaAutomaticaRenovacao.Mala_caminho_doc == "" || verificaSeEhExtensaoPermitida(oMalaAutomaticaRenovacao.Mala_caminho_doc))
+        if (vTxtNumeroDiasAntecipacaoRenovacao_Text != String.Empty && !int.TryParse(vTxtNumeroDiasAntecipacaoRenovacao_Text, out dias))
+            informarErro("Dias para antecipação inválido na Mala Renovação.");
+        else if (oMalaAutomaticaRenovacao.Mala_caminho_doc == "" || verificaSeEhExtensaoPermitida(oMalaAutomaticaRenovacao.Mala_caminho_doc))
         {
             if (CheckHabilitarEnvioRenovacao.Checked)
             {
@@ -763,7 +766,9 @@ public partial class ConfiguracaoMalaAutomatica : System.Web.UI.Page
                 oMalaAutomaticaEmissao.Mala_caminho_doc = "";
         }
 
-        if (oMalaAutomaticaEmissao.Mala_caminho_doc == "" || verificaSeEhExtensaoPermitida(oMalaAutomaticaEmissao.Mala_caminho_doc))
+        if (vTxtNumeroDiasAposEmissao_Text != String.Empty && !int.TryParse(vTxtNumeroDiasAposEmissao_Text, out dias))
+            informarErro("Dias após emissão inválido na Mala Emissão.");
+        else if (oMalaAutomaticaEmissao.Mala_caminho_doc == "" || verificaSeEhExtensaoPermitida(oMalaAutomaticaEmissao.Mala_caminho_doc))
         {
             if (CheckHabilitarEnvioEmissao.Checked)
             {
@@ -856,7 +861,9 @@ public partial class ConfiguracaoMalaAutomatica : System.Web.UI.Page
                 oMalaAutomaticaVencCNH.Mala_caminho_doc = "";
         }
 
-        if (oMalaAutomaticaVencCNH.Mala_caminho_doc == "" || verificaSeEhExtensaoPermitida(oMalaAutomaticaVencCNH.Mala_caminho_doc))
+        if (vTxtNumeroDiasAntecipacaoVencCNH_Text != String.Empty && !int.TryParse(vTxtNumeroDiasAntecipacaoVencCNH_Text, out dias))
+            informarErro("Dias para antecipação inválido na Mala Vencimento de Habilitação.");
+        else if (oMalaAutomaticaVencCNH.Mala_caminho_doc == "" || verificaSeEhExtensaoPermitida(oMalaAutomaticaVencCNH.Mala_caminho_doc))
         {
             if (CheckHabilitarEnvioHabilitacao.Checked)
             {
@@ -944,7 +951,9 @@ public partial class ConfiguracaoMalaAutomatica : System.Web.UI.Page
                 oMalaAutomaticaVencParcelas.Mala_caminho_doc = "";
         }
 
-        if (oMalaAutomaticaVencParcelas.Mala_caminho_doc == "" || verificaSeEhExtensaoPermitida(oMalaAutomaticaVencParcelas.Mala_caminho_doc))
+        if (vTxtNumeroDiasAntecipacaoVencParcelas_Text != String.Empty && !int.TryParse(vTxtNumeroDiasAntecipacaoVencParcelas_Text, out dias))
+            informarErro("Dias para antecipação inválido na Mala Vencimento de Parcelas.");
+        else if (oMalaAutomaticaVencParcelas.Mala_caminho_doc == "" || verificaSeEhExtensaoPermitida(oMalaAutomaticaVencParcelas.Mala_caminho_doc))
         {
             if (CheckHabilitarEnvioParcelas.Checked)
             {
