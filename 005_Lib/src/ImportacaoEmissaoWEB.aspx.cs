@@ -309,7 +309,7 @@ public partial class ImportacaoEmissaoWEB : System.Web.UI.MasterPage
 
         Files = System.IO.Directory.GetFiles(CaminhoImp);
 
-        if (CaminhoImpEdiweb != CaminhoImp && CaminhoImpEdiweb != "")
+        if (CaminhoImpEdiweb != CaminhoImp && CaminhoImpEdiweb != "" && System.IO.Directory.Exists(CaminhoImpEdiweb))
         {
             FilesEdiweb = System.IO.Directory.GetFiles(CaminhoImpEdiweb);
         }
