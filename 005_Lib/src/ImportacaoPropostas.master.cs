@@ -242,8 +242,8 @@ public partial class ImportacaoPropostas : System.Web.UI.MasterPage
 
             /* conta os arquivos das duas pastas */
             if (CaminhoImp_EDIWEB != CaminhoImp && CaminhoImp_EDIWEB != Meldarel.Lib.Constantes.CWB.OP_STRING_VAZIA && CaminhoImp != Meldarel.Lib.Constantes.CWB.OP_STRING_VAZIA) 
-                qtdArq = System.IO.Directory.GetFiles(CaminhoImp_EDIWEB).Length + System.IO.Directory.GetFiles(CaminhoImp).Length; // lista os arquivos dentro do determinado caminho
-            else if (CaminhoImp_EDIWEB != Meldarel.Lib.Constantes.CWB.OP_STRING_VAZIA)
+                qtdArq = (System.IO.Directory.Exists(CaminhoImp_EDIWEB) ? System.IO.Directory.GetFiles(CaminhoImp_EDIWEB).Length : 0) + (System.IO.Directory.Exists(CaminhoImp) ? System.IO.Directory.GetFiles(CaminhoImp).Length : 0); // lista os arquivos dentro do determinado caminho
+            else if (CaminhoImp_EDIWEB != Meldarel.Lib.Constantes.CWB.OP_STRING_VAZIA && System.IO.Directory.Exists(CaminhoImp_EDIWEB))
                 qtdArq = System.IO.Directory.GetFiles(CaminhoImp_EDIWEB).Length; // lista os arquivos dentro do determinado caminho
 
             /* pega tambem os arquivos que são da nuvem, em outras pastas */
@@ -322,12 +322,12 @@ public partial class ImportacaoPropostas : System.Web.UI.MasterPage
             #region Certfica-se de que exista arquivos para importação
 
             // path próprio corretora
-            string[] ArquivosProprio = CaminhoImp != null && CaminhoImp != ""
+            string[] ArquivosProprio = CaminhoImp != null && CaminhoImp != "" && System.IO.Directory.Exists(CaminhoImp)
                                           ? System.IO.Directory.GetFiles(CaminhoImp)
                                           : new string[] {}; // lista os arquivos dentro do determinado caminho
 
             //path edi
-            string[] ArquivosEdiweb = CaminhoImp_EDIWEB != null && CaminhoImp_EDIWEB != "" && CaminhoImp_EDIWEB != CaminhoImp
+            string[] ArquivosEdiweb = CaminhoImp_EDIWEB != null && CaminhoImp_EDIWEB != "" && CaminhoImp_EDIWEB != CaminhoImp && System.IO.Directory.Exists(CaminhoImp_EDIWEB)
                                           ? System.IO.Directory.GetFiles(CaminhoImp_EDIWEB)
                                           : new string[] { }; // lista os arquivos dentro do determinado caminho
 
