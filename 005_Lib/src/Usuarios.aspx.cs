@@ -391,7 +391,7 @@ public partial class Usuarios : System.Web.UI.Page
             {
                 sqlCommand += ", dias_renovar_senha = 0";
             }
-            else if (int.Parse(vTxtSenha1_Text) > 0)
+            else if (int.Parse(vTxtSenha1_Text) >= 0)
             {
                 sqlCommand += ", dias_renovar_senha = " + CWB.strPARAM_WB_USUARIOS_DIAS_RENOVAR_SENHA;
                 cmd.Parameters.Add(CWB.paramWB_USUARIOS_DIAS_RENOVAR_SENHA).Value = int.Parse(vTxtSenha1_Text.Trim()); ;
@@ -500,7 +500,10 @@ public partial class Usuarios : System.Web.UI.Page
         }
 
         if (ViewState["resetar_senha"] != null)
+        {
             resetarSenha();
+            ViewState.Remove("resetar_senha");
+        }
 
         LblInformaSucesso.Text = "Usuário " + vUserName_Text.Trim() + " alterado com sucesso.";
         LblInformaSucesso.Visible = true;
