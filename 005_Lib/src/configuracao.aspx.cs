@@ -89,7 +89,17 @@ public partial class configuracao : System.Web.UI.Page
         {
             string nomeArquivoPaginaInicial = System.IO.Path.GetFileName(cTelveTro.protegerSqlInjection(FuPaginaPrincipal.FileName, ""));
 
-            FuPaginaPrincipal.SaveAs(montarCaminhoArquivoLogo(caminhoLogo, nomeArquivoPaginaInicial));
+            string caminhoArquivoPaginaInicial;
+            try
+            {
+                caminhoArquivoPaginaInicial = montarCaminhoArquivoLogo(caminhoLogo, nomeArquivoPaginaInicial);
+            }
+            catch (ArgumentException ex)
+            {
+                exibirMensagemDeErro(ex.Message);
+                return;
+            }
+            FuPaginaPrincipal.SaveAs(caminhoArquivoPaginaInicial);
 
             strLogoW = ",logo_mdi=@logo_mdi";
             nomeLogoW = nomeArquivoPaginaInicial;
@@ -113,7 +123,17 @@ public partial class configuracao : System.Web.UI.Page
 
             string nomeArquivoRelatorios = System.IO.Path.GetFileName(cTelveTro.protegerSqlInjection(FuRelatorios.FileName, ""));
 
-            FuRelatorios.SaveAs(montarCaminhoArquivoLogo(caminhoLogo, nomeArquivoRelatorios));
+            string caminhoArquivoRelatorios;
+            try
+            {
+                caminhoArquivoRelatorios = montarCaminhoArquivoLogo(caminhoLogo, nomeArquivoRelatorios);
+            }
+            catch (ArgumentException ex)
+            {
+                exibirMensagemDeErro(ex.Message);
+                return;
+            }
+            FuRelatorios.SaveAs(caminhoArquivoRelatorios);
             strLogoE = ",logo=@logo";
             nomeLogoE = nomeArquivoRelatorios;
         }
@@ -195,8 +215,10 @@ public partial class configuracao : System.Web.UI.Page
             }
 
         }
-        catch
+        catch (Exception ex)
         {
+            exibirMensagemDeErro(ex.Message);
+            return;
         }
         finally
         {
@@ -402,6 +424,7 @@ public partial class configuracao : System.Web.UI.Page
         string pastaLogos = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(caminhoLogo + "_"));
 
         if (String.IsNullOrEmpty(nomeArquivo) ||
+            Array.IndexOf(new string[] { ".png", ".jpg", ".jpeg", ".gif", ".bmp" }, System.IO.Path.GetExtension(nomeArquivo).ToLowerInvariant()) < 0 ||
             !String.Equals(System.IO.Path.GetDirectoryName(caminhoCompleto), pastaLogos, StringComparison.OrdinalIgnoreCase))
         {
             throw new ArgumentException("Nome de arquivo inválido.");
