@@ -293,7 +293,7 @@ public partial class detalhesapolice : System.Web.UI.Page, IRequiresSessionState
             CalendarioVigenciaAte.SelectedDate = DateTime.Parse(reader["apoe_vigencia_ate"].ToString());
             lblNumeroDias.Text = Convert.ToString((int)(DateTime.Parse(reader["apoe_vigencia_ate"].ToString()) - DateTime.Parse(reader["apoe_vigencia_desde"].ToString())).TotalDays);
             cbPropostaEnviada.Checked = (reader["apoe_status"].ToString().Equals("P"));
-            calendarioDataEnvio.SelectedDate = DateTime.Parse(reader["apoe_dt_envio_seg"].ToString());
+            if (reader["apoe_dt_envio_seg"].ToString() != "") calendarioDataEnvio.SelectedDate = DateTime.Parse(reader["apoe_dt_envio_seg"].ToString());
             txtFormaEnvio.Text = reader["apoe_forma_envio_seg"].ToString();
             txtNPropSeg.Text = reader["apoe_num_seg"].ToString();
             cbRenovacaoCorretora.Checked = (reader["apoe_renovacao"].ToString().Equals("S"));
@@ -558,7 +558,7 @@ public partial class detalhesapolice : System.Web.UI.Page, IRequiresSessionState
             Session[codigo_aleatorio] = Session["cod_cliente"];
         }
 
-        if (ViewState["voltar_cliente"].ToString() == "1")
+        if (ViewState["voltar_cliente"] != null && ViewState["voltar_cliente"].ToString() == "1")
         {
             Session["botaoVoltar"] = "0"; // significa que será aberto normalmente 
             classefiltro = new CFiltro();
