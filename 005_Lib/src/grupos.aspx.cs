@@ -207,6 +207,7 @@ public partial class grupos : System.Web.UI.Page
         // Both Cancel and Save read this flag with a direct cast, so it has to be set before
         // either handler runs.
         ViewState["alteracao"] = false;
+        ViewState["grupo"] = null;
         PlIncluirGrupo.Visible = true;
         TxtGrupo.Text = "";
 
