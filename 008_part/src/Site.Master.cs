@@ -611,16 +611,17 @@ public partial class Inicial : System.Web.UI.MasterPage
                 {
                     try
                     {
-                        CU.setSenhaUsuarioWinbonus(vTxtSenha_Text_Protegido, vLogin1_UserName_Protegido, true);
-
-
                         //alterando a senha do usuario no membership.
                         MembershipUser user = Membership.GetUser(vLogin1_UserName_Protegido);
                         // ResetPassword makes a generated password that serves as the old one, so
                         // ChangePassword works without the user's current password. The Winbonus
-                        // password is set first. If this step throws, that change stays, and the
-                        // message is shown in the modal.
-                        user.ChangePassword(user.ResetPassword(), vTxtSenha_Text_Protegido);
+                        // password is set only once the membership has taken the new one; an error
+                        // is shown in the modal.
+                        if (!user.ChangePassword(user.ResetPassword(), vTxtSenha_Text_Protegido))
+                        {
+                            throw new Exception("A nova senha não atende às regras de senha do sistema.");
+                        }
+                        CU.setSenhaUsuarioWinbonus(vTxtSenha_Text_Protegido, vLogin1_UserName_Protegido, true);
 
                         PlCadastrarSenha.Visible = false;
 
@@ -777,6 +778,6 @@ public partial class Inicial : System.Web.UI.MasterPage
 
         //Exemplo: Agora são 09:00 e Horario_Fim é 09:10
 
-        Timer1.Interval = diferencaEmMinutos * 60 * 1000;
+        Timer1.Interval = Math.Max(diferencaEmMinutos * 60 * 1000, 1);
     }
 }
