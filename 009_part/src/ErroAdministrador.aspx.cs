@@ -12,8 +12,11 @@ public partial class ErroAdministrador : System.Web.UI.Page
     {
         Exception errorInfo = Server.GetLastError();
         Response.Clear();
-        Response.Write("<h1>" + errorInfo.InnerException.Message + "</h1>");
-        Response.Write("<pre>" + errorInfo.ToString() + "</pre>");
+        if (errorInfo != null)
+        {
+            Exception shownError = errorInfo.InnerException ?? errorInfo;
+            Response.Write("<h1>" + HttpUtility.HtmlEncode(shownError.Message) + "</h1>");
+        }
         Server.ClearError();
     }
 }
