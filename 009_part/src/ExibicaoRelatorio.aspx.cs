@@ -93,7 +93,6 @@ public partial class ExibicaoRelatorio : System.Web.UI.Page
                     }
 
                     File.WriteAllBytes(System.Web.HttpContext.Current.Server.MapPath("~" + pathArquivoGerado), oStream.ToArray());
-                    System.Diagnostics.Process.Start(System.Web.HttpContext.Current.Server.MapPath("~" + pathArquivoGerado));
                     Response.Redirect("~" + pathArquivoGerado);
                 }
             }
