@@ -25,7 +25,7 @@ public partial class SelecionaCaminhoFisico : System.Web.UI.UserControl
     {
         get
         {
-            return Convert.ToInt32(TxtCaminho.Width);
+            return (int)TxtCaminho.Width.Value;
         }
         set
         {
