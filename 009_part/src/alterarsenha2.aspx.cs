@@ -30,7 +30,10 @@ public partial class alterarsenha2 : System.Web.UI.Page
         {
             MembershipUser u = Membership.GetUser(Session["usuarioMudaSenha"].ToString());
 
-            u.ChangePassword("<TEMPORARY_PASSWORD>", TxtSenha.Text.ToString());
+            if (!u.ChangePassword("<TEMPORARY_PASSWORD>", TxtSenha.Text.ToString()))
+            {
+                return;
+            }
 
             this._dao.AbrirBanco();
             
