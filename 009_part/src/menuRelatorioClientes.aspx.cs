@@ -40,7 +40,7 @@ public partial class menuRelatorioClientes : System.Web.UI.Page
     {
         Session["tipo_exibir_relatorio"] = "crystal";
         ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "redireciona",
-                                   "window.open('resumoapolice2.aspx', '_top');", true);
+                                   "window.open('RelatorioClientes2.aspx', '_top');", true);
     }
 
     protected void montaWord()
