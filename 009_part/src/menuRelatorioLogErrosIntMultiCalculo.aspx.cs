@@ -41,7 +41,7 @@ public partial class menuRelatorioLogErrosIntMultiCalculo : System.Web.UI.Page
     {
         Session["tipo_exibir_relatorio"] = "crystal";
         ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "redireciona",
-                                   "window.open('resumoapolice2.aspx', '_top');", true);
+                                   "window.open('RelatorioLogErrosIntMultiCalculo.aspx', '_top');", true);
     }
 
     protected void montaWord()
