@@ -87,6 +87,7 @@ namespace Meldarel.Lib
                     catch
                     {
                         transaction.Rollback();
+                        throw;
                     }
                     finally
                     {
