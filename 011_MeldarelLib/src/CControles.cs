@@ -1035,9 +1035,10 @@ namespace Meldarel.Lib
         /// </summary>
         public void getConfiguraçõesControles(string pathWinbonus, SqlConnection conn = null, SqlTransaction transacao = null)
         {
+            SqlConnection conexao = null;
+            SqlDataReader drreader = null;
             try
             {
-                SqlConnection conexao;
                 if (conn == null)
                 {
                     conexao = new SqlConnection(_ConnectionString);
@@ -1067,7 +1068,7 @@ namespace Meldarel.Lib
                 // A null pathWinbonus is sent as an empty string. SqlClient treats a parameter
                 // whose value is a plain null as not supplied, and the command would fail.
                 objCmd.Parameters.AddWithValue("@pathWinbonus", pathWinbonus ?? "");
-                SqlDataReader drreader = objCmd.ExecuteReader();
+                drreader = objCmd.ExecuteReader();
 
                 // Only the first row is read. The table is treated as holding a single settings
                 // row, and any further rows are ignored.
@@ -1170,6 +1171,13 @@ namespace Meldarel.Lib
                     new Exception(
                         "Não foi possível consultar as configurações na tabela Controles."));
             }
+            finally
+            {
+                if (drreader != null)
+                    drreader.Close();
+                if (conn == null && conexao != null)
+                    conexao.Dispose();
+            }
         }
 
         /// <summary>
@@ -1203,6 +1211,8 @@ namespace Meldarel.Lib
                             _default_dt_atraso_emissao = drReader["default_dt_atraso_emissao"].ToString();
                             _dias_atraso_emissao = int.Parse(drReader["dias_atraso_emissao"].ToString());
                             _dashb_default_inicial = cTelveTro.traduzConfiguracaoDashboardEntidadeDefaultInicial(drReader["dashb_default_inicial"].ToString());
+                            if (drReader["dashb_tempo_slide"] != DBNull.Value)
+                                dashb_tempo_slide = Convert.ToInt32(drReader["dashb_tempo_slide"]);
                             _dashb_mostra_ranking = drReader["dashb_mostra_ranking"].ToString();
                             _dashb_mostra_pend_emissao = drReader["dashb_mostra_pend_emissao"].ToString();
                         }
