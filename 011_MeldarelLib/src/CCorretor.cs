@@ -398,8 +398,11 @@ namespace Meldarel.Lib
                 // A SqlParameter can belong to only one parameter collection at a time. Clearing
                 // detaches the object taken from Constantes so it can be added to another command
                 // again.
-                cmd.Parameters.Clear();
-                cmd.Dispose();
+                if (cmd != null)
+                {
+                    cmd.Parameters.Clear();
+                    cmd.Dispose();
+                }
                 if (conn.State == System.Data.ConnectionState.Open) conn.Close();
             }
         }
@@ -430,7 +433,7 @@ namespace Meldarel.Lib
             catch { }
             finally
             {
-                cmd.Dispose();
+                if (cmd != null) cmd.Dispose();
                 if (conn.State == System.Data.ConnectionState.Open) conn.Close();
             }
 
