@@ -199,7 +199,7 @@ namespace Meldarel.Lib
             catch{ }
             finally
             {
-                cmd.Dispose();
+                if (cmd != null) cmd.Dispose();
                 if(conn.State == System.Data.ConnectionState.Open) conn.Close();
             }
 
