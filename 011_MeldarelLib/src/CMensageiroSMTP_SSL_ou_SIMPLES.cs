@@ -243,6 +243,12 @@ namespace Meldarel.Lib
                     string nomeImg = msg.Body.Substring(posBody,
                                 pos2Chrs - posBody);
 
+                    if (nomeImg.StartsWith("cid:"))
+                    {
+                        posBody = pos2Chrs + 1;
+                        continue;
+                    }
+
                     string tempPathImagens = "";
 
                     if ((nomeImg.Contains('/') && nomeImg.Contains("../") && nomeImg.Contains('/' + Constantes.CWB.vPATH_IMAGENS.Replace('\\', '/') + Constantes.CWB.vPATH_LOGOS.Replace('\\', '/')))
@@ -278,7 +284,7 @@ namespace Meldarel.Lib
                         msg.Attachments[nImg].ContentId);
 
                     nImg++;
-                    posBody = pos2Chrs + 1;
+                    posBody = msg.Body.IndexOf('"', posBody) + 1;
                 }
 
                 posBody = 0;
@@ -290,6 +296,11 @@ namespace Meldarel.Lib
                     string nomeImg = msg.Body.Substring(posBody,
                                 pos2Chrs - posBody);
 
+                    if (nomeImg.StartsWith("cid:"))
+                    {
+                        posBody = pos2Chrs + 1;
+                        continue;
+                    }
 
                     msg.Attachments.Add(new System.Net.Mail.Attachment(pathImagens + nomeImg));
                     msg.Attachments[nImg].ContentId = rand.Next(100000, 9999999).ToString();
@@ -299,7 +310,7 @@ namespace Meldarel.Lib
                         msg.Attachments[nImg].ContentId);
 
                     nImg++;
-                    posBody = pos2Chrs + 1;
+                    posBody = msg.Body.IndexOf('"', posBody) + 1;
                 }
 
                 posBody = 0;
@@ -311,6 +322,11 @@ namespace Meldarel.Lib
                     string nomeImg = msg.Body.Substring(posBody,
                                 pos2Chrs - posBody);
 
+                    if (nomeImg.StartsWith("cid:"))
+                    {
+                        posBody = pos2Chrs + 1;
+                        continue;
+                    }
 
                     msg.Attachments.Add(new System.Net.Mail.Attachment(pathImagens + nomeImg));
                     msg.Attachments[nImg].ContentId = rand.Next(100000, 9999999).ToString();
@@ -320,7 +336,7 @@ namespace Meldarel.Lib
                         msg.Attachments[nImg].ContentId);
 
                     nImg++;
-                    posBody = pos2Chrs + 1;
+                    posBody = msg.Body.IndexOf('"', posBody) + 1;
                 }
             }
             catch (Exception erro)
