@@ -211,7 +211,7 @@ namespace Meldarel.Lib
                     {
                         // The src in the body is rewritten to the bare file name matching the
                         // attachment.
-                        msg.Body = msg.Body.Replace("<img src=\"" + busca, "<img src=\"" + nomeImg);
+                        msg.Body = msg.Body.Substring(0, posBody) + nomeImg + msg.Body.Substring(pos2Chrs);
                         busca = "";
                     }
                     else
@@ -220,7 +220,7 @@ namespace Meldarel.Lib
                     }
 
                     nImg++;
-                    posBody = pos2Chrs + 1;
+                    posBody = posBody + nomeImg.Length + 1;
                 }
 
                 posBody = 0;
