@@ -155,7 +155,7 @@ namespace Meldarel.Lib
                                                                                        dataInicio.ToString(CWB.formatoDATA),
                                                                                        caminhoImportacaoCloudMELDAREL_Nuvem,
                                                                                        _susep,
-                                                                                       p.ConteudoArquivoBaixadoAutomaticamente.ToUpper().Contains("ERRO")
+                                                                                       p.ConteudoArquivoBaixadoAutomaticamente.ToUpper().Contains("\"ERRORS\"")
                                                                                        )
                                 )
                             {
@@ -286,7 +286,7 @@ namespace Meldarel.Lib
 
                 IRestResponse response = restClient.Execute(restRequest);
                 // The HTTP status is not checked. An error body is returned as content and saved
-                // with the error flag if it contains "ERRO".
+                // with the error flag if it contains an "errors" field.
                 return response.Content;
             }
             catch
