@@ -190,9 +190,8 @@ namespace Meldarel.Lib
                     bool validacao = false;
                     CJSON_Tokio_Apolices_Response modelo_final_api;
                     // Page files are written before the per-policy files. A page goes to
-                    // ERROS_DOWNLOADS if its text contains "ERRO" in any case, or if it parses
-                    // with systemException set. A parse failure alone keeps it in the normal
-                    // folder.
+                    // ERROS_DOWNLOADS if it parses with systemException set. A parse failure
+                    // alone keeps it in the normal folder.
                     foreach (CPaginaDePropostasBaixadaAutomaticamente pagina in listaPaginasDePropostasBaixadasAutomaticamente)
                     {
                         validacao = false;
@@ -212,7 +211,7 @@ namespace Meldarel.Lib
                         // The date in the file name is the requested emission day, not a date
                         // taken from the content.
                         if (!gravarPaginaDePropostasBaixadaAutomaticamenteEmArquivoEmDisco(nomeFantasiaCorretora, auxDataDesde.ToString(CWB.formatoDATA),
-                                pagina.NumeroDaPagina, pagina.ConteudoArquivoBaixadoAutomaticamente, pathImportacaoPropostas, (pagina.ConteudoArquivoBaixadoAutomaticamente.ToUpper().Contains("ERRO")) ? true : validacao))
+                                pagina.NumeroDaPagina, pagina.ConteudoArquivoBaixadoAutomaticamente, pathImportacaoPropostas, validacao))
                         {
                             throw new Exception("Não foi possível gravar o arquivo de proposta baixado automaticamente.");
                         }
@@ -244,7 +243,7 @@ namespace Meldarel.Lib
                         catch (Exception e) { }
 
                         if (!gravarPropostaBaixadaAutomaticamenteEmArquivoEmDisco(nomeFantasiaCorretora, proposta.NumeroDaApolice, proposta.NumeroDoEndosso, auxDataDesde.ToString(CWB.formatoDATA),
-                                proposta.ConteudoArquivoBaixadoAutomaticamente, pathImportacaoPropostas, proposta.ConteudoArquivoBaixadoAutomaticamente.ToUpper().Contains("ERRO") ? true : validacao))
+                                proposta.ConteudoArquivoBaixadoAutomaticamente, pathImportacaoPropostas, validacao))
                         {
                             throw new Exception("Não foi possível gravar o arquivo de proposta baixado automaticamente.");
                         }
@@ -506,8 +505,8 @@ namespace Meldarel.Lib
                     CJSON_Tokio_Apolices_Response modelo_final_api = CJSON._deserialized_json_data<CJSON_Tokio_Apolices_Response>(response.Content);
                     if (modelo_final_api != null && modelo_final_api.systemException == null && modelo_final_api.data != null)
                     {
-                        // The page count is taken from the first successful page only.
-                        if (totalDePaginas == 0)
+                        // The page count is raised to the count reported by a successful page.
+                        if (totalDePaginas < modelo_final_api.totalPaginas)
                         {
                             totalDePaginas = modelo_final_api.totalPaginas;
                         }
