@@ -50,8 +50,8 @@ namespace Meldarel.Lib
 		/// <summary>
 		/// Inserts a row whose current value equals initialValue, so the next read of that row
 		/// starts from there. The name is lower-cased and cut at the first dot, so "Clientes.x" is
-		/// stored as "clientes". The insert always targets the table sequencias, whatever table
-		/// name the constructor got. Any failure is rethrown with a fixed message and the original
+		/// stored as "clientes". The insert targets the table name the constructor got. Any
+		/// failure is rethrown with a fixed message and the original
 		/// error is dropped.
 		/// </summary>
 		public bool criaSequencia(string sequenceName, int initialValue, int Increment, SqlConnection conn) // fizer isso pois estava dando erro de ja exisitir uma propriedade criada (cmdSequence)
@@ -63,7 +63,7 @@ namespace Meldarel.Lib
 
 			try
 			{
-				cmdSequence = new SqlCommand("insert into sequencias (sequencia,seq_val_inicial,seq_val_sequencia,seq_val_incremento) values  (@sequencia," + initialValue + "," + initialValue + "," + Increment + ")", conn);
+				cmdSequence = new SqlCommand("insert into " + this._TableName + " (sequencia,seq_val_inicial,seq_val_sequencia,seq_val_incremento) values  (@sequencia," + initialValue + "," + initialValue + "," + Increment + ")", conn);
 				using (cmdSequence)
 				{
 					// When called from getProximoInt, this field holds the transaction begun
@@ -90,16 +90,17 @@ namespace Meldarel.Lib
 		public int getProximoInt(string sequenceName)
 		{
 			// Opens its own connection from the stored connection string and its own transaction,
-			// so the number is committed apart from any caller transaction. It stores that
-			// transaction in this.transacao, which the other methods then use. -1 comes back when
-			// the read or update fails, since that inner catch rolls back without rethrowing.
+			// so the number is committed apart from any caller transaction. It keeps that
+			// transaction in this.transacao only while it runs and then restores the previous one.
+			// When the read or update fails, the inner catch rolls back and rethrows.
 			int Retorno = -1;
+			SqlTransaction transacaoAnterior = this.transacao;
 
 			using (SqlConnection conn = new SqlConnection(this.conn.ConnectionString))
 			{
 				string _sequencename = sequenceName.ToLower(); // converter nome da sequence para minusculo
-				if (_sequencename.IndexOf(".") > 0)
-					_sequencename = _sequencename.Substring(0, _sequencename.IndexOf(".") - 1);
+				if (_sequencename.IndexOf(".") > -1)
+					_sequencename = _sequencename.Substring(0, _sequencename.IndexOf("."));
 
 				try
 				{
@@ -127,13 +128,14 @@ namespace Meldarel.Lib
 									drSequence = cmdSequence.ExecuteReader();
 									drSequence.Dispose();
 									cmdSequence.CommandText = "SELECT seq_val_sequencia   FROM " + this._TableName + " WHERE sequencia = @sequencia";
-									cmdSequence.Parameters.AddWithValue("@sequencia", sequenceName);
+									cmdSequence.Parameters.AddWithValue("@sequencia", _sequencename);
 									drSequence = cmdSequence.ExecuteReader();
 
 									// A missing sequence is created with start 1 and increment 1,
 									// and 1 is returned.
 									if (!drSequence.HasRows)                    // se sequencia não existe cria ela
 									{
+										drSequence.Close();
 										if (this.criaSequencia(sequenceName, 1, 1, conn))
 											Retorno = 1;
 									}
@@ -158,11 +160,13 @@ namespace Meldarel.Lib
 								catch
 								{
 									transacao.Rollback();
+									throw;
 								}
 							}
 						}
 						finally
 						{
+							this.transacao = transacaoAnterior;
 							drSequence.Dispose();
 							conn.Dispose();
 						}
@@ -208,6 +212,7 @@ namespace Meldarel.Lib
 			int proximoInt;
 			try
 			{
+				sqlConnection.Open();
 				command = new SqlCommand();
 				command.Connection = sqlConnection;
 				// Free rows whose number already belongs to a client in clientes are removed
@@ -239,7 +244,7 @@ namespace Meldarel.Lib
 				dr = command.ExecuteReader();
 				using (dr)
 				{
-					if (dr.HasRows)
+					if (dr.Read())
 					{
 						#region Sequencial Menor nao existente
 						Retorno = (int)dr["csl_seq"];
@@ -248,6 +253,7 @@ namespace Meldarel.Lib
 					else
 					{
 						#region Chave Aleatoria nao existente
+						dr.Close();
 						proximoInt = this.getProximoInt(nomeSequencia);
 						command = new SqlCommand();
 						command.Connection = sqlConnection;
@@ -265,6 +271,10 @@ namespace Meldarel.Lib
 			catch
 			{
 				throw new Exception("Erro ao buscar sequencial.");
+			}
+			finally
+			{
+				sqlConnection.Dispose();
 			}
 			return Retorno;
 		}
