@@ -177,9 +177,9 @@ namespace Meldarel.Lib
 		/// </summary>
 		public string enviarSMS_Agendado(string smssinchUsuario = null, string smssinchToken = null)
 		{
-			// The start time is always 9:00 today, except from 8:55 to 8:59 when it becomes 9:05.
-			// For example, a call at 8:57 schedules 9:05, and a call at 10:00 still schedules 9:00
-			// of the same day.
+			// The start time is 9:00 today, except from 8:55 to 8:59 when it becomes 9:05.
+			// For example, a call at 8:57 schedules 9:05, and a call at 10:00 schedules 5 minutes
+			// from now.
 			int _minutoInicioAgendamento = 0;
 
 			if ((DateTime.Now).AddHours(1).Hour == 9)
@@ -192,6 +192,8 @@ namespace Meldarel.Lib
 
 			// setando agendamento para iniciar as 9h de hj ou em 5 minutos caso 9 horas não for possivel
 			this._dataHoraAgendamentoEnvioSMS = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 9, _minutoInicioAgendamento, 0);
+			if (this._dataHoraAgendamentoEnvioSMS <= DateTime.Now)
+				this._dataHoraAgendamentoEnvioSMS = DateTime.Now.AddMinutes(5);
 
 			#region Enviar SMS - TWW - AGENDADO
 			ReluzCapWebService appRelCap = new ReluzCapWebService();
