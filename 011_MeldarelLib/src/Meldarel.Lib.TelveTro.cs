@@ -841,6 +841,7 @@ namespace Meldarel.Lib
                         conn.Open();
 
                     this.cmdConsultaCampos.CommandTimeout = Meldarel.Lib.Constantes.CWB.TIMEOUT_SQLCOMMAND;
+                    this.cmdConsultaCampos.Transaction = transacao;
 
                     this.drConsultaCampos = this.cmdConsultaCampos.ExecuteReader();
                     this.drConsultaCampos.Read();
@@ -880,6 +881,10 @@ namespace Meldarel.Lib
                 {
                     barras++;
                 }
+                else
+                {
+                    barras = 0;
+                }
 
                 if (barras < 2)
                 {
@@ -903,6 +908,7 @@ namespace Meldarel.Lib
 
             using (this.cmdConsultaCampos)
             {
+                this.cmdConsultaCampos.Transaction = transacao;
                 this.drConsultaCampos = cmdConsultaCampos.ExecuteReader();
 
                 if (this.drConsultaCampos.HasRows)
