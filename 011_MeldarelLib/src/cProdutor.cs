@@ -219,8 +219,8 @@ namespace Meldarel.Lib
         }
 
         /// <summary>
-        /// Returns 0 when no broker has this code and also on any error, because the exception is
-        /// swallowed. Callers can't tell the two cases apart.
+        /// Returns 0 when no broker has this code. Any failure reaches the caller as a plain
+        /// Exception carrying only the original message.
         /// </summary>
         public int getCodigoInterno(string prod_codigo)
         {
@@ -236,14 +236,16 @@ namespace Meldarel.Lib
                 if (oDataReader.HasRows)
                 {
                     oDataReader.Read();
-                    // This is a direct cast, so the column must come back as an int. Any other
-                    // type throws and ends up as 0.
-                    retorno = (int)oDataReader["produtor"];
+                    // The column value is converted, so any numeric type is accepted.
+                    retorno = Convert.ToInt32(oDataReader["produtor"]);
                 }
                 oDataReader.Close();
                 oDataReader.Dispose();
             }
-            catch { }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
             finally
             {
                 if (ocmd != null)
