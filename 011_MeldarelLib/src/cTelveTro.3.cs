@@ -940,7 +940,7 @@ namespace Meldarel.Lib
                 cmd.Parameters.AddWithValue("@idcotacao", argIdCotacao);
                 // Round-tripping through "dd/MM/yyyy HH:mm:ss" drops fractional seconds from the
                 // stored time.
-                cmd.Parameters.AddWithValue("@data", System.Convert.ToDateTime(System.DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss")));
+                cmd.Parameters.AddWithValue("@data", System.DateTime.ParseExact(System.DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture), "dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture));
                 cmd.Parameters.AddWithValue("@status", "N");
                 cmd.Parameters.AddWithValue("@erro", argMsg);
                 cmd.Parameters.AddWithValue("@xml", argXml);
