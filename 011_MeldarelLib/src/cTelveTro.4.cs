@@ -432,7 +432,7 @@ namespace Meldarel.Lib
         {
             string wparcZero;
             SqlCommand cmd = new SqlCommand();
-            SqlDataReader dr;
+            SqlDataReader dr = null;
             bool result;
 
             try
@@ -481,7 +481,7 @@ namespace Meldarel.Lib
             }
             finally
             {
-                cmd.Dispose();
+                fecharDataObjects(dr, cmd);
             }
             return result;
         }
@@ -1027,7 +1027,8 @@ tel_original.Substring(0, posInicio) + NOVO_DIGITO + tel_original.Substring(posI
                     if (numeroTelefone.Length >= (tamanhoParaValidacao + 4))
                     {
                         //Faz a remoção do dígito "5" caso exista na forma código do País...
-                        numeroTelefone = numeroTelefone.TrimStart('5');
+                        if (numeroTelefone.StartsWith("55"))
+                            numeroTelefone = numeroTelefone.Substring(2);
                     }
                     //Remove os zeros do início do número
                     numeroTelefone = numeroTelefone.TrimStart('0');
@@ -1089,7 +1090,7 @@ tel_original.Substring(0, posInicio) + NOVO_DIGITO + tel_original.Substring(posI
 
             if (aceitaEspaco)
             {
-                lExpConstruida += @"\s";
+                lExpConstruida = lExpConstruida.Insert(lExpConstruida.IndexOf(']'), @"\s");
             }
 
             lRetorno = Regex.Replace(lRetorno, "[^" + lExpConstruida, string.Empty);
