@@ -201,7 +201,7 @@ namespace Meldarel.Lib
 
                         if (Usa_Valor_PLiq)
                         {
-                            aux_Premio_Liq = Valor_PLiq.ToString();
+                            aux_Premio_Liq = Valor_PLiq.ToString(System.Globalization.CultureInfo.InvariantCulture);
                         }
                         else
                         {
@@ -210,7 +210,7 @@ namespace Meldarel.Lib
 
                         if (Usa_Valor_AdFrac)
                         {
-                            aux_Adic_Frac = Valor_AdFrac.ToString();
+                            aux_Adic_Frac = Valor_AdFrac.ToString(System.Globalization.CultureInfo.InvariantCulture);
                         }
                         else
                         {
@@ -219,7 +219,7 @@ namespace Meldarel.Lib
 
                         if (Usa_Desc_Perc)
                         {
-                            aux_Field_Desc_Perc = Valor_Desc_Perc.ToString();
+                            aux_Field_Desc_Perc = Valor_Desc_Perc.ToString(System.Globalization.CultureInfo.InvariantCulture);
                         }
                         else
                         {
@@ -244,7 +244,7 @@ namespace Meldarel.Lib
                         if (Usa_Valor_PLiq && parcela != -1)
                         {
                             aux_Field_Parcela = parcela.ToString();
-                            aux_Premio_Liq = Valor_PLiq.ToString();
+                            aux_Premio_Liq = Valor_PLiq.ToString(System.Globalization.CultureInfo.InvariantCulture);
                         }
                         else
                         {
@@ -257,7 +257,7 @@ namespace Meldarel.Lib
 
                         if (Usa_Valor_AdFrac)
                         {
-                            aux_Adic_Frac = Valor_AdFrac.ToString();
+                            aux_Adic_Frac = Valor_AdFrac.ToString(System.Globalization.CultureInfo.InvariantCulture);
                         }
                         else
                         {
@@ -278,7 +278,7 @@ namespace Meldarel.Lib
                     // stored column has to be grouped because the query aggregates.
                     if (Usa_Perc_Comiss)
                     {
-                        aux_Perc_Desc = Valor_Perc_Comiss.ToString();
+                        aux_Perc_Desc = Valor_Perc_Comiss.ToString(System.Globalization.CultureInfo.InvariantCulture);
                     }
                     else
                     {
@@ -311,7 +311,7 @@ namespace Meldarel.Lib
                                 // commission is 42, or 37.80 after a 10% discount. A zero liquid
                                 // premium yields 0 and so never divides by zero.
                                 cmd.CommandText = cmd.CommandText.ToString() + "SELECT distinct (rc.sub_ramo), " +
-                                                    aux_Perc_Desc + ", " + aux_Field_Num_Parc + "comcor_tipo_pagto, comcor_incide_adic_frac incide_adic, " + aux_Campos +
+                                                    aux_Perc_Desc + " as comcorperc_perc_comissao, " + aux_Field_Num_Parc + "comcor_tipo_pagto, comcor_incide_adic_frac incide_adic, " + aux_Campos +
                                                     "cast (case when " + aux_Premio_Liq +
                                                     " = 0 then 0 " +
                                                     "     when (comcor_incide_adic_frac = 'S') and (" + aux_Adic_Frac + " > 0) then " +
@@ -348,7 +348,7 @@ namespace Meldarel.Lib
                                 {
                                     // A non-integral call keeps one row per sub-line, and the loop
                                     // further down adds them up.
-                                    cmd.CommandText = cmd.CommandText.ToString() + "order by rc.sub_ramo";
+                                    cmd.CommandText = cmd.CommandText.ToString() + " order by rc.sub_ramo";
                                 }
                             }
                             else //Valor em Subramo
@@ -368,7 +368,7 @@ namespace Meldarel.Lib
                                 }
 
                                 cmd.CommandText = cmd.CommandText.ToString() + "SELECT aec.sub_ramo, " +
-                                                    aux_Perc_Desc + ", comcor_incide_adic_frac incide_adic, ";
+                                                    aux_Perc_Desc + " as comcorperc_perc_comissao, comcor_incide_adic_frac incide_adic, ";
                                 if (BuscaAdic)
                                 {
                                     cmd.CommandText = cmd.CommandText.ToString() + "apoe_cancelada, ";
@@ -496,7 +496,7 @@ namespace Meldarel.Lib
                         }
 
                         temprod = true;
-                        if (!argIntegral && !Usa_Perc_Comiss)
+                        if (!argIntegral && !Usa_Perc_Comiss && (tipo_apolice == "E" || parcela != -1))
                         {
                             Convert.ToDouble(drReader3["comcorperc_perc_comissao"].ToString());
                         }
@@ -535,7 +535,7 @@ namespace Meldarel.Lib
                                 }
                             }
 
-                            Comiss_Corretor = Convert.ToDouble(drReader3["total_comissao"].ToString());
+                            Comiss_Corretor = Comiss_Corretor + Convert.ToDouble(drReader3["total_comissao"].ToString());
                             if (argIntegral)
                             {
                                 // In the integral path the policy-cost commission is added on top
