@@ -626,7 +626,7 @@ namespace ImportacaoEmissao
                 string codigosEdiwebMascara = "";
                 if (codigoEDIWEB.Count > 0)
                 {
-                    codigosEdiwebMascara = codigoEDIWEB + "_";
+                    codigosEdiwebMascara = codigoEDIWEB[0] + "_";
                     if (!this._subpastaSeguradoraPathEDIWEB.Equals(""))
                     {
                         path2 = Constantes.CWB.UNIDADE_DISCO_SERVIDOR_CLOUD_MELDAREL + Constantes.CWB.vPATH_MELDAREL_SERVIDOR_CLOUD_MELDAREL + Constantes.CWB.vPATH_EDIWEB_CLOUD_MELDAREL + this._subpastaSeguradoraPathEDIWEB;
@@ -751,9 +751,8 @@ namespace ImportacaoEmissao
                 if (this.FlagImportandoApolicesDigitais == false)
                 {
                     // While policy rows are being imported, the data comes from argRow. Calls that
-                    // pass no row must only happen when FlagImportandoApolices is false, because
-                    // argRow is read without a null check at this point.
-                    if (this.FlagImportandoApolices)
+                    // pass no row use the context fields instead.
+                    if (this.FlagImportandoApolices && argRow != null)
                     {
                         auxNomeArquivo = argRow["nome_arquivo"] != null ? argRow["nome_arquivo"].ToString() : "";
                         if (auxNomeArquivo != null && auxNomeArquivo.StartsWith("...").Equals(false))
@@ -841,8 +840,8 @@ namespace ImportacaoEmissao
                     }
                 }
 
-                FileInfo file = new FileInfo(nome_arquivo);
-                linha[Constantes.CWB.fldData_arq] = file.LastAccessTime.ToShortDateString();
+                FileInfo file = (!string.IsNullOrEmpty(nome_arquivo) ? new FileInfo(nome_arquivo) : null);
+                linha[Constantes.CWB.fldData_arq] = (file != null ? file.LastAccessTime.ToShortDateString() : "");
 
                 try
                 {
@@ -852,7 +851,7 @@ namespace ImportacaoEmissao
                     if (!argMsgTecnica.Equals("") && !argMsgTecnica.Contains("SEM DADOS COBRANÇA") && !_seguradora.Fantasia.ToUpper().Equals("TOKIO MARINE"))
                     {
                         DateTime data;
-                        data = file.CreationTime;
+                        data = (file != null ? file.CreationTime : DateTime.MinValue);
 
                         string dataArquivoGerado = data.ToString("dd/MM/yyyy");
 
@@ -1153,6 +1152,7 @@ namespace ImportacaoEmissao
                                     {
                                         this.conttxterro++;
                                         this.QtdEmissoesNaoImportadas++;
+                                        this.Esvazia_Dataset(this.dsDataset);
                                     }
 
                                     // Adds the subclass's extra not-imported count only when no
@@ -2034,6 +2034,10 @@ namespace ImportacaoEmissao
                     {
                         // The lookup fills a table named like the database table. Disposing the
                         // dataset does not clear that table, so it stays in dsDataset.
+                        if (this.dsDataset.Tables["apoeit_coberturas"] != null)
+                        {
+                            this.dsDataset.Tables["apoeit_coberturas"].Clear();
+                        }
                         this.daConsultaCampos.Fill(this.dsDataset, "apoeit_coberturas");
 
                         try
@@ -2119,6 +2123,7 @@ namespace ImportacaoEmissao
             ExisteDifPremioLiq = false;
             ExisteDifPremioLiq = false;
             DifPremioLiq = 0;
+            diferencaDesconto = false;
 
             try
             {
@@ -2164,6 +2169,10 @@ namespace ImportacaoEmissao
                     this.daConsultaCampos.SelectCommand.Parameters.AddWithValue("@num_seg", row["apoe_num_seg"].ToString());
                     this.daConsultaCampos.SelectCommand.Parameters.AddWithValue("@num_seg_old", row["apoe_num_seg_old"].ToString());
                     this.daConsultaCampos.SelectCommand.CommandTimeout = Constantes.CWB.TIMEOUT_SQLCOMMAND;
+                    if (this.dsDataset.Tables["ExisteProposta"] != null)
+                    {
+                        this.dsDataset.Tables["ExisteProposta"].Clear();
+                    }
                     this.daConsultaCampos.Fill(this.dsDataset, "ExisteProposta");
 
                     int xNum_seg = 9;
