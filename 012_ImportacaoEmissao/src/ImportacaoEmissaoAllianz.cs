@@ -211,23 +211,21 @@ namespace ImportacaoEmissao
                 apoe_dt_emissao = xnApolice["dadosApolice"]["dt_emissao"].InnerText;
                 apoe_vigencia_desde = xnApolice["dadosApolice"]["dt_inicio_vigencia"].InnerText;
                 apoe_vigencia_ate = xnApolice["dadosApolice"]["dt_fim_vigencia"].InnerText;
-                // Items are counted across the whole document, not only under this policy, so a
-                // file with several policies gives each the file's total.
-                XmlNodeList xnlListItens = xdDocArquivo.GetElementsByTagName("Item");
+                // Items are counted only under this policy.
+                XmlNodeList xnlListItens = ((XmlElement)xnApolice).GetElementsByTagName("Item");
                 tot_itens = xnlListItens.Count.ToString();
                 apoe_idx_premio = Convert.ToDouble(xnApolice["dadosApolice"]["vl_premio_liquido"].InnerText);
                 cliente = xnApolice["dadosSegurado"]["ds_nome"].InnerText;
                 nome = cliente;
-                // Leading zeros are dropped first so the length decides between CPF and CNPJ; for
-                // example "00012345678901" becomes 12345678901, 11 digits, formatted as
-                // "123456789-01".
+                // Leading zeros are dropped first; the insured's type decides between CPF and CNPJ,
+                // as in the proposal import.
                 cpf_cnpj = xnApolice["dadosSegurado"]["nr_cpf_cnpj_segurado"].InnerText.TrimStart('0');
-                if (cpf_cnpj.Length <= 11)
+                if (xnApolice["dadosSegurado"]["tp_segurado"].InnerText == "F")
                 {
                     cpf_cnpj = cpf_cnpj.PadLeft(11, '0');
                     cpf_cnpj = cpf_cnpj.Substring(0, cpf_cnpj.Length - 2) + "-" + cpf_cnpj.Substring(cpf_cnpj.Length - 2, 2);
                 }
-                else if (cpf_cnpj.Length > 11)
+                else
                 {
                     // A CNPJ is padded to 15 and split as base, four-digit branch and check
                     // digits, e.g. "12345678000190" becomes "012345678/0001-90".
