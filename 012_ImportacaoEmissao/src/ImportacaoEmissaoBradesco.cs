@@ -93,11 +93,17 @@ namespace ImportacaoEmissao
                 _flagEhArquivoXML = NomeArquivo.Substring(NomeArquivo.Length - 4, 4).ToUpper().Equals(".XML");
                 if(_flagEhArquivoXML)
                 {
-                    abrirArquivoXML(NomeArquivo);
+                    if (!abrirArquivoXML(NomeArquivo))
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
-                    abrirArquivoTXT(NomeArquivo);    
+                    if (!abrirArquivoTXT(NomeArquivo))
+                    {
+                        return false;
+                    }
                 }
                 
             }
@@ -162,11 +168,17 @@ namespace ImportacaoEmissao
             {
                 if (_flagEhArquivoXML)
                 {
-                    lerArquivoXML(NomeArq);
+                    if (!lerArquivoXML(NomeArq))
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
-                    lerArquivoTXT(NomeArq);
+                    if (!lerArquivoTXT(NomeArq))
+                    {
+                        return false;
+                    }
                 }
             }
             catch
