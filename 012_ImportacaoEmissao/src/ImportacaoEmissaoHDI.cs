@@ -200,9 +200,9 @@ namespace ImportacaoEmissao
                 tparc = Convert.ToInt32(_conteudo_cortado_arquivo.Substring(95, 3).Trim());
 
                 #region PEGAR DADOS ITEM E COBERTURAS
-                // 617 = 274 ("01" record) + 343 ("02" record including its line break), which is
-                // where the first "03" record is expected.
-                _conteudo_cortado_arquivo = _conteudo_total_arquivo.Substring(617);
+                // The first "03" record is expected after the 274-character "01" record and the
+                // "02" record, which is 343 characters with its line break or runs to the next one.
+                _conteudo_cortado_arquivo = _conteudo_total_arquivo.Substring(inicioRegistro03());
                 this.FlagEhRamoAuto = (_conteudo_cortado_arquivo.Substring(0, 2).Trim().Equals("03"));
                 ramoLidoDoArquivo = _conteudo_cortado_arquivo.Substring(0, 2).Trim();
                 if (this.FlagEhRamoAuto)
@@ -216,10 +216,11 @@ namespace ImportacaoEmissao
                 }
 
                 // The cursor left by pegaDadosItens decides this. A following "01" counts one more
-                // proposal and marks the skip as done.
+                // proposal, moves the content to it and marks the skip as done.
                 if (FlagEhRamoAuto && _conteudo_cortado_arquivo.Substring(0, 2).Trim().Equals("01"))
                 {//quando for Auto, pode haver várias propostas em um único arquivo
                     totalEmissoes++;
+                    _conteudo_total_arquivo = _conteudo_cortado_arquivo;
                     _passou_proxima_proposta = true;
                 }
 
@@ -435,6 +436,15 @@ namespace ImportacaoEmissao
             }
         }
 
+        private int inicioRegistro03()
+        {
+            if (_conteudo_total_arquivo.Substring(274 + 342, 1).Equals("\n"))
+            {
+                return 617;
+            }
+            return _conteudo_total_arquivo.IndexOf('\n', 274) + 1;
+        }
+
         private bool pegaDadosItens()
         {
             try
@@ -443,8 +453,8 @@ namespace ImportacaoEmissao
                 string inicio;
                 int total = 1;
 
-                // Always restarts at offset 617, whatever the caller's cursor was.
-                _conteudo_cortado_arquivo = _conteudo_total_arquivo.Substring(617);
+                // Always restarts at the first "03" record, whatever the caller's cursor was.
+                _conteudo_cortado_arquivo = _conteudo_total_arquivo.Substring(inicioRegistro03());
                 if (_conteudo_cortado_arquivo.Substring(0, 2).Trim() != "03")
                 {
                     registrarErro(DsDataset, "Não existe dados do item na Proposta.", "");
