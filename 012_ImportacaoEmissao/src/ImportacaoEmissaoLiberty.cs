@@ -26,6 +26,7 @@ namespace ImportacaoEmissao
         private string aux_conteudo = "";
         private string codigoLibertyouIndiana;
         private string codProdutoAliro;
+        private CSeguradora seguradoraCabecalho;
         /// <summary>
         /// Set on each type 1 record and reused by the type 2 records that follow it. Type 2 lines
         /// must therefore come after their type 1 line.
@@ -193,6 +194,7 @@ namespace ImportacaoEmissao
                                 Seguradora.consultar();
                                 seguradora = Seguradora.seguradora;
                             }
+                            seguradoraCabecalho = Seguradora;
 
                             break;
                         case (1):
@@ -220,7 +222,7 @@ namespace ImportacaoEmissao
                             codProdutoAliro = _conteudo_linha_arquivo.Substring(351, 5).Trim();
 
                             // These product codes move the policy to a third company. This
-                            // overrides the choice made from the header.
+                            // overrides the choice made from the header for that policy only.
                             if (
                                 codProdutoAliro.Equals("31040") ||
                                 codProdutoAliro.Equals("31041") ||
@@ -232,6 +234,11 @@ namespace ImportacaoEmissao
                                 seguradoraAliro.consultar();
                                 Seguradora = seguradoraAliro;
                                 Seguradora.consultar();
+                                seguradora = Seguradora.seguradora;
+                            }
+                            else if (seguradoraCabecalho != null)
+                            {
+                                Seguradora = seguradoraCabecalho;
                                 seguradora = Seguradora.seguradora;
                             }
 
