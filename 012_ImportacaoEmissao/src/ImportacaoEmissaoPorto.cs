@@ -632,6 +632,15 @@ namespace ImportacaoEmissao
             {
 
                 this.registrarErro(this.dsDataset, "Não foi possível ler os dados da Emissao", erro.Message);
+                // Skip the rest of this issuance so the next call starts at the next "101" line.
+                while ((this._conteudo_linha_arquivo = srAquivoProposta.ReadLine()) != null)
+                {
+                    if (this._conteudo_linha_arquivo.Length >= 22 && this._conteudo_linha_arquivo.Substring(19, 3) == "101")
+                    {
+                        this.EstaInicioNovaEmissao = true;
+                        break;
+                    }
+                }
                 return false;
             }
             return retorno;
