@@ -183,12 +183,12 @@ namespace ImportacaoEmissao
 
 				cpf_cnpj = cpf_cnpj.TrimStart('0');
 
-				if (cpf_cnpj.Length <= 11)
+				if (_conteudo_linha_arquivo.Substring(1255, 1).ToUpper() == "F")
 				{
 					cpf_cnpj = cpf_cnpj.PadLeft(11, '0');
 					cpf_cnpj = cpf_cnpj.Substring(0, cpf_cnpj.Length - 2) + "-" + cpf_cnpj.Substring(cpf_cnpj.Length - 2, 2);
 				}
-				else if (cpf_cnpj.Length > 11)
+				else
 				{
 					cpf_cnpj = cpf_cnpj.PadLeft(15, '0');
 					cpf_cnpj = cpf_cnpj.Substring(0, cpf_cnpj.Length - 6) + "/" + cpf_cnpj.Substring(cpf_cnpj.Length - 6, 4) + "-" + cpf_cnpj.Substring(cpf_cnpj.Length - 2, 2);

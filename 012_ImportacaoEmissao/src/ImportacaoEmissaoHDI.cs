@@ -151,12 +151,12 @@ namespace ImportacaoEmissao
                 // follows it.
                 _conteudo_cortado_arquivo = _conteudo_total_arquivo.Substring(274);
                 cpf_cnpj = _conteudo_cortado_arquivo.Substring(225, 18).Trim().TrimStart(new char[] { '0' });
-                if (cpf_cnpj.Length <= 11)//CPF, completar com zeros e formar 999999999-99
+                if (_conteudo_cortado_arquivo.Substring(223, 1).ToUpper() == "F")//CPF, completar com zeros e formar 999999999-99
                 {
                     cpf_cnpj = cpf_cnpj.PadLeft(11, '0');
                     cpf_cnpj = cpf_cnpj.Substring(0, cpf_cnpj.Length - 2) + "-" + cpf_cnpj.Substring(cpf_cnpj.Length - 2, 2);
                 }
-                else if (cpf_cnpj.Length > 11)//CNPJ
+                else//CNPJ
                 {
                     cpf_cnpj = cpf_cnpj.PadLeft(15, '0');
                     cpf_cnpj = cpf_cnpj.Substring(0, cpf_cnpj.Length - 6) + "/" + cpf_cnpj.Substring(cpf_cnpj.Length - 6, 4) + "-" + cpf_cnpj.Substring(cpf_cnpj.Length - 2, 2);

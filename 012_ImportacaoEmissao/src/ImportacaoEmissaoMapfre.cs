@@ -429,12 +429,12 @@ namespace ImportacaoEmissao
             // Same CPF/CNPJ formatting as the other importer, but from an 18-character field.
             cpf_cnpj = _conteudo_linha_arquivo.Substring(33, 18).TrimStart(new Char[] { '0' });
 
-            if (cpf_cnpj.Length <= 11)
+            if (_conteudo_linha_arquivo.Substring(32, 1).Trim() == "1")
             {
                 cpf_cnpj = cpf_cnpj.PadLeft(11, '0');
                 cpf_cnpj = cpf_cnpj.Substring(0, cpf_cnpj.Length - 2) + "-" + cpf_cnpj.Substring(cpf_cnpj.Length - 2, 2);
             }
-            else if (cpf_cnpj.Length > 11)
+            else
             {
                 cpf_cnpj = cpf_cnpj.PadLeft(15, '0');
                 cpf_cnpj = cpf_cnpj.Substring(0, cpf_cnpj.Length - 6) + "/" + cpf_cnpj.Substring(cpf_cnpj.Length - 6, 4) + "-" + cpf_cnpj.Substring(cpf_cnpj.Length - 2, 2);

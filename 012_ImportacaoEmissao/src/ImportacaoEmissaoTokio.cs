@@ -303,17 +303,17 @@ namespace ImportacaoEmissao
                 }
 
                 
-                // Leading zeros are stripped first, so the CPF/CNPJ choice rests on significant
-                // digits. For example, "00012345678" becomes "12345678" and is padded back to
+                // Leading zeros are stripped first, but the CPF/CNPJ choice rests on the length of
+                // the value as given. For example, "00012345678" becomes "12345678" and is padded back to
                 // "000123456-78". A 14-digit "12345678000199" pads to 15 and becomes
                 // "012345678/0001-99".
                 cpf_cnpj = xnApolice["DadosSegurado"]["CPFCnpj"].InnerText.Trim().TrimStart('0');
-                if (cpf_cnpj.Length <= 11)
+                if (xnApolice["DadosSegurado"]["CPFCnpj"].InnerText.Trim().Length <= 11)
                 {
                     cpf_cnpj = cpf_cnpj.PadLeft(11, '0');
                     cpf_cnpj = cpf_cnpj.Substring(0, cpf_cnpj.Length - 2) + "-" + cpf_cnpj.Substring(cpf_cnpj.Length - 2, 2);
                 }
-                else if (cpf_cnpj.Length > 11)
+                else
                 {
                     // A CNPJ is padded to 15 characters, so the result always carries one extra
                     // leading zero before the slash group.
@@ -470,15 +470,14 @@ namespace ImportacaoEmissao
                 }
                  
 
-                // No leading zeros are trimmed here, so the CPF/CNPJ choice depends on the string
-                // form of the value as given.
+                // The insured's person type decides between CPF and CNPJ, as in the proposal import.
                 cpf_cnpj = emissaoTOK.DadosSegurado.CNPJCPF.ToString();
-                if (cpf_cnpj.Length <= 11)
+                if (emissaoTOK.DadosSegurado.tpPessoa == "F")
                 {
                     cpf_cnpj = cpf_cnpj.PadLeft(11, '0');
                     cpf_cnpj = cpf_cnpj.Substring(0, cpf_cnpj.Length - 2) + "-" + cpf_cnpj.Substring(cpf_cnpj.Length - 2, 2);
                 }
-                else if (cpf_cnpj.Length > 11)
+                else
                 {
                     cpf_cnpj = cpf_cnpj.PadLeft(15, '0');
                     this.cpf_cnpj = cpf_cnpj.Substring(0, cpf_cnpj.Length - 6) + "/" + cpf_cnpj.Substring(cpf_cnpj.Length - 6, 4) + "-" + cpf_cnpj.Substring(cpf_cnpj.Length - 2, 2);
