@@ -36,7 +36,7 @@ namespace ImportacaoEmissao
 
                 if (transacao != null)
                 {
-                    transacao = conn.BeginTransaction(IsolationLevel.ReadCommitted);
+                    cmd.Connection = transacao.Connection;
                     cmd.Transaction = transacao;
                 }
 
