@@ -277,9 +277,10 @@ if (Math.Round(xml_apoe_premio_liquido_orig, 2) != Math.Round(tot_premio_liq_ite
 
                 sql2 = " and " + txt_AtualizaPropostaSeg + " (apoe_num_seg, 'PAGF ', '') = " + cTelveTro.QuotedStr(ArgPropSeg);
 
-                sql3 = " and ae.cliente = (SELECT cliente from clientes cli where cli_nome = " + cTelveTro.QuotedStr(nome) + ")"
+                sql3 = " and tp.apoe_num_proposta = ae.apoe_num_proposta"
+                       + " and ae.cliente in (SELECT cliente from clientes cli where cli_nome = " + cTelveTro.QuotedStr(nome) + ")"
                        + " and ae.apoe_premio_liquido_orig = " + apoe_premio_liquido_orig.ToString().Replace(',', '.')
-                       + " and tp.campo_00010 = (SELECT campo_00010 from tpl_1 where campo_00010 = " + cTelveTro.QuotedStr(campo10) + ")";
+                       + " and tp.campo_00010 in (SELECT campo_00010 from tpl_1 where campo_00010 = " + cTelveTro.QuotedStr(campo10) + ")";
 
                 bool existeSQL2 = false;
                 using (cmd2 = new SqlCommand(sql1 + sql2, conn))
@@ -355,6 +356,7 @@ if (Math.Round(xml_apoe_premio_liquido_orig, 2) != Math.Round(tot_premio_liq_ite
             }
             catch
             {
+                throw;
             }
             finally
             {
@@ -527,6 +529,7 @@ public bool Existe_Chassi_Cadastrado(bool ArgUsaPropostaWB, string ArgPropostaWB
 			}
 			catch
 			{
+				throw;
 			}
 			finally
 			{
@@ -612,6 +615,7 @@ public bool Existe_Placa_Cadastrada(bool ArgUsaPropostaWB, string ArgPropostaWB,
 			}
 			catch
 			{
+				throw;
 			}
 			finally
 			{
