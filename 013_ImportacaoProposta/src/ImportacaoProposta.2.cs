@@ -216,7 +216,7 @@ namespace ImportacaoProposta
                     {
                         // The list is concatenated with "_" to build the file-mask prefix. This
                         // runs only when the cloud environment has EDIWEB codes registered.
-                        cEDIWEB = (codigoEDIWEB + @"_");
+                        cEDIWEB = (string.Join("_", codigoEDIWEB) + @"_");
                         this.pathEdiwebCloudMELDAREL = CEdiweb.consultaPathEDIWEB(_seguradora.Susep) + CEdiweb.consultaSubPastaEDIWEBporSeguradora(_seguradora.Susep);
                         // An empty secondary mask falls back to the primary mask before the EDIWEB
                         // prefix is added to it.
@@ -299,9 +299,8 @@ namespace ImportacaoProposta
         /// </summary>
         protected virtual string gravarBD()
         {
-            this.Salvar_Cliente_BD();
-            this.Salvar_Apolice_BD();
-            this.Atualizar_Proposta_BD();
+            if (this.Salvar_Cliente_BD() && this.Salvar_Apolice_BD())
+                this.Atualizar_Proposta_BD();
 
             return "PAI Método - Gravar BD";
         }
