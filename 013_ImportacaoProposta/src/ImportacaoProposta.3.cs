@@ -437,10 +437,8 @@ namespace ImportacaoProposta
                     } catch 
                     {
                         // Any exception while loading producers, updating the record or writing
-                        // contacts is caught here and the method still returns true, so the outer
-                        // catch never logs these failures.
-                        retorno = true;
-                        return retorno;
+                        // contacts is passed on to the outer catch, which logs and rethrows it.
+                        throw;
                     }
 
 
