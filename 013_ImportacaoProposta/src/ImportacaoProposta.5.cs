@@ -104,9 +104,9 @@ namespace ImportacaoProposta
                         drConsultaCampos.Read();
                         descr_marca = (drConsultaCampos["descricao"].ToString()).ToUpper().Trim();
                         descr_aux = (drConsultaCampos["codigo"].ToString());
-                        // This comparison uppercases the source brand but does not trim it. When
+                        // This comparison uppercases and trims the source brand. When
                         // the texts differ, campo1 keeps whatever value it had before.
-                        if (dsDataset.Tables["dtTemplate"].Rows[linha]["marca"].ToString().ToUpper().Equals(descr_marca))
+                        if (dsDataset.Tables["dtTemplate"].Rows[linha]["marca"].ToString().ToUpper().Trim().Equals(descr_marca))
                         {
                             dsDataset.Tables["dtTemplate"].Rows[linha]["campo1"] = descr_aux;
                         }
