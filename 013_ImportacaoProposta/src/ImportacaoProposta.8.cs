@@ -232,23 +232,24 @@ namespace ImportacaoProposta
 
                         }
 
-                        // In the second folder, only file names that start with codigoEDIWEB are
-                        // taken. If the code is blank, nothing is read from the second folder.
-                        if (!codigoEDIWEB.Equals(""))
+                        // In the second folder, only file names that start with one of the
+                        // codigoEDIWEB codes are taken. If the list is empty, nothing is read from
+                        // the second folder.
+                        if (codigoEDIWEB.Count > 0)
                         {
 
 
-                            _2_arquivos_extensao1 = Directory.GetFiles(PathArquivos2, codigoEDIWEB + "*." + this._ExtensaoArquivo1, SearchOption.TopDirectoryOnly);
+                            _2_arquivos_extensao1 = codigoEDIWEB.SelectMany(cod => Directory.GetFiles(PathArquivos2, cod + "*." + this._ExtensaoArquivo1, SearchOption.TopDirectoryOnly)).ToArray();
 
                             if (_ExtensaoArquivo2 != null && !_ExtensaoArquivo2.Equals(""))
                             {
-                                _2_arquivos_extensao2 = Directory.GetFiles(PathArquivos2, codigoEDIWEB + "*." + this._ExtensaoArquivo2, SearchOption.TopDirectoryOnly);
+                                _2_arquivos_extensao2 = codigoEDIWEB.SelectMany(cod => Directory.GetFiles(PathArquivos2, cod + "*." + this._ExtensaoArquivo2, SearchOption.TopDirectoryOnly)).ToArray();
 
                             }
 
                             if (_ExtensaoArquivo3 != null && !_ExtensaoArquivo3.Equals(""))
                             {
-                                _2_arquivos_extensao3 = Directory.GetFiles(PathArquivos2, codigoEDIWEB + "*." + this._ExtensaoArquivo3, SearchOption.TopDirectoryOnly);
+                                _2_arquivos_extensao3 = codigoEDIWEB.SelectMany(cod => Directory.GetFiles(PathArquivos2, cod + "*." + this._ExtensaoArquivo3, SearchOption.TopDirectoryOnly)).ToArray();
 
                             }
 
@@ -467,8 +468,10 @@ namespace ImportacaoProposta
                                                     // it back, so nothing from this step is kept.
                                                     if (VerificaVigencia())
                                                     {
-                                                        Salvar_Apolice_BD();
-                                                        Atualizar_Proposta_BD();
+                                                        if (!Salvar_Apolice_BD() || !Atualizar_Proposta_BD())
+                                                        {
+                                                            throw new Exception("Não foi possível gravar a proposta.");
+                                                        }
                                                         transacao.Commit();
                                                         _PropostasImportadas++;
                                                     }
@@ -811,9 +814,10 @@ namespace ImportacaoProposta
                                             // The file name must start with six digits and an
                                             // underscore, for example "123456_PROP.TXT", which
                                             // gives the key "123456".
-                                            string codigoEDIWEBAux = System.IO.Path.GetFileName(nome_arquivo).Substring(0, 7);
+                                            string codigoEDIWEBAux = System.IO.Path.GetFileName(nome_arquivo);
+                                            if (codigoEDIWEBAux.Length >= 7) codigoEDIWEBAux = codigoEDIWEBAux.Substring(0, 7);
 
-                                            if (codigoEDIWEBAux.Substring(6, 1).Equals("_") && Int32.TryParse(codigoEDIWEBAux.Substring(0, 6), out codigoEDI))
+                                            if (codigoEDIWEBAux.Length == 7 && codigoEDIWEBAux.Substring(6, 1).Equals("_") && Int32.TryParse(codigoEDIWEBAux.Substring(0, 6), out codigoEDI))
                                             {
                                                 try
                                                 {
@@ -945,8 +949,10 @@ namespace ImportacaoProposta
                                                 {
                                                     if (VerificaVigencia())
                                                     {
-                                                        Salvar_Apolice_BD();
-                                                        Atualizar_Proposta_BD();
+                                                        if (!Salvar_Apolice_BD() || !Atualizar_Proposta_BD())
+                                                        {
+                                                            throw new Exception("Não foi possível gravar a proposta.");
+                                                        }
                                                         transacao.Commit();
                                                         _PropostasImportadas++;
                                                     }
