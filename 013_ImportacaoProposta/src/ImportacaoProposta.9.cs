@@ -689,7 +689,7 @@ namespace ImportacaoProposta
                     Directory.CreateDirectory(caminho_arquivo);
                 }
 
-                FileInfo file = new FileInfo(nome_arquivo);
+                FileInfo file = (nome_arquivo != null ? new FileInfo(nome_arquivo) : null);
                 // The file's creation time is read only when a file name is set; otherwise the
                 // date is left empty.
                 drErro[Constantes.CWB.fldData_arq] = (nome_arquivo != null ? file.CreationTime.ToShortDateString() : "");// Data de Geração do Arquivo
@@ -742,7 +742,7 @@ namespace ImportacaoProposta
                         {
                             if (!argMsgTecnica.ToLower().Contains("deadlock") && !EhImportacaoTEx)
                             {
-                                DateTime datahora_arq = file.CreationTime;
+                                DateTime datahora_arq = (file != null ? file.CreationTime : DateTime.MinValue);
                                 string datahora_arq_str = datahora_arq.ToString("dd/MM/yyyy");
                                 string versao = "";
 
