@@ -687,7 +687,7 @@ namespace ImportacaoProposta
 
                     if (codigoEDIWEB.Count > 0)
                     {
-                        subpath = codigoEDIWEB + "_";
+                        subpath = codigoEDIWEB[0] + "_";
 
 
                         pathEdiwebCloudMELDAREL = CEdiweb.consultaPathEDIWEB(_seguradora.Susep) +
