@@ -674,6 +674,7 @@ namespace ImportacaoProposta
                     // Any description that mentions Danos Morais is stored under that exact name.
                     if (_cobert_desc.Contains("Danos Morais"))
                         _cobert_desc = "Danos Morais";
+                    valor_franquia = 0;
                     if (xDados["vl_franquia"].InnerText != "")
                         valor_franquia = Convert.ToDouble(xDados["vl_franquia"].InnerText);
 
