@@ -532,9 +532,8 @@ namespace ImportacaoProposta
                 item_cob_dmh_is = Math.Round(Convert.ToDouble(_conteudo_linha_arquivo.Substring(64, 12) + DecimalSeparator + _conteudo_linha_arquivo.Substring(76, 2)), 2);
                 item_cob_dmh_franquia = Math.Round(Convert.ToDouble(_conteudo_linha_arquivo.Substring(101, 12) + DecimalSeparator + _conteudo_linha_arquivo.Substring(113, 2)), 2);
 
-                // DMH is registered with the same internal ID 337 as APP disability, so in the
-                // dataset the two cannot be told apart by ID.
-                if (!Inclui_Coberturas_Dataset(337, "COBERTURA TEM QUE EXISTIR", "C", "31", item_cob_dmh_is, item_cob_dmh_premio, item_cob_dmh_franquia, "", 0, 0, false))
+                // DMH has no fixed internal ID, so it is registered by description.
+                if (!Inclui_Coberturas_Dataset(-1, "DMH", "C", "31", item_cob_dmh_is, item_cob_dmh_premio, item_cob_dmh_franquia, "", 0, 0, false))
                     return false;
 
                 Incrementa_Totais_Item(item_cob_dmh_premio, item_cob_dmh_franquia, item_cob_dmh_is);
@@ -667,6 +666,11 @@ namespace ImportacaoProposta
 
                 if (!ValoresSãoNumericos)
                 {
+                    if (apoepar_num_parcela == 1)
+                        _linha_prim_parcela = _conteudo_linha_arquivo;
+                    else if (apoepar_num_parcela == 2)
+                        _linha_seg_parcela = _conteudo_linha_arquivo;
+
                     Esvazia_Datatable(dsDataset.Tables["dtParcelas"]);
                     Esvazia_Datatable(dsDataset.Tables["dtCapaApolice"]);
 
@@ -683,8 +687,7 @@ namespace ImportacaoProposta
 
         /// <summary>
         /// Rebuilds the first and second installment values and due dates from the two saved lines,
-        /// then writes the policy header again. It needs both lines to have been saved, because an
-        /// empty string makes Substring throw.
+        /// then writes the policy header again. A line that has not been saved yet is skipped.
         /// </summary>
         protected bool pegaDadosParcelas() // parcelas com prem liq diferente da prim parc
         {
@@ -699,6 +702,9 @@ namespace ImportacaoProposta
                     linha_parcela = _linha_prim_parcela;
                 else
                     linha_parcela = _linha_seg_parcela;
+
+                if (linha_parcela == "")
+                    continue;
 
                 if (i == 1)
                     apoepar_valor_pri = Convert.ToDouble(linha_parcela.Substring(93, 14).Trim()) / _casas_decimais;
@@ -792,6 +798,8 @@ namespace ImportacaoProposta
                         LeuRegistroFinalizador = true;
                         break;
                     }
+                    if (_conteudo_linha_arquivo.Trim() == "")
+                        continue;
                     if (nao_importar)
                     {
                         // While a proposal is being skipped, every line is discarded except a new
