@@ -519,7 +519,7 @@ namespace ImportacaoProposta
                 apoepar_dt_primeira = linhaEmColunas[DT_VENCTO_PARC_1];
                 try
                 {
-                    apoepar_dt_primeira = validarData_ImpPropBradesco(ref apoepar_dt_primeira, DT_VENCTO_PARC_1, false);
+                    apoepar_dt_primeira = validarData_ImpPropBradesco(ref apoepar_dt_primeira, DT_VENCTO_PARC_1, true);
                 }
                 catch
                 {
@@ -876,7 +876,7 @@ namespace ImportacaoProposta
                 if (!valorFranquiaCobertura.Equals(0))
                 {
                     valorPremioCobertura = 0;
-                    valorIS_LMICobertura = double.Parse(linhaEmColunas[VLMI_KIT_GAS].Trim());
+                    valorIS_LMICobertura = 0;
                     Inclui_Coberturas_Dataset(-1, 
                                               "VIDRO",
                                               Meldarel.Lib.Constantes.CWB.TIPO_COBERTURA,
