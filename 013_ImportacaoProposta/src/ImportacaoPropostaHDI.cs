@@ -164,9 +164,8 @@ namespace ImportacaoProposta
 						}
 						if (!pegaDadosCapaApolice())
                         {
-							// Only skips ahead when the header set _leProx. An endorsement (type
-							// 3) returns false without setting it, so the next call handles that
-							// same 01 line again.
+							// Only skips ahead when the header set _leProx. Every rejected header
+							// sets it, so the next call starts on the following 01 line.
 							if (_leProx)
 							{
 								do
@@ -186,8 +185,12 @@ namespace ImportacaoProposta
 
 					// Itens
 					if (_conteudo_cortado_arquivo.Substring(0, 2).Trim() == "03")
+					{
 						if (!this.pegaDadosItens())
 							_leProx = true;
+						else
+							continue;
+					}
 
 					// Corretor (analisa se é valor da comissão ou percentual)
 					if (_conteudo_cortado_arquivo.Substring(0, 2).Trim() == "12")
@@ -311,6 +314,7 @@ namespace ImportacaoProposta
 				{
 					_NaoSaoPropostasAuto++;
 					_SaoEndossos++;
+					_leProx = true;
 					return false;
 				}
 
@@ -347,6 +351,7 @@ namespace ImportacaoProposta
 					
 					if(ex.Message == "Endosso"){
 						_NaoSaoPropostasAuto++;
+						_leProx = true;
 						return false;
 					}
 
@@ -392,14 +397,14 @@ namespace ImportacaoProposta
 			catch (Exception erro)
 			{
 				registrarErro(dsDataset, "Não foi possível ler os dados da Capa da Apólice. Erro: " + erro.Message, "");
+				_leProx = true;
 				return false;
 			}
 		}
 
 		/// <summary>
 		/// Reads every consecutive 03 item with its 04/05/06 lines, and stops on the first line of
-		/// another type. A null line (end of file) inside the loop throws, and the error is
-		/// reported as an item error.
+		/// another type or at the end of the file.
 		/// </summary>
 		private bool pegaDadosItens()
 		{
@@ -413,7 +418,7 @@ namespace ImportacaoProposta
 				seqCoberturaLinha = 1;
 
 				// Laço dos itens
-				while (_conteudo_cortado_arquivo.Substring(0, 2).Trim() == "03")
+				while (_conteudo_cortado_arquivo != null && _conteudo_cortado_arquivo.Substring(0, 2).Trim() == "03")
 				{
 					qtd_itens_encontrado++;
 
@@ -460,10 +465,13 @@ namespace ImportacaoProposta
 
 					// modelo
 					modelo = _conteudo_cortado_arquivo.Substring(48, 66).Trim();
-					// Fails when the model text has no space, because IndexOf returns -1.
+					// A model text with no space is kept as it is.
 					// Otherwise it rebuilds the model as the first word plus the trimmed rest.
-					string tmpString_modelo = modelo.Substring(modelo.IndexOf(" ")).Trim();
-					modelo = modelo.Substring(0, modelo.IndexOf(" ")) + " " + tmpString_modelo;
+					if (modelo.IndexOf(" ") >= 0)
+					{
+						string tmpString_modelo = modelo.Substring(modelo.IndexOf(" ")).Trim();
+						modelo = modelo.Substring(0, modelo.IndexOf(" ")) + " " + tmpString_modelo;
+					}
 
 					// combustivel
 					// G = Gasolina; A = Álcool, D = Diesel e O = Outros
@@ -498,9 +506,9 @@ namespace ImportacaoProposta
 					_conteudo_cortado_arquivo = srAquivoProposta.ReadLine();
 
 					// Laço dos acessórios, coberturas básicas e coberturas adicionais
-					while (_conteudo_cortado_arquivo.Substring(0, 2).Trim() == "04" ||
+					while (_conteudo_cortado_arquivo != null && (_conteudo_cortado_arquivo.Substring(0, 2).Trim() == "04" ||
 						   _conteudo_cortado_arquivo.Substring(0, 2).Trim() == "05" ||
-						   _conteudo_cortado_arquivo.Substring(0, 2).Trim() == "06")
+						   _conteudo_cortado_arquivo.Substring(0, 2).Trim() == "06"))
 					{
 						// acessorios
 						if (_conteudo_cortado_arquivo.Substring(0, 2).Trim() == "04")
