@@ -227,6 +227,7 @@ namespace ImportacaoProposta
                                 nao_importar = true;
                                 registrarErro(DsDataset,
                                                 "A quantidade de informações (registros úteis) no arquivo não é suficiente.", "");
+                                _auxCodigoRegistroMapfreAnterior = "01";
                                 return !nao_importar;
 
                             }
@@ -280,7 +281,6 @@ namespace ImportacaoProposta
                             nao_importar = true;
                             return !nao_importar;
                         }
-                        nao_importar = false;
                     }
 
                 }
@@ -536,6 +536,7 @@ namespace ImportacaoProposta
                 //Tel Residencial - quando não PJ
                 if (this.tipo == "F")
                 {
+                    Insere_Contato_Cliente_DataTable("Tel. Res.", _conteudo_linha_arquivo.Substring(256, 14).Trim(), "");
                     this.contTelRes++;
                 }
                 else
@@ -650,6 +651,7 @@ namespace ImportacaoProposta
            
             this.codigoDoCorretorNaSeguradora = _conteudo_linha_arquivo.Substring(23, 5).Trim().TrimStart('0');
 
+            this.flagNaoEncontrouProdutorTipoCorretorCadastrado = false;
             this.produtorTipoCorretorAssessoria = 0;
             this.produtorTipoGerenteAssessoria = 0;
 
@@ -872,16 +874,15 @@ namespace ImportacaoProposta
                     }
                     catch
                     {
-                        // On a parse error the loop goes on without reading a new line, so the
-                        // same line is parsed again.
-                        continue;
+                        // On a parse error the line is passed over and the next line is read.
+                        goto proximaLinhaCobertura;
                     }
 
                     if (!Inclui_Coberturas_Dataset(337, "COBERTURA TEM QUE EXISTIR", "C", "31",
                         item_cob_is, item_cob_premio, item_cob_franquia, "", 0, 0, false, ""))
                     {
                         nao_importar = true;
-                        continue;
+                        goto proximaLinhaCobertura;
                     }
 
                     apoe_idx_is = apoe_idx_is + item_cob_is;
@@ -903,14 +904,14 @@ namespace ImportacaoProposta
                     }
                     catch
                     {
-                        continue;
+                        goto proximaLinhaCobertura;
                     }
 
                     if (!Inclui_Coberturas_Dataset(336, "COBERTURA TEM QUE EXISTIR", "C", "31",
                         item_cob_is, item_cob_premio, item_cob_franquia, "", 0, 0, false, ""))
                     {
                         nao_importar = true;
-                        continue;
+                        goto proximaLinhaCobertura;
                     }
 
                     apoe_idx_is = apoe_idx_is + item_cob_is;
@@ -933,14 +934,14 @@ namespace ImportacaoProposta
                     }
                     catch
                     {
-                        continue;
+                        goto proximaLinhaCobertura;
                     }
 
                     if (!Inclui_Coberturas_Dataset(Meldarel.Lib.Constantes.CWB.CODIGOWB_COBERTURA_CASCO_VALOR_MERCADO, "COBERTURA TEM QUE EXISTIR", "C", "31",
                         item_cob_is, item_cob_premio, item_cob_franquia, "", 0, 0, false, ""))
                     {
                         nao_importar = true;
-                        continue;
+                        goto proximaLinhaCobertura;
                     }
                     apoe_idx_is = apoe_idx_is + item_cob_is;
                     apoe_idx_premio = apoe_idx_premio + item_cob_premio;
@@ -961,14 +962,14 @@ namespace ImportacaoProposta
                     }
                     catch
                     {
-                        continue;
+                        goto proximaLinhaCobertura;
                     }
 
                     if (!Inclui_Coberturas_Dataset(334, "COBERTURA TEM QUE EXISTIR", "C", "31",
                         item_cob_is, item_cob_premio, item_cob_franquia, "", 0, 0, false, ""))
                     {
                         nao_importar = true;
-                        continue;
+                        goto proximaLinhaCobertura;
                     }
                     apoe_idx_is = apoe_idx_is + item_cob_is;
                     apoe_idx_premio = apoe_idx_premio + item_cob_premio;
@@ -988,14 +989,14 @@ namespace ImportacaoProposta
                     }
                     catch
                     {
-                        continue;
+                        goto proximaLinhaCobertura;
                     }
 
                     if (!Inclui_Coberturas_Dataset(335, "COBERTURA TEM QUE EXISTIR", "C", "31",
                         item_cob_is, item_cob_premio, item_cob_franquia, "", 0, 0, false, ""))
                     {
                         nao_importar = true;
-                        continue;
+                        goto proximaLinhaCobertura;
                     }
                     apoe_idx_is = apoe_idx_is + item_cob_is;
                     apoe_idx_premio = apoe_idx_premio + item_cob_premio;
@@ -1015,7 +1016,7 @@ namespace ImportacaoProposta
                     }
                     catch
                     {
-                        continue;
+                        goto proximaLinhaCobertura;
                     }
 
                     // The coverage in this branch only adds to the totals. It is not inserted as a
@@ -1041,13 +1042,13 @@ namespace ImportacaoProposta
                                 item_cob_is, item_cob_premio, item_cob_franquia, "", 0, 0, false, ""))
                             {
                                 nao_importar = true;
-                                continue;
+                                goto proximaLinhaCobertura;
                             }
                         }
                     }
                     catch
                     {
-                        continue;
+                        goto proximaLinhaCobertura;
                     }
                     this.apoe_idx_is = apoe_idx_is + item_cob_is;
                     this.apoe_idx_premio = apoe_idx_premio + item_cob_premio;
@@ -1059,6 +1060,7 @@ namespace ImportacaoProposta
 
 
 
+                proximaLinhaCobertura:
                 // After the block, the last "03" line is put back. The next read in lerArquivo
                 // then returns the line that follows it, and _auxCodigoRegistroMapfreAnterior is
                 // already "03".
@@ -1108,7 +1110,7 @@ namespace ImportacaoProposta
             if (!nao_importar)
             {
                 // Se não veio informado no arquivo, calcula o IOF
-                if (valor_iof == 0)
+                if (valor_iof == 0 && coeficiente_iof != 0)
                 {
                     valor_iof = CalcularValorIOF_comCoeficiente(this.apoe_premio_liquido_orig, 
                                                                 this.apoe_custo_apolice_orig,
