@@ -30,6 +30,7 @@ namespace ImportacaoProposta
         private string total_itens = "1";
         private string codigoLibertyouIndiana;
         private string codAliro;
+        private CSeguradora seguradoraCabecalho;
         private string _linha_prim_parcela;
         private string _linha_seg_parcela;
         bool layoutNovo;
@@ -213,10 +214,19 @@ namespace ImportacaoProposta
                             this.codigoDoCorretorNaSeguradora = _conteudo_linha_arquivo.Substring(42, 10).Trim().TrimStart('0');
                             produtorTipoCorretorAssessoria = 0;
                             produtorTipoGerenteAssessoria = 0;
+                            seguradoraCabecalho = Seguradora;
 
                             break;
 
                         case 1:
+
+                            if (inicio_proposta)
+                            {
+                                aux_conteudo = _conteudo_linha_arquivo;
+                                TerminouLeituraItens = true;
+                                cond_importacao = false;
+                                break;
+                            }
 
                             // The new layout is recognised by five digits at offset 161 of the
                             // type-1 line.
@@ -239,7 +249,7 @@ namespace ImportacaoProposta
                             }
 
                             // These four codes at offset 351 switch the insurer to a third one,
-                            // overriding the choice made from the header.
+                            // overriding the choice made from the header for that policy only.
                             codAliro = _conteudo_linha_arquivo.Substring(351, 5).Trim();
                             if (codAliro.Equals("31040") || codAliro.Equals("31041")
                                 || codAliro.Equals("31042") || codAliro.Equals("31043"))
@@ -250,6 +260,11 @@ namespace ImportacaoProposta
                                 _objSeg.consultar();
                                 Seguradora = _objSeg;
                                 Seguradora.consultar();
+                                seguradora = Seguradora.seguradora;
+                            }
+                            else if (seguradoraCabecalho != null)
+                            {
+                                Seguradora = seguradoraCabecalho;
                                 seguradora = Seguradora.seguradora;
                             }
 
@@ -348,6 +363,13 @@ namespace ImportacaoProposta
                                 {
                                     cond_importacao = false;
                                     inicio_proposta = false;
+                                    // The remaining lines of this policy are passed over, up to the
+                                    // next header, policy or trailer record.
+                                    while (srArquivoProposta.Peek() >= 0 && srArquivoProposta.Peek() != 48
+                                        && srArquivoProposta.Peek() != 49 && srArquivoProposta.Peek() != 56)
+                                    {
+                                        srArquivoProposta.ReadLine();
+                                    }
                                 }
                                 else
                                 {
