@@ -46,6 +46,7 @@ namespace ImportacaoProposta
         private string _linha_seg_parcela;
         private bool lendoParcelas;
         private int parcelasArmazenadas;
+        private bool linhaJaLida;
         
         #endregion
 
@@ -187,7 +188,7 @@ namespace ImportacaoProposta
                     }
                     else
                     {
-                        if (numPropostasLidas == 1)
+                        if (numPropostasLidas == 1 && !linhaJaLida)
                         {
                             _conteudo_linha_arquivo = srArquivoProposta.ReadLine();
                         }
@@ -230,11 +231,12 @@ namespace ImportacaoProposta
                         // ended the previous call, already consumed. Any other record is skipped
                         // one line ahead, but only once leuRegistro01 is past 2.
                         bool naoEhRegistro01 = !_conteudo_linha_arquivo.Substring(0, 2).Equals("01") && numPropostasLidas > 1;
-                        if (naoEhRegistro01 && leuRegistro01 > 2)
+                        if (naoEhRegistro01 && leuRegistro01 > 2 && !linhaJaLida)
                         {
                             _auxCodigoRegistroMapfreAnterior = _conteudo_linha_arquivo.Substring(0, 2);
                             _conteudo_linha_arquivo = srArquivoProposta.ReadLine();
                         }
+                        linhaJaLida = false;
                     }
                     leuRegistro01++;
 
@@ -302,7 +304,6 @@ namespace ImportacaoProposta
                             nao_importar = true;
                             return !nao_importar;
                         }
-                        nao_importar = false;
                     }                    
                 }
                 FlagLeituraCompletaArq = true;
@@ -666,8 +667,8 @@ namespace ImportacaoProposta
         }
 
         /// <summary>
-        /// Takes the first and second instalment amounts and due dates from the saved lines. If
-        /// either line is empty, the Substring calls throw.
+        /// Takes the first and second instalment amounts and due dates from the saved lines. An
+        /// empty saved line is skipped.
         /// </summary>
         protected void pegaDadosParcelas()
         {
@@ -686,6 +687,10 @@ namespace ImportacaoProposta
                 else
                 {
                     qualParcelaSegunda = _linha_seg_parcela;
+                }
+                if (qualParcelaSegunda == "")
+                {
+                    continue;
                 }
                 //Chequar se é débito em conta corrente
                 switch (qualParcelaSegunda.Substring(30, 2).Trim())
@@ -758,8 +763,7 @@ namespace ImportacaoProposta
         private double CalcularValorIOF_comCoeficiente(double apoe_premio_liquido_orig, double apoe_custo_apolice_orig, double apoe_adicfrac_valor_orig, double coeficiente_iof)
         {
             // Works out IOF from a gross-up coefficient, e.g. (1000 + 50 + 20) * (1.0738 - 1) =
-            // 78.97. coeficiente_iof is reset to 0 per proposal, so with nothing else setting it
-            // this gives a negative amount.
+            // 78.97. verificaEGuarda calls this only when coeficiente_iof is not zero.
             return (apoe_premio_liquido_orig + apoe_custo_apolice_orig + apoe_adicfrac_valor_orig) * (coeficiente_iof - 1);
         }
 
@@ -782,6 +786,7 @@ namespace ImportacaoProposta
                 return false;
             }
             ultimaEndosso = false;
+            flagNaoEncontrouProdutorTipoCorretorCadastrado = false;
 
             codigoDoCorretorNaSeguradora = _conteudo_linha_arquivo.Substring(23, 5).Trim().TrimStart('0');
 
@@ -921,8 +926,7 @@ namespace ImportacaoProposta
             this.apoe_adicfrac_valor_orig = Convert.ToDouble((_conteudo_linha_arquivo.Substring(129, 17)).Trim()) / 100;
             this.valor_iof = Convert.ToDouble((_conteudo_linha_arquivo.Substring(165, 17)).Trim());
             // A coefficient-style value is turned into a percentage, e.g. 107.38 becomes (107.38 -
-            // 1) / 100 = 1.0638. A zero value is left at 0 so that verificaEGuarda works it out
-            // later.
+            // 1) / 100 = 1.0638. A zero value is left at 0; with no coefficient read, verificaEGuarda leaves it at 0.
             if (valor_iof != 0)
             {
                 valor_iof = (valor_iof - 1) / 100;
@@ -1159,13 +1163,12 @@ namespace ImportacaoProposta
                     _auxCodigoRegistroMapfreAnterior = _conteudo_linha_arquivo.Substring(0, 2);
                     _conteudo_linha_arquivo = srArquivoProposta.ReadLine();
 
-                    // The first non-"03" line is put back into _conteudo_linha_arquivo so the main
-                    // loop in lerArquivo handles it. The look-ahead is still consumed, since the
-                    // reader cannot rewind.
+                    // The first non-"03" line is kept in _conteudo_linha_arquivo and marked as
+                    // already read, so the main loop in lerArquivo handles it without reading on.
                     if (!_conteudo_linha_arquivo.Substring(0, 2).Equals("03"))
                     {
                         LeuRegistroFinalizadorCobertura = true;
-                        _conteudo_linha_arquivo = aux;
+                        linhaJaLida = true;
                     }
                 }
             }//End while
@@ -1188,7 +1191,7 @@ namespace ImportacaoProposta
             // insert that fails flags it, but the later inserts still run.
             if (!nao_importar)
             {
-                if (valor_iof == 0)
+                if (valor_iof == 0 && coeficiente_iof != 0)
                 {
                     valor_iof = CalcularValorIOF_comCoeficiente(apoe_premio_liquido_orig, apoe_custo_apolice_orig, apoe_adicfrac_valor_orig, coeficiente_iof);
                 }
