@@ -1269,7 +1269,7 @@ namespace ImportacaoProposta
                 if (!Insere_Apolice_Dataset())
                     return false;
 
-                item_cob_casco_premio = propostaSAS.Cotacao.Cobertura.Valor;
+                item_cob_casco_premio = propostaSAS.Cotacao.Cobertura != null ? propostaSAS.Cotacao.Cobertura.Valor : 0;
                 if (propostaSAS.Cotacao.Franquia != null)
                 {
                     item_cob_casco_franquia = propostaSAS.Cotacao.Franquia.valFranquiaCasco;
