@@ -285,8 +285,7 @@ namespace ImportacaoProposta
 
                         // Coverages 17 and 63 take their deductible from the vehicle's vrFranquia.
                         // That value is read in pegaDadosItens before this method runs, so the
-                        // order of those calls matters. _franquia_casco is never reset, so an item
-                        // without vrFranquia keeps the previous item's value.
+                        // order of those calls matters.
                         if (CDCOB == "17" || CDCOB == "63")
                         {
                             FRANQCOB = _franquia_casco;
@@ -361,7 +360,7 @@ namespace ImportacaoProposta
                     IOF = 0;
 
                     if (xnItemServ["vlrPremioLiquido"].InnerText != "")
-                        VALOR = Convert.ToDouble(xnItemServ["vlrPremioLiquido"].InnerText) - Convert.ToDouble(xnItemServ["vlrPremioLiquido"].InnerText);
+                        VALOR = Convert.ToDouble(xnItemServ["vlrPremioLiquido"].InnerText);
                     if (xnItemServ["vlrIOF"].InnerText != "")
                         IOF = Convert.ToDouble(xnItemServ["vlrIOF"].InnerText);
 
@@ -885,6 +884,7 @@ namespace ImportacaoProposta
                         if (xnDadosSeguroAutomovel["cdPlaca"].InnerText != "")
                             campo5 = xnDadosSeguroAutomovel["cdPlaca"].InnerText;
 
+                        _franquia_casco = 0;
                         if (xnDadosSeguroAutomovel["vrFranquia"].InnerText != "")
                             _franquia_casco = Convert.ToDouble(xnDadosSeguroAutomovel["vrFranquia"].InnerText);
                     }
@@ -1202,7 +1202,7 @@ namespace ImportacaoProposta
                     apoe_custo_apolice_orig = propostaTOK.DadosGerais[0].custoApol;
 
                     // The billing form comes from the first installment only.
-                    if (propostaTOK.IDadosParcelaPremioEComissao.ElementAtOrDefault(0) != null)
+                    if (propostaTOK.IDadosParcelaPremioEComissao != null && propostaTOK.IDadosParcelaPremioEComissao.ElementAtOrDefault(0) != null)
                         apoe_forma_pagto = getFormaPagamentoJSON(propostaTOK.IDadosParcelaPremioEComissao[0].dsFormaCobranca.Trim().ToUpper());
                     else
                         apoe_forma_pagto = getFormaPagamentoJSON(null);
