@@ -379,6 +379,7 @@ namespace ImportacaoProposta
             try
             {
                 if (comcorperc_perc_comissao < 0) throw new Exception("Percentual de Comissão negativo: " + comcorperc_perc_comissao.ToString() + " .");
+                double comcorperc_perc_comissao_original = comcorperc_perc_comissao;
                 #endregion
 
                 #region comcorperc_sub_ramo
@@ -397,6 +398,9 @@ namespace ImportacaoProposta
 
                     if (sub_ramoEstaAssociadoAoRamoAuto(comcorperc_sub_ramo))
                     {
+                        comcorperc_perc_comissao = comcorperc_perc_comissao_original;
+                        comcorpercp_perc_comissao = 0;
+                        SegDiferAbsoluto = "A";
                         #region Consulta
                         #region "Velberel - Não recalcular desconto, deixar como veio do XML.
 
