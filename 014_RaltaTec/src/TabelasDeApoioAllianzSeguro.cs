@@ -80,8 +80,7 @@ namespace RaltaTec
                 oledbConn.Open();
                 //Inserindo marcas, primeira passada
                 oleDreader = oledbcmd.ExecuteReader();
-                // InsereMarcas returns false instead of throwing, so this path returns without
-                // setting MensagemErro.
+                // InsereMarcas throws on failure, like InsereModelos, so the catch below sets MensagemErro.
                 if (!this.InsereMarcas(path_planilha_excel, oleDreader))
                 {
                     return false;
@@ -254,13 +253,13 @@ namespace RaltaTec
                 transacao.Commit();
 
             }
-            catch
+            catch (Exception e)
             {
                 if(transacao != null)
                 {
                     transacao.Rollback();
                 }
-                return false;
+                throw e;
             }
             finally
             {
