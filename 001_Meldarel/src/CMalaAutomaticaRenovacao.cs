@@ -85,6 +85,7 @@ public class CMalaAutomaticaRenovacao
         }
         catch
         {
+            throw;
         }
         finally
         {
