@@ -1147,10 +1147,12 @@ public partial class Login : System.Web.UI.Page, System.Web.SessionState.IRequir
                 {
                     try
                     {
-                        ud.setSenhaUsuarioWinbonus(senhaSite, vLogin1_UserName_Protegido, true);
-
                         MembershipUser u = Membership.GetUser(vLogin1_UserName_Protegido);
-                        u.ChangePassword(u.ResetPassword(), senhaSite);
+                        if (!u.ChangePassword(u.ResetPassword(), senhaSite))
+                        {
+                            throw new Exception("A nova senha não atende às regras de senha do sistema.");
+                        }
+                        ud.setSenhaUsuarioWinbonus(senhaSite, vLogin1_UserName_Protegido, true);
 
                         PlCadastrarSenha.Visible = false;
 
