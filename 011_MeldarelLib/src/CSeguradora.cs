@@ -664,12 +664,12 @@ namespace Meldarel.Lib
                SqlDataReader dr;
                SqlCommand cmd = new SqlCommand("select seguradora, seg_fantasia, seg_nome, seg_caminho_proposta, seg_caminho_apolice, seg_caminho_comissao, seg_importa_wb_automatico from seguradoras where seg_codigo = " + CWB.strPARAM_WB_SEGURADORAS_SEG_CODIGO, conn);
                
-               // When a transaction was passed in, the field is replaced by a new ReadCommitted
-               // transaction on this object's connection. A SqlCommand only accepts a transaction
-               // started on the connection it uses.
+               // When a transaction was passed in, the command runs on that transaction's own
+               // connection, since a SqlCommand only accepts a transaction started on the
+               // connection it uses.
                if (transacao != null)
                {
-                   transacao = conn.BeginTransaction(IsolationLevel.ReadCommitted);
+                   cmd.Connection = transacao.Connection;
                    cmd.Transaction = transacao;
                }
                cmd.Parameters.Clear();
