@@ -66,11 +66,13 @@ namespace JalleVio.Tests
             Assert.Contains("Usuário USU9 inserido com sucesso.", n.Texto());
             Assert.NotNull(site.Valor("select UserId from aspnet_Users where LoweredUserName = 'usu9'"));
 
+            site.Executar("update usuarios set dias_renovar_senha = 30 where nome = 'USU9'");
             Clicar(n, "ImgBtAlterar");
             Clicar(n, "ImgBtSalvar", n.Nome("NomeCompleto"), "Usuario Nove Alterado", n.Nome("TxtHoraInicio"), "08:00", n.Nome("TxtHoraTermino"), "18:00");
             Assert.Contains("Usuário USU9 alterado com sucesso.", n.Texto());
             Assert.Equal("08:00", site.Valor("select horario_inicio from usuarios where nome = 'USU9'"));
             Assert.Equal("Usuario Nove Alterado", site.Valor("select nome_completo from usuarios where nome = 'USU9'"));
+            Assert.Equal(0, Convert.ToInt32(site.Valor("select dias_renovar_senha from usuarios where nome = 'USU9'")));
 
             Clicar(n, "ImgBtExclusao");
             Assert.Null(site.Valor("select nome from usuarios where nome = 'USU9'"));
@@ -98,6 +100,9 @@ namespace JalleVio.Tests
             Clicar(n, "ImgBtExclusao");
             Assert.Contains("existem Usuários participando do grupo GRUPO9B", n.Texto());
             Assert.NotNull(site.Valor("select grupo from grupos where grupo = @p0", codigo));
+            Clicar(n, "ImgBtIncluir");
+            Clicar(n, "ImgBtSalvar", n.Nome("TxtGrupo"), "GRUPO9B");
+            Assert.Contains("O grupo GRUPO9B já existe.", n.Texto());
         }
 
         [Fact]
@@ -128,6 +133,11 @@ namespace JalleVio.Tests
             var n = Navegador.Entrar();
             n.Get("configuracao.aspx");
             Assert.Contains("btnExecutarWebEmiAuto", n.Html);
+            string pdf = Path.Combine(site.Pasta, "logo9.pdf");
+            File.WriteAllBytes(pdf, new byte[] { 37, 80, 68, 70 });
+            n.PostarArquivo(n.Nome("FuRelatorios"), pdf, n.Nome("BtSalvar"), "Salvar");
+            Assert.Contains("Nome de arquivo inválido.", n.Texto());
+            Assert.False(File.Exists(Path.Combine(site.Pasta, "WINBONUS", "Imagens", "Logo", "logo9.pdf")));
             string logo = Path.Combine(site.Pasta, "logo9.png");
             File.WriteAllBytes(logo, new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
             n.PostarArquivo(n.Nome("FuPaginaPrincipal"), logo, n.Nome("TxtFax"), "(19) 3232-0909", n.Nome("TxtBairro"), "Cambui", n.Nome("BtSalvar"), "Salvar");
@@ -143,6 +153,8 @@ namespace JalleVio.Tests
         {
             var n = Navegador.Entrar();
             n.Get("ConfiguracaoMalaAutomatica.aspx");
+            n.Postar(n.Nome("TxtNumeroDiasAntecipacaoRenovacao"), "15a", n.Nome("BtOK"), "OK");
+            Assert.Contains("Dias para antecipação inválido na Mala Renovação.", n.Texto());
             n.Postar(n.Nome("TxtNumeroDiasAntecipacaoRenovacao"), "15", n.Nome("TxtAssuntoEmailRenovacao"), "Renove seu seguro",
                      n.Nome("TxtNumeroDiasAntecipacaoVencParcelas"), "5", n.Nome("BtOK"), "OK");
             Assert.Contains("Configuração realizada com sucesso!", n.Texto());

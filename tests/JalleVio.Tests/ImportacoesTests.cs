@@ -150,7 +150,7 @@ namespace JalleVio.Tests
         {
             string pasta = Path.Combine(site.Execucao, "seguradoras", "sulamerica", System.DateTime.Now.ToString("yyyy-MM-dd"));
             Directory.CreateDirectory(pasta);
-            File.Copy(Dados("SULAMERICA_DOWNLOAD.json"), Path.Combine(pasta, "1101.json"), true);
+            File.WriteAllText(Path.Combine(pasta, "1101.json"), File.ReadAllText(Dados("SULAMERICA_DOWNLOAD.json")).Replace("\"CENTRO\"", "\"FERROVIARIOS\""));
             site.Executar("update seguradoras set seg_caminho_proposta = @p0, seg_ws_login = 'NAC1101', seg_ws_senha = 'segredo' where seg_codigo = '5118'", Pasta("sulamerica"));
             var n = Navegador.Entrar();
             n.Get("ImportacaoPropostaSulAmerica.aspx");
