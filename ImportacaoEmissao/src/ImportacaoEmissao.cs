@@ -269,7 +269,7 @@ namespace ImportacaoEmissao
         protected System.Xml.XmlDocument Arquivo_XML;
         protected System.Xml.XmlNodeList campos;
 
-        protected string x;
+        protected string NoDocumentoXml;
         protected int cob_seq, ramoaux, ramo, RAMO_AUTO;
 
         protected bool FlagEhRamoAuto = true;
@@ -1313,7 +1313,7 @@ namespace ImportacaoEmissao
                     }
                     else
                     {
-                        int agg = 0;
+                        int indice = 0;
                         // When searching by extension, only names ending in one of the two digital
                         // extensions are kept. The comparison is case-sensitive.
                         var list = Directory.GetFiles(PathArquivos, MascaraArquivos, SearchOption.TopDirectoryOnly)
@@ -1323,8 +1323,8 @@ namespace ImportacaoEmissao
 
                         foreach (string arquivo in list)
                         {
-                            arquivosDigitais[agg] = arquivo;
-                            agg++;
+                            arquivosDigitais[indice] = arquivo;
+                            indice++;
                         }
                     }
 

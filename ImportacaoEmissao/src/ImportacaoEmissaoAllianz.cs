@@ -7,7 +7,7 @@ namespace ImportacaoEmissao
 {
 	#region ImportacaoEmissaoAllianz
 	/// <summary>
-	/// Reads an Allianz XML issuance file in which each element named by x is one policy; only new
+	/// Reads an Allianz XML issuance file in which each element named by NoDocumentoXml is one policy; only new
 	/// policies (no endorsement number) become rows.
 	/// </summary>
 	public class ImportacaoEmissaoAllianz : ImportacaoEmissao
@@ -33,9 +33,9 @@ namespace ImportacaoEmissao
 				throw new Exception("Máscara de arquivos de emissão a serem importados não informada.");
 			}
 
-			// x is the element name used both to check the first child of the root and to list
+			// NoDocumentoXml is the element name used both to check the first child of the root and to list
 			// every policy in the file.
-			x = "Apolice";
+			NoDocumentoXml = "Apolice";
 		}
 		#endregion
 
@@ -142,11 +142,11 @@ namespace ImportacaoEmissao
 				xdDocArquivo.Load(NomeArquivo);
 				// Only files whose first child of the root is a policy element are accepted; any
 				// load or structure error also returns false.
-				if (xdDocArquivo.DocumentElement.ChildNodes[0].Name != x)
+				if (xdDocArquivo.DocumentElement.ChildNodes[0].Name != NoDocumentoXml)
 				{
 					return (false);
 				}
-				xnList = xdDocArquivo.GetElementsByTagName(x);
+				xnList = xdDocArquivo.GetElementsByTagName(NoDocumentoXml);
 				totalEmissoes = xnList.Count;
 			}
 			catch
@@ -159,7 +159,7 @@ namespace ImportacaoEmissao
 		{
 			#region Lê Emissões
 			// A policy that fails is logged and skipped so the rest of the file is still read.
-			foreach (XmlNode xnApolice in xdDocArquivo.GetElementsByTagName(x))
+			foreach (XmlNode xnApolice in xdDocArquivo.GetElementsByTagName(NoDocumentoXml))
 			{
 				try
 				{

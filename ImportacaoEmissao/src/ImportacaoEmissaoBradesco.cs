@@ -56,7 +56,7 @@ namespace ImportacaoEmissao
             }
             // Expected root element name. abrirArquivoXML and lerArquivoXML compare against it and
             // also use it to index the document.
-            x = "Root";
+            NoDocumentoXml = "Root";
         }
 
         #region FUNCOES IMPORTACAO
@@ -122,13 +122,13 @@ namespace ImportacaoEmissao
                 // With no resolver, Load does not fetch external DTDs or entities.
                 Arquivo_XML.XmlResolver = null;
                 Arquivo_XML.Load(NomeArquivo);
-                if (Arquivo_XML.DocumentElement.Name != x)
+                if (Arquivo_XML.DocumentElement.Name != NoDocumentoXml)
                 {
                     return false;
                 }
                 // One child of seguro_emitido per policy. If that element is missing, this throws
                 // and the method returns false.
-                totalEmissoes = Arquivo_XML[x]["seguro_emitido"].ChildNodes.Count;
+                totalEmissoes = Arquivo_XML[NoDocumentoXml]["seguro_emitido"].ChildNodes.Count;
             }
             catch
             {
@@ -191,7 +191,7 @@ namespace ImportacaoEmissao
         protected bool lerArquivoXML(string NomeArq)
         {
             bool flag = false;
-            if (Arquivo_XML.DocumentElement.Name != x)
+            if (Arquivo_XML.DocumentElement.Name != NoDocumentoXml)
             {
                 _NaoSaoArquivosImportacao++;
                 return false;
@@ -199,7 +199,7 @@ namespace ImportacaoEmissao
 
             // Each policy is isolated: a failure is logged with the last policy number read, and
             // the loop goes on to the next node.
-            foreach(XmlNode chave in Arquivo_XML[x]["seguro_emitido"].ChildNodes)
+            foreach(XmlNode chave in Arquivo_XML[NoDocumentoXml]["seguro_emitido"].ChildNodes)
             {
                 try
                 {

@@ -8,7 +8,7 @@ namespace ImportacaoEmissao
 	#region ImportacaoEmissaoSulAmerica
 	/// <summary>
 	/// Reads the insurer's XML document, one per file, in the layout its proposal importer reads
-	/// (ImportacaoPropostaSulAmerica): root element x, the document number in
+	/// (ImportacaoPropostaSulAmerica): root element NoDocumentoXml, the document number in
 	/// Proposta/numDocSeguro, dates as dia/mes/ano elements, amounts with a "." decimal point.
 	/// Endorsements (idcTipoOperSeg 2) are skipped.
 	/// </summary>
@@ -32,7 +32,7 @@ namespace ImportacaoEmissao
 				throw new Exception("Máscara de arquivos de emissão a serem importados não informada.");
 			}
 
-			x = "Calculo";
+			NoDocumentoXml = "Calculo";
 		}
 		#endregion
 
@@ -64,7 +64,7 @@ namespace ImportacaoEmissao
 				xdDocArquivo = new XmlDocument();
 				xdDocArquivo.XmlResolver = null;
 				xdDocArquivo.Load(NomeArquivo);
-				if (xdDocArquivo.DocumentElement.Name != x)
+				if (xdDocArquivo.DocumentElement.Name != NoDocumentoXml)
 				{
 					return (false);
 				}
@@ -81,7 +81,7 @@ namespace ImportacaoEmissao
 			try
 			{
 				Inicializa_variaveis();
-				Atualiza_Variaveis_Capa_Apolice_SULAMERICAXML(xdDocArquivo[x]);
+				Atualiza_Variaveis_Capa_Apolice_SULAMERICAXML(xdDocArquivo[NoDocumentoXml]);
 			}
 			catch (Exception e)
 			{

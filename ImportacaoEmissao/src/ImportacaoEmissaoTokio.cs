@@ -50,7 +50,7 @@ namespace ImportacaoEmissao
                 throw new Exception("Máscara de arquivos de emissão a serem importados não informada.");
 
             }
-            x = "PropostaApoliceEndosso";
+            NoDocumentoXml = "PropostaApoliceEndosso";
             
         }
 
@@ -95,11 +95,11 @@ namespace ImportacaoEmissao
                     // The file is rejected unless its first child element is the tag assigned in
                     // the constructor. This happens before any counting, so unrelated XML
                     // contributes no emissions.
-                    if (Arquivo_XML.DocumentElement.ChildNodes[0].Name != x)
+                    if (Arquivo_XML.DocumentElement.ChildNodes[0].Name != NoDocumentoXml)
                     {
                         return false;
                     }
-                    campos = Arquivo_XML.GetElementsByTagName(x);
+                    campos = Arquivo_XML.GetElementsByTagName(NoDocumentoXml);
                     totalEmissoes = campos.Count;
                 }
                 catch
@@ -165,7 +165,7 @@ namespace ImportacaoEmissao
 
             if (NomeArq.ToUpper().EndsWith(".XML"))
             {
-                foreach (XmlNode n in Arquivo_XML.GetElementsByTagName(x))
+                foreach (XmlNode n in Arquivo_XML.GetElementsByTagName(NoDocumentoXml))
                 {
                     try
                     {

@@ -193,8 +193,8 @@ if (Math.Round(xml_apoe_premio_liquido_orig, 2) != Math.Round(tot_premio_liq_ite
 		dr["apoepar_valor_segunda"] = apoepar_valor_segunda;
 		dr["apoe_obs"] = apoe_obs;
 		
-		string aud = "";
-		dr["nome_arquivo_importacao"] = getNomeArquivoImportacao_TruncadoPorSeguranca(ref aud, nome_arquivo, EhCloudMELDAREL);
+		string nomeArquivoCortado = "";
+		dr["nome_arquivo_importacao"] = getNomeArquivoImportacao_TruncadoPorSeguranca(ref nomeArquivoCortado, nome_arquivo, EhCloudMELDAREL);
 		
 		dsDataset.Tables["dtCapaApolice"].Rows.Add(dr);
 		

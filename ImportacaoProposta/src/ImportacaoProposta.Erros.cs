@@ -335,7 +335,7 @@ namespace ImportacaoProposta
             item_cob_rcfdc_premio = 0;
             item_cob_rcfdm_premio = 0;
             item_cob_dmh_premio = 0;
-            DMH_Morte = 0;
+            dmh_is = 0;
             item_cob_appmorte_premio = 0;
             item_cob_appinvalidez_premio = 0;
             item_cob_app_is = 0;
@@ -350,7 +350,7 @@ namespace ImportacaoProposta
             item_cob_carroreserva_premio = 0;
             item_cob_carroceria_franquia = 0;
             item_cob_despextra_premio = 0;
-            despextra_perc = 0;
+            despextra_is = 0;
             item_cob_diariaindisp_premio = 0;
             item_cob_danosmorais_premio = 0;
             item_cob_lanternas_premio = 0;

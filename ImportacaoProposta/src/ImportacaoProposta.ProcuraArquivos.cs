@@ -368,7 +368,7 @@ namespace ImportacaoProposta
 
                         try
                         {
-                            bh = 0;
+                            indiceProposta = 0;
                             tot_arq_avisos_ja_importadas = 0;
                             tot_arq_antigos = 0;
                             _NaoSaoPropostasAuto = 0;
@@ -391,10 +391,10 @@ namespace ImportacaoProposta
                                 try
                                 {
 
-                                    // bh is incremented in the finally block on every pass. In
+                                    // indiceProposta is incremented in the finally block on every pass. In
                                     // one-proposal-per-file mode, this stops the loop after the
                                     // first pass even if totalPropostas is larger.
-                                    if ((this.UmaPropostaPorArquivo == true) && (bh == 1))
+                                    if ((this.UmaPropostaPorArquivo == true) && (indiceProposta == 1))
                                     {
                                         break;
                                     }
@@ -524,7 +524,7 @@ namespace ImportacaoProposta
                                 }
                                 finally
                                 {
-                                    bh++;
+                                    indiceProposta++;
                                     // The dataset is emptied after every proposal, successful or
                                     // not, so no values carry over into the next read.
                                     Esvazia_Dataset(dsDataset);
@@ -858,7 +858,7 @@ namespace ImportacaoProposta
                         #region Processamento
                         try
                         {
-                            bh = 0;
+                            indiceProposta = 0;
                             tot_arq_avisos_ja_importadas = 0;
                             tot_arq_antigos = 0;
                             _NaoSaoPropostasAuto = 0;
@@ -877,7 +877,7 @@ namespace ImportacaoProposta
                                 try
                                 {
 
-                                    if (UmaPropostaPorArquivo == true && bh == 1)
+                                    if (UmaPropostaPorArquivo == true && indiceProposta == 1)
                                     {
                                         break;
                                     }
@@ -999,7 +999,7 @@ namespace ImportacaoProposta
                                 }
                                 finally
                                 {
-                                    bh++;
+                                    indiceProposta++;
                                     Esvazia_Dataset(dsDataset);
                                 }
 

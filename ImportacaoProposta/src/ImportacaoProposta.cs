@@ -148,7 +148,7 @@ namespace ImportacaoProposta
         protected int RAMO_AUTO;
         protected int qtdPropostasAuto;
         protected int totalPropostas;
-        protected int bh;
+        protected int indiceProposta;
         protected string ano;
         protected string _path;
         protected string path2;
@@ -293,7 +293,7 @@ namespace ImportacaoProposta
         protected double item_cob_rcfdc_premio;
         protected double item_cob_rcfdm_premio;
         protected double item_cob_dmh_premio;
-        protected double DMH_Morte;
+        protected double dmh_is;
         protected double item_cob_app_premio;
         protected double item_cob_app_is;
         protected double item_cob_appmorte_is;
@@ -308,7 +308,7 @@ namespace ImportacaoProposta
         protected double item_cob_blindagem_is;
         protected double item_cob_carroreserva_premio;
         protected double item_cob_despextra_premio;
-        protected double despextra_perc;
+        protected double despextra_is;
         protected double item_cob_diariacapotamento_premio;
         protected double item_cob_diariaindisp_premio;
         protected double item_cob_estepe_premio;

@@ -13,7 +13,7 @@ namespace ImportacaoProposta
 {
     /// <summary>
     /// Importer for the insurer's XML proposal files. Each element named by NoDocumento is one
-    /// proposal, and lerArquivo handles the one at index bh. Only auto proposals that are not
+    /// proposal, and lerArquivo handles the one at index indiceProposta. Only auto proposals that are not
     /// endorsements reach the datasets.
     /// </summary>
     public class ImportacaoPropostaAllianz : ImportacaoProposta
@@ -58,7 +58,7 @@ namespace ImportacaoProposta
         }
         int linha;
         /// <summary>
-        /// Reads the proposal at index bh into the inherited fields and datasets. Returns false for
+        /// Reads the proposal at index indiceProposta into the inherited fields and datasets. Returns false for
         /// skipped proposals and failed inserts, and throws for unreadable data. Per-item fields
         /// are reset first so nothing carries over from the previous proposal.
         /// </summary>
@@ -68,7 +68,7 @@ namespace ImportacaoProposta
 
             try
             {
-                linha = bh;
+                linha = indiceProposta;
 
                 //Verifica se é endosso
                 Console.WriteLine(xnList[linha]["dadosApolice"]["nr_proposta"].InnerText);

@@ -447,8 +447,8 @@ namespace ImportacaoProposta
             contadorLinhasNecessarias++;
 
             nome = _conteudo_linha_arquivo.Substring(51, 30).Trim();
-            string qq = _conteudo_linha_arquivo.Substring(81, 30).Trim();
-            nome = nome + " " + qq;
+            string sobrenome = _conteudo_linha_arquivo.Substring(81, 30).Trim();
+            nome = nome + " " + sobrenome;
             nome = nome.Trim();
             this.cliente = this.nome;
 

@@ -40,7 +40,7 @@ namespace ImportacaoProposta
         /// </summary>
         private XmlDocument xdDocArquivo;
         /// <summary>
-        /// Holds one node per proposal. The base-class index bh picks which one lerArquivo reads.
+        /// Holds one node per proposal. The base-class index indiceProposta picks which one lerArquivo reads.
         /// </summary>
         private XmlNodeList xnList;
 
@@ -318,9 +318,9 @@ namespace ImportacaoProposta
 
                     #region [DADOS DA PROPOSTA
 
-                    // bh is the base-class proposal index. It matches the order of the nodes
+                    // indiceProposta is the base-class proposal index. It matches the order of the nodes
                     // counted in abrirArquivo.
-                    int linha = bh;
+                    int linha = indiceProposta;
 
                     XmlElement xnListAux = (XmlElement)xnList[linha][CWB.NO_PROPOSTA_VO];
 

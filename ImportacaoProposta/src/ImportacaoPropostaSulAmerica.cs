@@ -1330,13 +1330,13 @@ namespace ImportacaoProposta
                     // DMH
                     if (propostaSAS.Cotacao.Garantia.APPDmh.FlgContratada)
                     {
-                        DMH_Morte = propostaSAS.Cotacao.Garantia.APPDmh.ValSaldoIsAppDMH;
+                        dmh_is = propostaSAS.Cotacao.Garantia.APPDmh.ValSaldoIsAppDMH;
                         item_cob_dmh_premio = propostaSAS.Cotacao.Garantia.APPDmh.ValPremio;
 
-                        if (!Inclui_Coberturas_Dataset(339, "COBERTURA TEM QUE EXISTIR", "C", "31", DMH_Morte, item_cob_dmh_premio, 0, "", 0, 0, false, ""))
+                        if (!Inclui_Coberturas_Dataset(339, "COBERTURA TEM QUE EXISTIR", "C", "31", dmh_is, item_cob_dmh_premio, 0, "", 0, 0, false, ""))
                             return false;
 
-                        Incrementa_Totais_Item(item_cob_dmh_premio, 0, DMH_Morte);
+                        Incrementa_Totais_Item(item_cob_dmh_premio, 0, dmh_is);
                     }
 
                     // ASSIST24
@@ -1389,13 +1389,13 @@ namespace ImportacaoProposta
                     if (propostaSAS.Cotacao.Garantia.DespesaExtra.FlgContratada)
                     {
                         item_cob_despextra_premio = propostaSAS.Cotacao.Garantia.DespesaExtra.ValPremio;
-                        despextra_perc = propostaSAS.Cotacao.Garantia.DespesaExtra.ValLMRExtra;
+                        despextra_is = propostaSAS.Cotacao.Garantia.DespesaExtra.ValLMRExtra;
 
                         // The extra-expenses limit is passed as the insured amount.
-                        if (!Inclui_Coberturas_Dataset(-1, "DespesasExtra", "C", "31", despextra_perc, item_cob_despextra_premio, 0, "", 0, 0, false, ""))
+                        if (!Inclui_Coberturas_Dataset(-1, "DespesasExtra", "C", "31", despextra_is, item_cob_despextra_premio, 0, "", 0, 0, false, ""))
                             return false;
 
-                        Incrementa_Totais_Item(item_cob_despextra_premio, 0, despextra_perc);
+                        Incrementa_Totais_Item(item_cob_despextra_premio, 0, despextra_is);
                     }
 
                     // DIARIAS   

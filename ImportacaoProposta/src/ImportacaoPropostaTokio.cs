@@ -97,9 +97,9 @@ namespace ImportacaoProposta
         {
             if (nomeArquivo.ToUpper().EndsWith(".XML"))
             {
-                // Only the proposal at position bh of xnList is read on each call, and the base
+                // Only the proposal at position indiceProposta of xnList is read on each call, and the base
                 // class moves through the totalPropostas entries.
-                int i = bh;
+                int i = indiceProposta;
 
                 try
                 {

@@ -18,7 +18,7 @@ namespace Meldarel.Lib
         }
 
         public abstract void configurarServidorSMTP(string host, int port, bool habilitarSSL, string login, string senha);
-        public abstract void enderecarMensagem(string listaEmails, string fantasia, string mac, string replyTo = "");
+        public abstract void enderecarMensagem(string listaEmails, string fantasia, string campoEndereco, string replyTo = "");
         public abstract void anexarArquivo(string pathAnexo);
         public abstract void dispararEmail(bool habilitarSSL);
         protected abstract void definirAssunto(string assunto);

@@ -36,7 +36,7 @@ namespace Meldarel.Lib
             }
         }
 
-        public override void enderecarMensagem(string listaEmails, string fantasia, string mac, string replyTo = "")
+        public override void enderecarMensagem(string listaEmails, string fantasia, string campoEndereco, string replyTo = "")
         {
             string endereco_email = "";
 
@@ -58,10 +58,10 @@ namespace Meldarel.Lib
                         listaEmails = "";
                     }
 
-                    // mac selects the field, ignoring case. Any other value walks the list and
+                    // campoEndereco selects the field, ignoring case. Any other value walks the list and
                     // adds nothing. For "from" each address overwrites the previous one, so the
                     // last wins, and the reply-to gets the same display name.
-                    switch (mac.ToLower())
+                    switch (campoEndereco.ToLower())
                     {
                         case "from":
                             msg.From = new System.Net.Mail.MailAddress(endereco_email, fantasia);

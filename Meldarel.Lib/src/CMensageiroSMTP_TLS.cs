@@ -51,9 +51,9 @@ namespace Meldarel.Lib
         /// Addresses are not split here; the whole list is assigned as given and fantasia is not
         /// used. For "from", a non-empty replyTo becomes the sender and listaEmails is ignored.
         /// </summary>
-        public override void enderecarMensagem(string listaEmails, string fantasia, string mac, string replyTo = "")
+        public override void enderecarMensagem(string listaEmails, string fantasia, string campoEndereco, string replyTo = "")
         {
-            switch (mac.ToLower())
+            switch (campoEndereco.ToLower())
             {
                 case "from":
                     if (!replyTo.Equals(""))
