@@ -146,7 +146,7 @@ namespace ImportacaoEmissao
                 // The file is read twice: once in full to count lines, and once through the
                 // reader. The header line is excluded from the count, so 11 lines give 10
                 // emissions.
-                totalEmissoes = (int)File.ReadAllLines(NomeArquivo).Length - 1;
+                totalEmissoes = File.ReadAllLines(NomeArquivo).Length - 1;
                 // Consumes the header so that lerArquivoTXT starts at the first data line. A null
                 // here means the file is empty.
                 linhaDoArquivoCSV = srAquivoEmissaoTXT.ReadLine();

@@ -168,8 +168,7 @@ namespace Meldarel.Lib
 			this._textoSMS = textoSMS;
 			// The arguments are copied into the fields before delegating, so they stay on the
 			// instance for later calls.
-			string retorno = enviarSMS(null, null);
-			return retorno;
+			return enviarSMS(null, null);
 		}
 
 		/// <summary>
@@ -210,8 +209,7 @@ namespace Meldarel.Lib
 			try
 			{
 				ReluzCapWebService appRelCap = new ReluzCapWebService();
-				int Retorno = appRelCap.VerCredito(this.LoginTWW, this._senhaTWW);
-				return Retorno;
+				return appRelCap.VerCredito(this.LoginTWW, this._senhaTWW);
 			}
 			catch
 			{
@@ -229,8 +227,7 @@ namespace Meldarel.Lib
 			try
 			{
 				ReluzCapWebService appRelCap = new ReluzCapWebService();
-				int Retorno = appRelCap.VerCredito(loginTWW, senhaTWW);
-				return Retorno;
+				return appRelCap.VerCredito(loginTWW, senhaTWW);
 			}
 			catch
 			{

@@ -93,8 +93,7 @@ namespace Meldarel.Lib
 			try
 			{
 				IRestResponse response = CJSON.consumirAPI(CWB.URL_FIPE_CONSULTA_TABELA_REFERENCIA, Method.POST, null, null, null, 100);
-				List<CJSON_TabelaFIPE_TabelaReferencia> listaTabelaReferencia = JsonConvert.DeserializeObject<List<CJSON_TabelaFIPE_TabelaReferencia>>(response.Content);
-				return listaTabelaReferencia;
+				return JsonConvert.DeserializeObject<List<CJSON_TabelaFIPE_TabelaReferencia>>(response.Content);
 
 			}
 			catch (Exception e)

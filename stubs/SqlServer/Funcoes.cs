@@ -98,8 +98,8 @@ namespace SqlServerStandIn
 				case "month": return (b.Year - a.Year) * 12 + b.Month - a.Month;
 				case "week": return ((b.Date - a.Date).Days + (int)a.DayOfWeek - (int)b.DayOfWeek) / 7;
 				case "hour": return (long)Math.Floor((b - a.Date).TotalHours) - (long)Math.Floor((a - a.Date).TotalHours);
-				case "minute": return (long)(Trunc(b, TimeSpan.TicksPerMinute) - Trunc(a, TimeSpan.TicksPerMinute)) / TimeSpan.TicksPerMinute;
-				case "second": return (long)(Trunc(b, TimeSpan.TicksPerSecond) - Trunc(a, TimeSpan.TicksPerSecond)) / TimeSpan.TicksPerSecond;
+				case "minute": return (Trunc(b, TimeSpan.TicksPerMinute) - Trunc(a, TimeSpan.TicksPerMinute)) / TimeSpan.TicksPerMinute;
+				case "second": return (Trunc(b, TimeSpan.TicksPerSecond) - Trunc(a, TimeSpan.TicksPerSecond)) / TimeSpan.TicksPerSecond;
 				case "millisecond": return (long)(b - a).TotalMilliseconds;
 				default: return (b.Date - a.Date).Days;
 			}
@@ -194,8 +194,7 @@ namespace SqlServerStandIn
 			try
 			{
 				var nav = new XPathDocument(new StringReader(x)).CreateNavigator();
-				object r = nav.Evaluate(expr);
-				return Convert.ToString(r, CultureInfo.InvariantCulture);
+				return Convert.ToString(nav.Evaluate(expr), CultureInfo.InvariantCulture);
 			}
 			catch (Exception) { return null; }
 		}

@@ -114,8 +114,7 @@ namespace JalleVio.Tests
             n.Postar(n.Nome("ChecksSelecionarArquivos"), "on", "__EVENTTARGET", n.Nome("ChecksSelecionarArquivos"), "__EVENTARGUMENT", "");
             n.PostarArquivo(n.Nome("FuUploadArquivos"), Copia("ALVAVIK_CPF_INVALIDO.TXT", "PROP000001", "PROP001102"), n.Nome("BtImportar"), "Importar");
             n.Postar("__EVENTTARGET", "ctl00$ctl00$ContentPlaceHolder1$LkVisualizarRelatorio", "__EVENTARGUMENT", "");
-            string num = Regex.Match(n.Html, "ExibicaoRelatorio.aspx\\?num=(\\d+)").Groups[1].Value;
-            n.Get("ExibicaoRelatorio.aspx?num=" + num);
+            n.Get("ExibicaoRelatorio.aspx?num=" + Regex.Match(n.Html, "ExibicaoRelatorio.aspx\\?num=(\\d+)").Groups[1].Value);
             Assert.Contains("'12345678900' do cliente", n.Html);
         }
 

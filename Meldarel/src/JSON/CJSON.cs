@@ -24,8 +24,7 @@ namespace Meldarel.JSON
                 var request = new RestRequest();
                 request.Method = metodo;
                 request.Parameters.Clear();
-                var _timeoutMiliSeg = timeoutEmSeg * 1000;
-                request.Timeout = _timeoutMiliSeg;
+                request.Timeout = timeoutEmSeg * 1000;
 
 
 
@@ -109,9 +108,7 @@ namespace Meldarel.JSON
 
         public static string _serializandoObjectToJsonComRestSharp<T>(T objeto)
         {
-            var JsonSerializer = new RestSharp.Serialization.Json.JsonSerializer();
-            var json = JsonSerializer.Serialize(objeto);
-            return json;
+            return new RestSharp.Serialization.Json.JsonSerializer().Serialize(objeto);
         }
 
         /// <summary>
@@ -170,7 +167,7 @@ namespace Meldarel.JSON
                 using (StreamReader sr = System.IO.File.OpenText(argFilePath))
                 {
                     JsonSerializer js = new JsonSerializer();
-                    T result = (T)js.Deserialize(sr, typeof(T)); return result;
+                    return (T)js.Deserialize(sr, typeof(T));
                 }
             }
             catch (Exception ex)

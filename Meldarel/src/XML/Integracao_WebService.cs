@@ -33,8 +33,7 @@ namespace Meldarel.XML
         RestRequest request = new RestRequest();
         request.Method = metodo;
         request.Parameters.Clear();
-        int timeout = timeoutEmSeg * 1000;
-        request.Timeout = timeout;
+        request.Timeout = timeoutEmSeg * 1000;
 
         if (objetoXml != null || !string.IsNullOrEmpty(xml))
         {
