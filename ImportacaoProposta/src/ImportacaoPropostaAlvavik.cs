@@ -441,7 +441,7 @@ namespace ImportacaoProposta
                 item_cob_casco_franquia = Math.Round(Convert.ToDouble(_conteudo_linha_arquivo.Substring(101, 12) + DecimalSeparator + _conteudo_linha_arquivo.Substring(113, 2)), 2);
 
                 //grava dados casco dentro dados item + casco
-                if (!Inclui_Coberturas_Dataset(331, "COBERTURA TEM QUE EXISTIR", "C", "31", item_cob_casco_is, item_cob_casco_premio, item_cob_casco_franquia, "", 0, 0, false))
+                if (!Inclui_Coberturas_Dataset(CWB.CODIGOWB_COBERTURA_CASCO_VALOR_MERCADO, "COBERTURA TEM QUE EXISTIR", "C", "31", item_cob_casco_is, item_cob_casco_premio, item_cob_casco_franquia, "", 0, 0, false))
                     return false;
 
                 Incrementa_Totais_Item(item_cob_casco_premio, item_cob_casco_franquia, item_cob_casco_is);
@@ -510,7 +510,7 @@ namespace ImportacaoProposta
                 item_cob_appmorte_is = Math.Round(Convert.ToDouble(_conteudo_linha_arquivo.Substring(64, 12) + DecimalSeparator + _conteudo_linha_arquivo.Substring(76, 2)), 2);
                 item_cob_appmorte_franquia = Math.Round(Convert.ToDouble(_conteudo_linha_arquivo.Substring(101, 12) + DecimalSeparator + _conteudo_linha_arquivo.Substring(113, 2)), 2);
 
-                if (!Inclui_Coberturas_Dataset(336, "COBERTURA TEM QUE EXISTIR", "C", "31", item_cob_appmorte_is, item_cob_appmorte_premio, item_cob_appmorte_franquia, "", 0, 0, false))
+                if (!Inclui_Coberturas_Dataset(CWB.CODIGOWB_COBERTURA_APP_MORTE, "COBERTURA TEM QUE EXISTIR", "C", "31", item_cob_appmorte_is, item_cob_appmorte_premio, item_cob_appmorte_franquia, "", 0, 0, false))
                     return false;
 
                 Incrementa_Totais_Item(item_cob_appmorte_premio, item_cob_appmorte_franquia, item_cob_appmorte_is);
@@ -521,7 +521,7 @@ namespace ImportacaoProposta
                 item_cob_appinvalidez_is = Math.Round(Convert.ToDouble(_conteudo_linha_arquivo.Substring(64, 12) + DecimalSeparator + _conteudo_linha_arquivo.Substring(76, 2)), 2);
                 item_cob_appinvalidez_franquia = Math.Round(Convert.ToDouble(_conteudo_linha_arquivo.Substring(101, 12) + DecimalSeparator + _conteudo_linha_arquivo.Substring(113, 2)), 2);
 
-                if (!Inclui_Coberturas_Dataset(337, "COBERTURA TEM QUE EXISTIR", "C", "31", item_cob_appinvalidez_is, item_cob_appinvalidez_premio, item_cob_appinvalidez_franquia, "", 0, 0, false))
+                if (!Inclui_Coberturas_Dataset(CWB.CODIGOWB_COBERTURA_APP_INVALIDEZ, "COBERTURA TEM QUE EXISTIR", "C", "31", item_cob_appinvalidez_is, item_cob_appinvalidez_premio, item_cob_appinvalidez_franquia, "", 0, 0, false))
                     return false;
 
                 Incrementa_Totais_Item(item_cob_appinvalidez_premio, item_cob_appinvalidez_franquia, item_cob_appinvalidez_is);

@@ -671,13 +671,13 @@ namespace ImportacaoProposta
 
                     item_cob_app_is = (Convert.ToDouble(_conteudo_linha_arquivo.Substring(1777, 16).Trim()) / _casas_decimais);
 
-                    if (!Inclui_Coberturas_Dataset(336, _evento_copy, "C", "31", item_cob_app_is, DivisaoDoisQApp, 0, "", 0, 0, false, ""))
+                    if (!Inclui_Coberturas_Dataset(CWB.CODIGOWB_COBERTURA_APP_MORTE, _evento_copy, "C", "31", item_cob_app_is, DivisaoDoisQApp, 0, "", 0, 0, false, ""))
                         return false;
 
                     if (!Incrementa_Totais_Item(DivisaoDoisQApp, 0, item_cob_app_is))
                         return false;
 
-                    if (!Inclui_Coberturas_Dataset(337, _evento_copy, "C", "31", item_cob_app_is, DivisaoDoisQApp, 0, "", 0, 0, false, ""))
+                    if (!Inclui_Coberturas_Dataset(CWB.CODIGOWB_COBERTURA_APP_INVALIDEZ, _evento_copy, "C", "31", item_cob_app_is, DivisaoDoisQApp, 0, "", 0, 0, false, ""))
                         return false;
 
                     if (!Incrementa_Totais_Item(DivisaoDoisQApp, 0, item_cob_app_is))

@@ -783,18 +783,18 @@ namespace ImportacaoProposta
 					break;
 
 				case "0012":
-					tpcob_id = 337;
+					tpcob_id = CWB.CODIGOWB_COBERTURA_APP_INVALIDEZ;
 					break;
 
 				case "0011":
-					tpcob_id = 336;
+					tpcob_id = CWB.CODIGOWB_COBERTURA_APP_MORTE;
 					break;
 
 				case "0001":
 					if (_valor_de_mercado)
-						tpcob_id = 331;
+						tpcob_id = CWB.CODIGOWB_COBERTURA_CASCO_VALOR_MERCADO;
 					else
-						tpcob_id = 332;
+						tpcob_id = CWB.CODIGOWB_COBERTURA_CASCO_VALOR_DETERMINADO;
 					break;
 
 				default: tpcob_id = -1;

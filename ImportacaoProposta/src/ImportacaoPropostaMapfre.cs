@@ -878,7 +878,7 @@ namespace ImportacaoProposta
                         goto proximaLinhaCobertura;
                     }
 
-                    if (!Inclui_Coberturas_Dataset(337, "COBERTURA TEM QUE EXISTIR", "C", "31",
+                    if (!Inclui_Coberturas_Dataset(Meldarel.Lib.Constantes.CWB.CODIGOWB_COBERTURA_APP_INVALIDEZ, "COBERTURA TEM QUE EXISTIR", "C", "31",
                         item_cob_is, item_cob_premio, item_cob_franquia, "", 0, 0, false, ""))
                     {
                         nao_importar = true;
@@ -907,7 +907,7 @@ namespace ImportacaoProposta
                         goto proximaLinhaCobertura;
                     }
 
-                    if (!Inclui_Coberturas_Dataset(336, "COBERTURA TEM QUE EXISTIR", "C", "31",
+                    if (!Inclui_Coberturas_Dataset(Meldarel.Lib.Constantes.CWB.CODIGOWB_COBERTURA_APP_MORTE, "COBERTURA TEM QUE EXISTIR", "C", "31",
                         item_cob_is, item_cob_premio, item_cob_franquia, "", 0, 0, false, ""))
                     {
                         nao_importar = true;

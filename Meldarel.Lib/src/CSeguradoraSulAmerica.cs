@@ -276,7 +276,7 @@ namespace Meldarel.Lib
                 restRequest.Timeout = 30000;
                 restRequest.AddHeader(HTTP_HEADER_NAME_ACCESS_TOKEN, _tokenDeAcesso);
                 restRequest.AddHeader(HTTP_HEADER_NAME_AUTHORIZATION, HTTP_HEADER_VALUE_AUTHORIZATION_SUL_AMERICA_SENSEDIA_BASIC_AUTHORIZATION_KEY);
-                restRequest.AddHeader(HTTP_HEADER_NAME_TIPO_OPERACAO, "1");
+                restRequest.AddHeader(HTTP_HEADER_NAME_TIPO_OPERACAO, HTTP_HEADER_VALUE_TIPO_OPERACAO);
                 restRequest.AddHeader(HTTP_HEADER_NAME_CLIENT_ID, HTTP_HEADER_VALUE_CLIENT_ID);
                 // Sends the same date and page as the listing request. For a GET request,
                 // RestSharp puts these parameters in the query string.

@@ -643,8 +643,7 @@ namespace Meldarel.Lib
             // 1234-5678" becomes "1112345678". Regex \d also matches non-ASCII digits. Null input
             // throws.
             string[] lTemp = System.Text.RegularExpressions.Regex.Split(expr, @"[^\d]");
-            string lRetorno = string.Join(null, lTemp);
-            return lRetorno;
+            return string.Join(null, lTemp);
 
         }
         /// <summary>
@@ -1034,9 +1033,9 @@ tel_original.Substring(0, posInicio) + NOVO_DIGITO + tel_original.Substring(posI
                     numeroTelefone = numeroTelefone.TrimStart('0');
 
                     //Validado tamanho para número com DDD
-                    if (numeroTelefone.Length == 10)
+                    if (numeroTelefone.Length == Constantes.CWB.tntTAM_DDD + Constantes.CWB.tntTAM_NUMERO_TEL_FIXO)
                     {
-                        lRetorno = numeroTelefone.Substring(0, 2);
+                        lRetorno = numeroTelefone.Substring(0, Constantes.CWB.tntTAM_DDD);
                     }
                 }
                 return lRetorno;
