@@ -7,8 +7,8 @@ using Xunit;
 
 namespace JalleVio.Tests
 {
-    // J09 users, J10 groups, J11 group rights, J18 settings, J19 automatic mailings, J20 contact, J21 SMS, J22 MultiCálculo log,
-    // J25 hand-over to the new JalleVio.
+    // Users, groups, group rights, settings, automatic mailings, contact, SMS, MultiCálculo log,
+    // hand-over to the new JalleVio.
     [Collection("Site")]
     public class AdministracaoTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace JalleVio.Tests
 {
-    // J12 client search and reports, J23 reports in the session, J13 client record, J14 policy search, J15 policy details and summary, J16 quick search.
+    // Client search and reports, reports in the session, client record, policy search, policy details and summary, quick search.
     [Collection("Site")]
     public class ClientesApolicesTests
     {

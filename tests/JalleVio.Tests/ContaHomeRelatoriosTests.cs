@@ -8,7 +8,7 @@ using Xunit;
 
 namespace JalleVio.Tests
 {
-    // J04 forgotten password, J05 request to an administrator, J06 password change, J08 home, J09 Cadastrar/Alterar, J17 pickers, J20 downloads.
+    // Forgotten password, request to an administrator, password change, home, Cadastrar/Alterar, pickers, downloads.
     [Collection("Site")]
     public class ContaHomeRelatoriosTests
     {
@@ -99,7 +99,7 @@ namespace JalleVio.Tests
         }
     }
 
-    // J04 forgotten password. On Mono, OpenWebConfiguration(null) in its Page_Load opens the site's own Web.config (on
+    // Forgotten password. On Mono, OpenWebConfiguration(null) in its Page_Load opens the site's own Web.config (on
     // .NET, the root one) and Save() rewrites it with the SMTP settings, dropping most other sections and keeping the
     // new settings in memory: the page gets a served site of its own.
     [Collection("SiteWebConfig")]

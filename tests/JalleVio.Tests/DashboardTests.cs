@@ -9,7 +9,7 @@ using Xunit;
 
 namespace JalleVio.Tests
 {
-    // J24 the dashboard: Dashboard/Dashboard.aspx (007) and the wsDashboard web service (001).
+    // The dashboard: Dashboard/Dashboard.aspx (007) and the wsDashboard web service (001).
     [Collection("Site")]
     public class DashboardTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace JalleVio.Tests
 {
-    // J26 proposal import, J27 emission import, J28 support tables, J29 Azul CPF/CNPJ fix, J30 FIPE look-up.
+    // Proposal import, emission import, support tables, Azul CPF/CNPJ fix, FIPE look-up.
     [Collection("Site")]
     public class ImportacoesTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace JalleVio.Tests
 {
-    // J01 start, J02 log in, J03 log out, J07 the site frame (Site.Master).
+    // Start, log in, log out, the site frame (Site.Master).
     [Collection("Site")]
     public class InicioTests
     {
