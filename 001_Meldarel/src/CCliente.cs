@@ -768,14 +768,14 @@ public class CCliente
         // The Value of every item in the caller's CheckBoxLists is rewritten in place. The
         // controls themselves change, not a copy, and the codes looked up below are matched
         // against these rewritten values.
-        foreach (ListItem iii in cb1.Items)
+        foreach (ListItem item in cb1.Items)
         {
-             iii.Value = cTelveTro.protegerSqlInjection(iii.Value);
+             item.Value = cTelveTro.protegerSqlInjection(item.Value);
         }
 
-        foreach (ListItem iii in cb2.Items)
+        foreach (ListItem item in cb2.Items)
         {
-             iii.Value = cTelveTro.protegerSqlInjection(iii.Value);
+             item.Value = cTelveTro.protegerSqlInjection(item.Value);
         }
 
         #endregion
@@ -887,9 +887,9 @@ public class CCliente
                     // ExecuteReader, because a connection accepts only one open reader at a time
                     // unless multiple active result sets are enabled. An empty result list runs no
                     // queries and leaves the flag at 0.
-                    for (int iii = 0; iii < dtSet.Tables["ClientesDetalhe"].Rows.Count; iii++)
+                    for (int i = 0; i < dtSet.Tables["ClientesDetalhe"].Rows.Count; i++)
                     {
-                        sqlClientesCommand.CommandText = @"select * from cliente_observacoes where cliente = " + dtSet.Tables["ClientesDetalhe"].Rows[iii]["cliente"].ToString();
+                        sqlClientesCommand.CommandText = @"select * from cliente_observacoes where cliente = " + dtSet.Tables["ClientesDetalhe"].Rows[i]["cliente"].ToString();
                         vrDataReader = sqlClientesCommand.ExecuteReader();
                         while (vrDataReader.Read())
                         {

@@ -15,7 +15,7 @@ public class CGrupoRamo
         _connectionString = connectionString;
     }
 
-    public void buscaDadosGrupoProdutorByCodigo(string grupo_ramo)
+    public void buscaDadosGrupoRamoByCodigo(string grupo_ramo)
     {
         using (SqlConnection conn = new SqlConnection(_connectionString))
         using (SqlCommand comand = new SqlCommand("select grupo_ramo, gruram_descricao from grupos_ramos where grupo_ramo = @grupo_ramo", conn))

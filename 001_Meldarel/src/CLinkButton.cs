@@ -16,15 +16,13 @@ public class CLinkButton
     /// </summary>
     public static void desabilitaLinkButton(System.Web.UI.WebControls.LinkButton _link)
     {
-        System.Drawing.Color beigeColor = ColorTranslator.FromHtml("#5f5f5f");
         _link.Enabled = false;
-        _link.ForeColor = beigeColor;
+        _link.ForeColor = ColorTranslator.FromHtml("#5f5f5f");
     }
 
     public static void habilitaLinkButton(System.Web.UI.WebControls.LinkButton _link)
     {
-        System.Drawing.Color beigeColor = ColorTranslator.FromHtml("#3364ca");
         _link.Enabled = true;
-        _link.ForeColor = beigeColor;
+        _link.ForeColor = ColorTranslator.FromHtml("#3364ca");
     }
 }

@@ -77,7 +77,7 @@ public class CResumoApolice
         int lqtdsin;
         string feComiss;
         DataTable tb;
-        SqlCommand cmd, abc;
+        SqlCommand cmd, cmdCoberturas;
         SqlDataAdapter da, da3;
         SqlCommand cmdCobs;
         ReportDocument rel;
@@ -244,12 +244,12 @@ public class CResumoApolice
                 cmd.Parameters.Clear();
             }
             
-            abc = new SqlCommand();
+            cmdCoberturas = new SqlCommand();
             da3 = new SqlDataAdapter();
-            abc.Connection = con;
+            cmdCoberturas.Connection = con;
             // Only coverages with some nonzero value, bonus or note are kept. Type 'A' is
             // relabelled 'X', and the rows are ordered by that relabelled type.
-            abc.CommandText =
+            cmdCoberturas.CommandText =
             "SELECT ae.apoeit_sequencial, ae.apoe_num_proposta, cob.cob_descricao, cob.cob_sequencial, aeicob.apoeitcob_is, aeicob.apoeitcob_premio, aeicob.apoeitcob_franquia, apoeitcob_perc_franquia, " +
             " case when cob.cob_tipo = 'A' then 'X' else cob.cob_tipo end as cob_tipo, aeicob.apoeitcob_bonus_perc, aeicob.apoeitcob_bonus_anos, aeicob.apoeitcob_obs, aeicob.apoeitcob_excluida " +
             "FROM apolice_elem_itens ae, " + 
@@ -262,22 +262,22 @@ public class CResumoApolice
                 "AND ae.apoe_num_proposta = " + CWB.strPARAM_WB_APOLICES_ELEM_APOE_NUM_PROPOSTA + " " +
             "ORDER BY cob_tipo, cob.cobertura"; 
 
-            abc.Parameters.Clear();
+            cmdCoberturas.Parameters.Clear();
             try
             {
-                abc.Parameters.Add(CWB.paramWB_APOLICES_ELEM_APOE_NUM_PROPOSTA).Value = _NumProposta;
-                da3.SelectCommand = abc;
+                cmdCoberturas.Parameters.Add(CWB.paramWB_APOLICES_ELEM_APOE_NUM_PROPOSTA).Value = _NumProposta;
+                da3.SelectCommand = cmdCoberturas;
                 da3.Fill(ds.Tables["Coberturas"]);
             }
             finally
             {
-                abc.Parameters.Clear();
+                cmdCoberturas.Parameters.Clear();
             }
 
             // The same command and adapter are reused; the method replaces the command text. The
             // first call fills Sinistros and the second fills Sinistros_CNC.
-            Inseri_Linhas_DataTable_Sinistros(abc, da3, _NumProposta);
-            Inseri_Linhas_DataTable_Sinistros(abc, da3, _NumProposta, 1);
+            Inseri_Linhas_DataTable_Sinistros(cmdCoberturas, da3, _NumProposta);
+            Inseri_Linhas_DataTable_Sinistros(cmdCoberturas, da3, _NumProposta, 1);
 
             // Logos go into ds before SetDataSource, so the report sees them.
             logo.carregaLogosNoRelatorio(ds);
@@ -590,19 +590,19 @@ public class CResumoApolice
                              inner join indenizacoes ind
                              on ( se.sin_num_proposta = ind.sin_num_proposta) " +
                               " where ae.apoe_num_proposta =  " + CWB.strPARAM_WB_APOLICES_ELEM_APOE_NUM_PROPOSTA + " ";
-        string c3;
+        string operador;
         // caso 0 Tabela sinistros
        
         if (tipo_sinistro != 0)
         {
-            c3 = "=";
+            operador = "=";
         }
         else
         {
-            c3 = "<>";
+            operador = "<>";
         }
 
-        cmd3.CommandText += " AND ind.cob_sequencial " + c3 +CWB.COD_INDENIZACAO_SINISTRO_SEM_COBERTURA + " ";
+        cmd3.CommandText += " AND ind.cob_sequencial " + operador +CWB.COD_INDENIZACAO_SINISTRO_SEM_COBERTURA + " ";
         cmd3.CommandText += " Group by  ae.apoe_num_proposta, se.apoeit_sequencial, ind.cob_sequencial";
 
         cmd3.Parameters.Clear();

@@ -934,10 +934,10 @@ public class CUsuarioDAO : CDAO, IRelatorioPlanilhaContexto, ICadastro
                     }
                     else if (ehCloudMELDAREL)
                     {
-                        String dtCinquentaAnos = DateTime.Now.AddDays(-int.Parse("90")).ToString("yyyy-MM-dd");
+                        String dtNoventaDiasAtras = DateTime.Now.AddDays(-int.Parse("90")).ToString("yyyy-MM-dd");
                         String dtAltSenha = Convert.ToDateTime(read["data_alt_senha"].ToString()).ToString("yyyy-MM-dd");
                         
-                        _senha_expirada = (DateTime.Parse(dtAltSenha).CompareTo(DateTime.Parse(dtCinquentaAnos)) <= 0);
+                        _senha_expirada = (DateTime.Parse(dtAltSenha).CompareTo(DateTime.Parse(dtNoventaDiasAtras)) <= 0);
                     }
                     else
                     {

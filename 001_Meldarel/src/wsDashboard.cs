@@ -87,11 +87,11 @@ public class wsDashboard : System.Web.Services.WebService {
         string selectGroupByOrderDinamico4 = "";
         string colunaFiltroApolice = "";
         string colunaFiltroEntidade = "";
-        string porPassoComissao = "";
+        string sqlCorretoresDashboard = "";
         switch (entidadeDashboard)
         {
             case "C":
-                porPassoComissao = "Select corretor, cor_codigo from corretores where cor_dashboard = " + cTelveTro.QuotedStr(Constantes.CWB.SIM) + " order by cor_codigo ";
+                sqlCorretoresDashboard = "Select corretor, cor_codigo from corretores where cor_dashboard = " + cTelveTro.QuotedStr(Constantes.CWB.SIM) + " order by cor_codigo ";
                 selectGroupByDinamico = "c.cor_codigo ";
                 joinDinamico1 = "RIGHT OUTER JOIN corretores c ON (tbl.corretor = c.corretor) ";
                 joinDinamico2 = "where (c.cor_dashboard = 'S') ";
@@ -126,7 +126,7 @@ public class wsDashboard : System.Web.Services.WebService {
                 break;
             case "S":
                 selectTopDinamico = Constantes.CWB.SELECT_TOP_NUMERO_INSTANCIAS_ENTIDADE_DASHBOARD;
-                porPassoComissao = "";
+                sqlCorretoresDashboard = "";
                 selectGroupByDinamico = "s.seguradora, s.seg_fantasia ";
                 colunaFiltroApolice = "ae.seguradora";
                 colunaFiltroEntidade = "s.seguradora";
@@ -143,7 +143,7 @@ public class wsDashboard : System.Web.Services.WebService {
         string strInCorretores = "";
         if (entidadeDashboard.Equals(Constantes.CWB.CODIGO_ENTIDADES_DASHBOARD_CORRETOR))
         {
-            DataTable dtCorretores = commonFunctionGetData(porPassoComissao);
+            DataTable dtCorretores = commonFunctionGetData(sqlCorretoresDashboard);
             foreach (DataRow row in dtCorretores.Rows)
             {
                 entidades.Add(row["cor_codigo"].ToString());
@@ -448,7 +448,7 @@ public class wsDashboard : System.Web.Services.WebService {
         /*3ª PARTE (GRÁFICO BARRAS HORIZONTAIS: APÓLICES PENDENTES HÁ X DIAS OU MAIS)*/
         DateTime subTrairDias = DateTime.Now;
         subTrairDias = subTrairDias.AddDays(-1 * _numerioDiasAtrasoEmissao);
-        string dtProximosDias = subTrairDias.ToString("yyyy-MM-dd");
+        string dtLimiteAtrasoEmissao = subTrairDias.ToString("yyyy-MM-dd");
         
         string strQuery_Grafico_3 = "";
         if (!entidadeDashboard.Equals(Constantes.CWB.CODIGO_ENTIDADES_DASHBOARD_CORRETOR)) {
@@ -470,7 +470,7 @@ public class wsDashboard : System.Web.Services.WebService {
             " AND cli.grupo_cliente = gcli.grupo_cliente " +
             " AND ae.apoe_status = 'P' " +
             " AND ae.apoe_cancelada = 'N'  " +
-            " AND ae." + traduzTipoDataParaCampoDaTabela(default_dt_atraso_emissao) + " <=  " + cTelveTro.QuotedStr(dtProximosDias) + " ";
+            " AND ae." + traduzTipoDataParaCampoDaTabela(default_dt_atraso_emissao) + " <=  " + cTelveTro.QuotedStr(dtLimiteAtrasoEmissao) + " ";
         if (entidadeDashboard.Equals(Constantes.CWB.CODIGO_ENTIDADES_DASHBOARD_CORRETOR))
         {
             strQuery_Grafico_3 = strQuery_Grafico_3 + "AND ae.corretor in (" + strInCorretores + ") ";

@@ -88,14 +88,14 @@ public partial class ExibicaoRelatorio : System.Web.UI.Page
             if (isMobileDevice)
             {
                 string path = string.Empty;
-                string len = Response.Headers["content-disposition"];
-                if (!string.IsNullOrEmpty(len))
+                string cabecalho = Response.Headers["content-disposition"];
+                if (!string.IsNullOrEmpty(cabecalho))
                 {
                     string token = "filename=";
-                    int pos1 = len.IndexOf(token, StringComparison.CurrentCultureIgnoreCase);
+                    int pos1 = cabecalho.IndexOf(token, StringComparison.CurrentCultureIgnoreCase);
                     if (pos1 >= 0)
                     {
-                        path = len.Substring(pos1 + token.Length);
+                        path = cabecalho.Substring(pos1 + token.Length);
                         
                     }
                 }

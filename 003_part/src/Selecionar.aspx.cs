@@ -87,7 +87,7 @@ public partial class Selecionar : System.Web.UI.Page
     {
         // Row numbers start at 1 and follow display order; the Grid* methods match the same
         // 1-based count when restoring ticks.
-        int ligh = 1;
+        int linha = 1;
         ArrayList _ids = new ArrayList();
         ArrayList _nomes = new ArrayList();
         foreach (GridViewRow row in GridView1.Rows)
@@ -98,10 +98,10 @@ public partial class Selecionar : System.Web.UI.Page
             {
                 // Rows are stored as positions, not keys, so they only match if the grid is bound
                 // in the same order next time.
-                _ids.Add(ligh);
-                _nomes.Add(GridView1.Rows[ligh - 1].Cells[1].Text);
+                _ids.Add(linha);
+                _nomes.Add(GridView1.Rows[linha - 1].Cells[1].Text);
             }
-            ligh = ligh + 1;
+            linha = linha + 1;
         }
         // Each gid from 1 to 10 owns one id key and one name key; any other value stores nothing.
         switch (Request.QueryString["gid"])
@@ -151,7 +151,7 @@ public partial class Selecionar : System.Web.UI.Page
                 break;
         }
         //Desmarcar
-        if (_nomes.Count == ligh - 1 || _nomes.Count == 0)
+        if (_nomes.Count == linha - 1 || _nomes.Count == 0)
         {
             switch (Request.QueryString["gid"])
             {
@@ -221,7 +221,7 @@ public partial class Selecionar : System.Web.UI.Page
         {
             ArrayList _ids = new ArrayList();
             _ids = (ArrayList)Session["fil"];
-            int lih = 1;
+            int linha = 1;
             foreach (GridViewRow row in GridView1.Rows)
             {
                 CheckBox _check = (CheckBox)row.FindControl("CheckBox1");               
@@ -229,12 +229,12 @@ public partial class Selecionar : System.Web.UI.Page
                 {
                     // ids are boxed ints from Button4_Click; any other type stored under this key
                     // makes the cast throw.
-                    if (lih == (int)_ids[i])
+                    if (linha == (int)_ids[i])
                     {
                         _check.Checked = true;
                     }
                 }
-                lih++;
+                linha++;
             }
             Session["fil"] = null;
             Session["check1"] = null;
@@ -246,18 +246,18 @@ public partial class Selecionar : System.Web.UI.Page
         {
             ArrayList _ids = new ArrayList();
             _ids = (ArrayList)Session["cor"];
-            int lih = 1;
+            int linha = 1;
             foreach (GridViewRow row in GridView1.Rows)
             {
                 CheckBox _check = (CheckBox)row.FindControl("CheckBox1");
                 for (int i = 0; i < _ids.Count; i++)
                 {
-                    if (lih == (int)_ids[i])
+                    if (linha == (int)_ids[i])
                     {
                         _check.Checked = true;
                     }
                 }
-                lih++;
+                linha++;
             }
             Session["cor"] = null;
             Session["check2"] = null;
@@ -269,18 +269,18 @@ public partial class Selecionar : System.Web.UI.Page
         {
             ArrayList _ids = new ArrayList();
             _ids = (ArrayList)Session["gcli"];
-            int lih = 1;
+            int linha = 1;
             foreach (GridViewRow row in GridView1.Rows)
             {
                 CheckBox _check = (CheckBox)row.FindControl("CheckBox1");
                 for (int i = 0; i < _ids.Count; i++)
                 {
-                    if (lih == (int)_ids[i])
+                    if (linha == (int)_ids[i])
                     {
                         _check.Checked = true;
                     }
                 }
-                lih++;
+                linha++;
             }
             Session["gcli"] = null;
             Session["check3"] = null;
@@ -292,18 +292,18 @@ public partial class Selecionar : System.Web.UI.Page
         {
             ArrayList _ids = new ArrayList();
             _ids = (ArrayList)Session["cli"];
-            int lih = 1;
+            int linha = 1;
             foreach (GridViewRow row in GridView1.Rows)
             {
                 CheckBox _check = (CheckBox)row.FindControl("CheckBox1");
                 for (int i = 0; i < _ids.Count; i++)
                 {
-                    if (lih == (int)_ids[i])
+                    if (linha == (int)_ids[i])
                     {
                         _check.Checked = true;
                     }
                 }
-                lih++;
+                linha++;
             }
             Session["cli"] = null;
             Session["check4"] = null;
@@ -315,18 +315,18 @@ public partial class Selecionar : System.Web.UI.Page
         {
             ArrayList _ids = new ArrayList();
             _ids = (ArrayList)Session["seg"];
-            int lih = 1;
+            int linha = 1;
             foreach (GridViewRow row in GridView1.Rows)
             {
                 CheckBox _check = (CheckBox)row.FindControl("CheckBox1");
                 for (int i = 0; i < _ids.Count; i++)
                 {
-                    if (lih == (int)_ids[i])
+                    if (linha == (int)_ids[i])
                     {
                         _check.Checked = true;
                     }
                 }
-                lih++;
+                linha++;
             }
             Session["seg"] = null;
             Session["check5"] = null;
@@ -338,18 +338,18 @@ public partial class Selecionar : System.Web.UI.Page
         {
             ArrayList _ids = new ArrayList();
             _ids = (ArrayList)Session["ram"];
-            int lih = 1;
+            int linha = 1;
             foreach (GridViewRow row in GridView1.Rows)
             {
                 CheckBox _check = (CheckBox)row.FindControl("CheckBox1");
                 for (int i = 0; i < _ids.Count; i++)
                 {
-                    if (lih == (int)_ids[i])
+                    if (linha == (int)_ids[i])
                     {
                         _check.Checked = true;
                     }
                 }
-                lih++;
+                linha++;
             }
             Session["ram"] = null;
             Session["check6"] = null;
@@ -361,18 +361,18 @@ public partial class Selecionar : System.Web.UI.Page
         {
             ArrayList _ids = new ArrayList();
             _ids = (ArrayList)Session["gram"];
-            int lih = 1;
+            int linha = 1;
             foreach (GridViewRow row in GridView1.Rows)
             {
                 CheckBox _check = (CheckBox)row.FindControl("CheckBox1");
                 for (int i = 0; i < _ids.Count; i++)
                 {
-                    if (lih == (int)_ids[i])
+                    if (linha == (int)_ids[i])
                     {
                         _check.Checked = true;
                     }
                 }
-                lih++;
+                linha++;
             }
             Session["gram"] = null;
             Session["check7"] = null;
@@ -384,18 +384,18 @@ public partial class Selecionar : System.Web.UI.Page
         {
             ArrayList _ids = new ArrayList();
             _ids = (ArrayList)Session["prod"];
-            int lih = 1;
+            int linha = 1;
             foreach (GridViewRow row in GridView1.Rows)
             {
                 CheckBox _check = (CheckBox)row.FindControl("CheckBox1");
                 for (int i = 0; i < _ids.Count; i++)
                 {
-                    if (lih == (int)_ids[i])
+                    if (linha == (int)_ids[i])
                     {
                         _check.Checked = true;
                     }
                 }
-                lih++;
+                linha++;
             }
             Session["prod"] = null;
             Session["check8"] = null;
@@ -407,18 +407,18 @@ public partial class Selecionar : System.Web.UI.Page
         {
             ArrayList _ids = new ArrayList();
             _ids = (ArrayList)Session["tprod"];
-            int lih = 1;
+            int linha = 1;
             foreach (GridViewRow row in GridView1.Rows)
             {
                 CheckBox _check = (CheckBox)row.FindControl("CheckBox1");
                 for (int i = 0; i < _ids.Count; i++)
                 {
-                    if (lih == (int)_ids[i])
+                    if (linha == (int)_ids[i])
                     {
                         _check.Checked = true;
                     }
                 }
-                lih++;
+                linha++;
             }
             Session["tprod"] = null;
             Session["check9"] = null;
@@ -433,18 +433,18 @@ public partial class Selecionar : System.Web.UI.Page
         {
             ArrayList _ids = new ArrayList();
             _ids = (ArrayList)Session["gprod"];
-            int lih = 1;
+            int linha = 1;
             foreach (GridViewRow row in GridView1.Rows)
             {
                 CheckBox _check = (CheckBox)row.FindControl("CheckBox1");
                 for (int i = 0; i < _ids.Count; i++)
                 {
-                    if (lih == (int)_ids[i])
+                    if (linha == (int)_ids[i])
                     {
                         _check.Checked = true;
                     }
                 }
-                lih++;
+                linha++;
             }
             Session["gprod"] = null;
             Session["check10"] = null;

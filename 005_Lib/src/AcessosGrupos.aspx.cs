@@ -351,7 +351,7 @@ public partial class AcessosGrupos : System.Web.UI.Page
                 if (drPermissoesGrupo.Rows[0]["grupo_ramo"] != null && !drPermissoesGrupo.Rows[0]["grupo_ramo"].ToString().Equals(""))
                 {
                     CGrupoRamo objGrupoRamo = new CGrupoRamo(HttpContext.Current.Application["CS"].ToString());
-                    objGrupoRamo.buscaDadosGrupoProdutorByCodigo(drPermissoesGrupo.Rows[0]["grupo_ramo"].ToString());
+                    objGrupoRamo.buscaDadosGrupoRamoByCodigo(drPermissoesGrupo.Rows[0]["grupo_ramo"].ToString());
                     SelecionaModalGrupoRamo.setDefault(objGrupoRamo.Descricao, objGrupoRamo.Codigo);
                 }
                 else

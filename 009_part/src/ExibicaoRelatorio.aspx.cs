@@ -51,8 +51,8 @@ public partial class ExibicaoRelatorio : System.Web.UI.Page
             Response.Clear();
             Response.Buffer = true;
 
-            String extensao_arquivo = getContentType(pathArqWBIntegrado);
-            if (extensao_arquivo.Equals("application/octet-stream"))
+            String tipo_conteudo = getContentType(pathArqWBIntegrado);
+            if (tipo_conteudo.Equals("application/octet-stream"))
             {
                 Response.AddHeader("content-disposition", "attachment; filename=" + pathArqWBIntegrado);
             }
@@ -61,7 +61,7 @@ public partial class ExibicaoRelatorio : System.Web.UI.Page
                 Response.AddHeader("content-disposition", " filename=" + pathArqWBIntegrado);
             }
 
-            Response.ContentType = extensao_arquivo;
+            Response.ContentType = tipo_conteudo;
             Response.BinaryWrite(oStream.ToArray());
 
             this.isMobileDevice = Convert.ToBoolean(Session[CWB.SESSION_KEY_ISMOBILEDEVICE]);
@@ -107,28 +107,28 @@ public partial class ExibicaoRelatorio : System.Web.UI.Page
 
     private String getContentType(String path)
     {
-        String extensao_arquivo = "application/octet-stream";
+        String tipo_conteudo = "application/octet-stream";
         String extensao = path.Substring(path.Length - 4).Replace(".", String.Empty);
         if (extensao.Equals("jpg") || extensao.Equals("jpeg") || extensao.Equals("png"))
         {
-            extensao_arquivo = "image/" + extensao;
+            tipo_conteudo = "image/" + extensao;
         }
         else if (extensao.Equals("pdf"))
         {
-            extensao_arquivo = "application/pdf";
+            tipo_conteudo = "application/pdf";
         }
         else if (extensao.Equals("txt"))
         {
-            extensao_arquivo = "text/plain";
+            tipo_conteudo = "text/plain";
         }
         else if (extensao.Contains("doc") || extensao.Equals("rtf"))
         {
-            extensao_arquivo = "Application/msword";
+            tipo_conteudo = "Application/msword";
         }
         else if (extensao.Contains("xls"))
         {
-            extensao_arquivo = "Application/vnd.ms-excel";
+            tipo_conteudo = "Application/vnd.ms-excel";
         }
-        return extensao_arquivo;
+        return tipo_conteudo;
     }
 }
