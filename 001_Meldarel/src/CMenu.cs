@@ -453,7 +453,7 @@ public class CMenu
     {
         System.Web.UI.WebControls.MenuItem[] _itemMenu = new System.Web.UI.WebControls.MenuItem[2];
 
-        _itemMenu[0] = new System.Web.UI.WebControls.MenuItem("<a ID=\"textLogin\" class=\"dropdown-item\" href=\"#\" >Login: " + userName.ToString().ToUpper() + "</a>");
+        _itemMenu[0] = new System.Web.UI.WebControls.MenuItem("<a ID=\"textLogin\" class=\"dropdown-item\" href=\"#\" >Login: " + userName.ToUpper() + "</a>");
         _itemMenu[1] = new System.Web.UI.WebControls.MenuItem("<a ID=\"textUltAcess\" class=\"dropdown-item\" href=\"#\" >Último Acesso: </a>");
 
         System.Web.UI.WebControls.MenuItem _item = new System.Web.UI.WebControls.MenuItem(nomePagina, nomePagina);

@@ -509,15 +509,15 @@ public class CSelecionaComModal : System.Web.UI.Page
             {
                 // The Contains result is not used. The Add below runs regardless, so ticking the
                 // same code again stores it twice.
-                listaSelecionados.Contains((String)gridViewRow.Cells[1].Text);
+                listaSelecionados.Contains(gridViewRow.Cells[1].Text);
             }
 
-            listaSelecionados.Add((String)gridViewRow.Cells[1].Text);
+            listaSelecionados.Add(gridViewRow.Cells[1].Text);
         }
         else if (checkBox.Checked == false)
         {
             // Remove drops only the first occurrence of the code.
-            listaSelecionados.Remove((String)gridViewRow.Cells[1].Text);
+            listaSelecionados.Remove(gridViewRow.Cells[1].Text);
         }
 
         Session["listaSelecionados"] = listaSelecionados;

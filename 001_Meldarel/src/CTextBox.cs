@@ -26,10 +26,8 @@ public class CTextBox
     /// </summary>
     public static void desabilitaTextBox(TextBox _textbox)
     {
-        System.Drawing.Color cl = System.Drawing.ColorTranslator.FromHtml("#f8f8f8");
-        System.Drawing.Color clfore = System.Drawing.ColorTranslator.FromHtml("#5f5f5f");
-        _textbox.BackColor = cl;
-        _textbox.ForeColor = clfore;
+        _textbox.BackColor = System.Drawing.ColorTranslator.FromHtml("#f8f8f8");
+        _textbox.ForeColor = System.Drawing.ColorTranslator.FromHtml("#5f5f5f");
         _textbox.Enabled = false;
     }
 }

@@ -53,11 +53,11 @@ public partial class Alterar : System.Web.UI.Page
 
     protected void Button1_Click(object sender, EventArgs e)
     {
-        string[] rolesAtuais = Roles.GetRolesForUser(DropDownList1.SelectedItem.Text.ToString());
+        string[] rolesAtuais = Roles.GetRolesForUser(DropDownList1.SelectedItem.Text);
         if (rolesAtuais.Length > 0)
-            Roles.RemoveUserFromRoles(DropDownList1.SelectedItem.Text.ToString(), rolesAtuais);
+            Roles.RemoveUserFromRoles(DropDownList1.SelectedItem.Text, rolesAtuais);
 
-        Roles.AddUserToRole(DropDownList1.SelectedItem.Text.ToString(), DropDownList2.SelectedItem.Text.ToString());
+        Roles.AddUserToRole(DropDownList1.SelectedItem.Text, DropDownList2.SelectedItem.Text);
 
         Response.Redirect("Default.aspx");
 

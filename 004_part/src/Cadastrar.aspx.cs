@@ -38,7 +38,7 @@ public partial class Cadastrar : System.Web.UI.Page
     protected void CreateUserWizard1_CreatedUser1(object sender, EventArgs e)
     {
         DropDownList vddlRegra = (DropDownList)CreateUserWizard1.CreateUserStep.ContentTemplateContainer.FindControl("DropDownList1");
-        Roles.AddUserToRole(CreateUserWizard1.UserName, vddlRegra.Text.ToString());
+        Roles.AddUserToRole(CreateUserWizard1.UserName, vddlRegra.Text);
     }
     
     protected void ContinueButton_Click1(object sender, EventArgs e)

@@ -986,7 +986,7 @@ public partial class Usuarios : System.Web.UI.Page
                     ddlTipoUsuario.ClearSelection();
                     ddlTipoUsuario.Items.FindByValue("C").Selected = true;
                     codigoCliente = CCliente.getCodigoCliente(int.Parse(MyReader1["cliente"].ToString()));
-                    SelecionaModalCliente.LabelCodigoInterno.Text = CCliente.getCodigoInterno(codigoCliente.ToString()).ToString();
+                    SelecionaModalCliente.LabelCodigoInterno.Text = CCliente.getCodigoInterno(codigoCliente).ToString();
                     SelecionaModalCliente.LinkButtonEscolhido.Text = codigoCliente;
                     SelecionaModalCliente.LabelEscolhido.Text = CCliente.getFantasiaCliente(int.Parse(MyReader1["cliente"].ToString()));
                 }

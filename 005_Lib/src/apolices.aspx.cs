@@ -476,8 +476,7 @@ public partial class apolices : System.Web.UI.Page {
 
             // "pi" must be a whole number; an empty value becomes page 0, a non-numeric one
             // throws.
-            GridViewPageEventArgs e = new GridViewPageEventArgs(Convert.ToInt32((vPageIndex_QueryString)));
-            GridApolices.PageIndex = e.NewPageIndex;
+            GridApolices.PageIndex = Convert.ToInt32(vPageIndex_QueryString);
 
             obj_grid.atribuiSQLemSession("");
 

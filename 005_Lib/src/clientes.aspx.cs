@@ -347,8 +347,7 @@ public partial class clientes : System.Web.UI.Page
             }
 
             //chama a funcao de trocar pagina
-            GridViewPageEventArgs eq = new GridViewPageEventArgs(Convert.ToInt32(vPageIndex_QueryString));
-            GridClientes.PageIndex = eq.NewPageIndex;
+            GridClientes.PageIndex = Convert.ToInt32(vPageIndex_QueryString);
 
             // The filter call above already stored the SQL and filled the grid; this second store
             // and populate runs with the restored page index applied, so the grid opens on the

@@ -14,8 +14,7 @@ public partial class ErroAdministrador : System.Web.UI.Page
         Response.Clear();
         if (errorInfo != null)
         {
-            Exception shownError = errorInfo.InnerException ?? errorInfo;
-            Response.Write("<h1>" + HttpUtility.HtmlEncode(shownError.Message) + "</h1>");
+            Response.Write("<h1>" + HttpUtility.HtmlEncode((errorInfo.InnerException ?? errorInfo).Message) + "</h1>");
         }
         Server.ClearError();
     }

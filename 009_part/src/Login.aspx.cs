@@ -1004,7 +1004,7 @@ public partial class Login : System.Web.UI.Page, System.Web.SessionState.IRequir
             return true;
         else if (Tipo_Acesso == "R")
         {
-            if (IpMaquinaMetrics[0].ToString().Substring(0, int.Parse(Prefixo_Rede.Length.ToString())) != Prefixo_Rede)
+            if (IpMaquinaMetrics[0].ToString().Substring(0, Prefixo_Rede.Length) != Prefixo_Rede)
                 return false;
             else
                 return true;

@@ -69,8 +69,7 @@ namespace Meldarel.Lib
             {
                 Session.Remove("botaoVoltar");
                 //Recupera o Indice da Pagina
-                GridViewPageEventArgs e = new GridViewPageEventArgs(Convert.ToInt32(this.vPageIndex_QueryString));
-                this.GridPesquisaRapida.PageIndex = e.NewPageIndex;
+                this.GridPesquisaRapida.PageIndex = Convert.ToInt32(this.vPageIndex_QueryString);
                 this.obj_grid.atribuiSQLemSession("");
                 // Page index is set before rebinding so the grid opens on the page the user left.
                 this.PopulaGridPesquisa();
