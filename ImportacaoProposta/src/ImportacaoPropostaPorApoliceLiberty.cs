@@ -347,34 +347,23 @@ namespace ImportacaoProposta
                             }
 
 
-                            // A second type-1 line ends the current policy. cond_importacao is set
-                            // false only to leave the loop, and line 386 sets it back to true.
-                            if (inicio_proposta)
+                            // A false result here also covers the skipped cases: non-auto
+                            // lines and endorsements.
+                            if (!pegaDadosSegurado())
                             {
-                                aux_conteudo = _conteudo_linha_arquivo;
-                                TerminouLeituraItens = true;
                                 cond_importacao = false;
+                                inicio_proposta = false;
+                                // The remaining lines of this policy are passed over, up to the
+                                // next header, policy or trailer record.
+                                while (srArquivoProposta.Peek() >= 0 && srArquivoProposta.Peek() != 48
+                                    && srArquivoProposta.Peek() != 49 && srArquivoProposta.Peek() != 56)
+                                {
+                                    srArquivoProposta.ReadLine();
+                                }
                             }
                             else
                             {
-                                // A false result here also covers the skipped cases: non-auto
-                                // lines and endorsements.
-                                if (!pegaDadosSegurado())
-                                {
-                                    cond_importacao = false;
-                                    inicio_proposta = false;
-                                    // The remaining lines of this policy are passed over, up to the
-                                    // next header, policy or trailer record.
-                                    while (srArquivoProposta.Peek() >= 0 && srArquivoProposta.Peek() != 48
-                                        && srArquivoProposta.Peek() != 49 && srArquivoProposta.Peek() != 56)
-                                    {
-                                        srArquivoProposta.ReadLine();
-                                    }
-                                }
-                                else
-                                {
-                                    inicio_proposta = true;
-                                }
+                                inicio_proposta = true;
                             }
 
                             break;
