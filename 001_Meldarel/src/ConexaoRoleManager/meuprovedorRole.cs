@@ -13,7 +13,7 @@ namespace ConexaoRoleManager{
             // This must come after base.Initialize, which would otherwise set the private
             // connection string itself.
             base.Initialize(name, config);
-            string conexao = "Data Source=db-server.example\\WB;Initial Catalog=WINBONUS;User ID=<db_user>;Password=<db_password>;MultipleActiveResultSets=True;Persist Security Info=True;Min Pool Size=5;Max Pool Size=250";
+            string conexao = System.Configuration.ConfigurationManager.ConnectionStrings["meuprovedorRole"].ConnectionString;
             FieldInfo conexaoObj = this.GetType().BaseType.GetField("_sqlConnectionString", BindingFlags.NonPublic | BindingFlags.Instance);
             if (conexaoObj != null)
                 conexaoObj.SetValue(this, conexao);
