@@ -149,10 +149,15 @@ public partial class detalhesapolice : System.Web.UI.Page, IRequiresSessionState
         }
     }
 
-    [WebMethod]
+    /// <summary>
+    /// Deletes a file of the site's temp folder for a signed-in user; any other path is left alone.
+    /// </summary>
+    [WebMethod(EnableSession = true)]
     public static string Escrever(string path)
     {
-        File.Delete(path);
+        string pastaTemp = Path.GetFullPath(HttpContext.Current.Server.MapPath("~/temp")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+        if (HttpContext.Current.Session["unome"] != null && Path.GetFullPath(path).StartsWith(pastaTemp, StringComparison.OrdinalIgnoreCase))
+            File.Delete(path);
 
         return "Excluir o arquivo!";
     }
