@@ -14,6 +14,7 @@ public partial class ImportacaoPropostaAzul : System.Web.UI.Page
     {
         CUsuarioDAO usuariodal = new CUsuarioDAO();
 
+        this.ViewState["acesso_total"] = usuariodal.verificaUsuarioTemAcessoPagina(System.IO.Path.GetFileName(HttpContext.Current.Request.FilePath));
 
         Response.Expires = 0;
         Response.AddHeader("pragma", "no-cache");

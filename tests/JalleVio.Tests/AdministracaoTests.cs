@@ -125,6 +125,11 @@ namespace JalleVio.Tests
             Assert.Contains("Os acessos do grupo MENU9 foram alteradas com sucesso.", n.Texto());
             Assert.Equal("N", site.Valor("select tipo_acesso from acessos_grupos where grupo = 90 and cod_menu = '05'"));
             Assert.DoesNotContain("graficos.aspx", Navegador.Entrar("MENU9").Html);
+            // A page of a menu the group may not open sends its user to the login.
+            site.Executar("update acessos_grupos set tipo_acesso = 'N' where grupo = 90 and cod_menu = '091003'");
+            var m = Navegador.Entrar("MENU9");
+            m.Get("ImportacaoPropostaAzul.aspx");
+            Assert.EndsWith("/Login.aspx", m.Endereco.AbsolutePath);
         }
 
         [Fact]
