@@ -40,7 +40,7 @@ public partial class alterarsenha2 : System.Web.UI.Page
             try
             {
                 SqlCommand comando  = new SqlCommand("update aspnet_users set altera_senha = 'N', senha = @senha where LoweredUserName = @usuario", this._dao.Conexao());
-                comando.Parameters.AddWithValue("@senha", TxtSenha.Text);
+                comando.Parameters.AddWithValue("@senha", Meldarel.Lib.cTelveTro.Cript(TxtSenha.Text, true, 100));
                 comando.Parameters.AddWithValue("@usuario", Session["usuarioMudaSenha"].ToString());
                 comando.ExecuteNonQuery();
             }
