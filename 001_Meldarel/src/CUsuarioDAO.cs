@@ -109,10 +109,11 @@ public class CUsuarioDAO : CDAO, IRelatorioPlanilhaContexto, ICadastro
         try
         {
             sql = "select nome, nome_completo, situacao, e_mail, g.grupo, g.descricao, cliente, grupo_cliente from usuarios  u inner join grupos g on u.grupo = g.grupo ";
-            sql = sql + "WHERE nome = " + cTelveTro.QuotedStr(argNomeUsuario); ;
+            sql = sql + "WHERE nome = " + CWB.strPARAM_WB_USUARIOS_NOME;
 
             using (cmd = new SqlCommand(sql, Conexao()))
             {
+                cmd.Parameters.Add(CWB.paramWB_USUARIOS_NOME).Value = argNomeUsuario;
                 reader = cmd.ExecuteReader();
 
                 try
