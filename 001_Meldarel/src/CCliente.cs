@@ -665,18 +665,17 @@ public class CCliente
 
                 try
                 {
-                    // With no parameter list, nothing is queried. The report is still built, from
-                    // an empty ClientesPlanilha table.
+                    // With no parameter list, the session query runs without parameters.
                     if (sqlParametros != null)
                     {
                         foreach (Object item in sqlParametros)
                         {
                             sqlClientesCommand.Parameters.Add((SqlParameter)item);
                         }
-
-                        sqlDataAdapter.SelectCommand = sqlClientesCommand;
-                        sqlDataAdapter.Fill(dtSet.Tables["ClientesPlanilha"]);
                     }
+
+                    sqlDataAdapter.SelectCommand = sqlClientesCommand;
+                    sqlDataAdapter.Fill(dtSet.Tables["ClientesPlanilha"]);
                 }
                 finally
                 {
