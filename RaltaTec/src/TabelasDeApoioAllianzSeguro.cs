@@ -74,12 +74,12 @@ namespace RaltaTec
 
             try
             {
-                // The delete commits in its own transaction before the spreadsheet is read, so a
-                // later failure leaves the tables emptied.
-                this.deletaInformacoesAnteriores();
                 oledbConn.Open();
                 //Inserindo marcas, primeira passada
                 oleDreader = oledbcmd.ExecuteReader();
+                // The delete commits in its own transaction once the spreadsheet's sheet is open,
+                // so a later failure (a missing column, an insert) still leaves the tables emptied.
+                this.deletaInformacoesAnteriores();
                 // InsereMarcas throws on failure, like InsereModelos, so the catch below sets MensagemErro.
                 if (!this.InsereMarcas(path_planilha_excel, oleDreader))
                 {
@@ -222,6 +222,7 @@ namespace RaltaTec
                     // Marcas.
                     _Marcas = new DataTable();
                     _Marcas.Columns.Add("Descricao");
+                    marca_ja_existe = null;
                     while (oleDreader.Read())
                     {
                         if (_Marcas.Rows.Count > 0)
