@@ -35,9 +35,14 @@ public partial class ExibicaoRelatorio : System.Web.UI.Page
             Identificador_Session = Meldarel.Lib.cTelveTro.protegerSqlInjection(Identificador_Session,"").Trim();
 
             // The report is taken from session under a key suffixed with the request number, then
-            // removed so a second request for the same number finds null.
+            // removed so a second request for the same number finds null and goes to the home page.
             ReportDocument rdoc = (ReportDocument)Session[Constantes.CWB.NOME_SESSION_REL_JALLEVIO + Identificador_Session];
             Session.Remove(Constantes.CWB.NOME_SESSION_REL_JALLEVIO + Identificador_Session);
+            if (rdoc == null)
+            {
+                Response.Redirect("Default.aspx?id=01");
+                return;
+            }
             // Temporary files are cleared before a new PDF may be written under ~/temp on the
             // mobile path below.
             CRotinaInicioDia.ApagarArquivosTemporarios(".");

@@ -29,7 +29,7 @@ public partial class detalhescliente : Page, IRequiresSessionState {
     private string vStatusClliente_QueryString;
     private string vPageIndex_QueryString;
     private string vCodCliente_QueryString;
-    private string vSessionOrdenacao_Session;
+    private string vSessionOrdenacao_Session = "";
     private string vNum_Proposta_Grid;
     private string vP_Num_Acao_Grid;
     private string num_aleatorio;
@@ -489,8 +489,8 @@ public partial class detalhescliente : Page, IRequiresSessionState {
                 SqlDataReader _reader = cmd.ExecuteReader();
                 while (_reader.Read()) {
                     // The first four characters of the contact kind pick the link type: "E-ma" for
-                    // e-mail and "HTTP" for web.
-                    forma_contato = _reader["forma_contato"].ToString().Substring(0, 4);
+                    // e-mail and "HTTP" for web; a shorter kind is padded so that it takes neither.
+                    forma_contato = _reader["forma_contato"].ToString().PadRight(4).Substring(0, 4);
                     //Constroe uma tag <a href> caso a forma de contato seja Email
                     if (forma_contato == "E-ma") {
                         // The grid renders this column as HTML, so the value is HTML-encoded both

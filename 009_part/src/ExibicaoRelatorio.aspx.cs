@@ -29,6 +29,11 @@ public partial class ExibicaoRelatorio : System.Web.UI.Page
 
             String pathArqWBIntegrado = (String)Session[CWB.NOME_SESSION_REL_JALLEVIO + Identificador_Session];
             Session.Remove(CWB.NOME_SESSION_REL_JALLEVIO + Identificador_Session);
+            if (pathArqWBIntegrado == null)
+            {
+                Response.Redirect("Default.aspx?id=01");
+                return;
+            }
 
             CRotinaInicioDia.ApagarArquivosTemporarios(".");
             this.exibirRelWBIntegradoPDF(pathArqWBIntegrado);

@@ -103,6 +103,8 @@ namespace JalleVio.Tests
             n.Postar("ImgBtBtExcel.x", "1", "ImgBtBtExcel.y", "1");
             Assert.Contains("PAGINADOJV 07", Encoding.UTF8.GetString(n.Bytes));
             string pdf = Relatorio(n, num);
+            n.Get("ExibicaoRelatorio.aspx?num=" + num);
+            Assert.EndsWith("/Default.aspx", n.Endereco.AbsolutePath);
             n.Get("RelatorioClientes2.aspx");
             Assert.Contains("PAGINADOJV 11", n.Texto());
             Assert.Contains("RClientesPlanilha.rpt", pdf);
@@ -129,6 +131,7 @@ namespace JalleVio.Tests
         public void DetalhesCliente_MostraOCadastroEOCepPreencheOEndereco()
         {
             File.WriteAllText(Path.Combine(site.Execucao, "ceps.tsv"), "01310-100\tSP\tSão Paulo\tBela Vista\tAvenida\tPaulista\n");
+            site.Executar("insert into cliente_contatos (cliente, forma_contato, clicon_tel, clicon_contato) values (78001, 'Fax', '(13) 3222-0001', 'LOJA'), (78001, 'E-mail', 'joaquim@jv8.example', 'JOAQUIM')");
             var n = Navegador.Entrar();
             n.Get("clientes.aspx");
             n.Postar(n.Nome("TxtPesquisaFantasia"), "JOAQUIM JV8", n.Nome("Button1"), "Filtrar");
@@ -136,6 +139,8 @@ namespace JalleVio.Tests
             Assert.EndsWith("/detalhescliente.aspx", n.Endereco.AbsolutePath);
             Assert.Equal("JOAQUIM JV8 SILVA", Campo(n, "TxtNome"));
             Assert.Equal("RUA VELHA", Campo(n, "TxtLogradouro"));
+            Assert.Contains("(13) 3222-0001", n.Texto());
+            Assert.Contains("mailto:joaquim@jv8.example", n.Html);
             n.Postar(n.Nome("BtApolice"), "Mais ...");
             Assert.Contains("APO-78001", n.Texto());
             Assert.Contains(" 200 20 N ", Regex.Replace(n.Texto(), "\\s+", " "));
