@@ -55,8 +55,7 @@ namespace ImportacaoEmissao
                     CaminhoImportacaoProposta = dr["seg_caminho_proposta"].ToString();
                     Fantasia = dr["seg_fantasia"].ToString();
                     // Assigned last: if the column holds DBNull, the empty string fails to
-                    // convert, the error is swallowed, and the four names and paths already set
-                    // stay filled while seguradora keeps its old value.
+                    // convert and the error reaches the caller.
                     seguradora = Convert.ToInt32(dr["seguradora"].ToString());
                 }
 
@@ -65,6 +64,7 @@ namespace ImportacaoEmissao
             }
             catch
             {
+                throw;
             }
             finally
             {

@@ -655,10 +655,9 @@ namespace Meldarel.Lib
 
            conn.Open();
            
-           // Any error after the connection opens is swallowed. A missing row or failed query
-           // leaves the properties as they were, and seguradora stays 0 if it was never loaded.
-           // getServiceKey relies on that 0 to decide whether to call this method. An error in
-           // Open itself is not caught.
+           // A missing row leaves the properties as they were, and seguradora stays 0 if it was
+           // never loaded. getServiceKey relies on that 0 to decide whether to call this method.
+           // A failed query reaches the caller.
            try
            {
                SqlDataReader dr;
@@ -693,15 +692,13 @@ namespace Meldarel.Lib
                    this._pathLocalImportacaoProposta = CaminhoImportacaoProposta;
                    CaminhoImportacaoComissao = dr["seg_caminho_comissao"].ToString();
                    Fantasia = dr["seg_fantasia"].ToString();
-                   // If this conversion fails, the empty catch hides it. The properties assigned
-                   // above keep their new values, and Seg_importa_wb_automatico keeps its old one.
                    seguradora = Convert.ToInt32(dr["seguradora"].ToString());
                    this._seg_importa_wb_automatico = dr["seg_importa_wb_automatico"].ToString();
                }
                dr.Close();
                dr.Dispose();
            }
-           catch { }
+           catch { throw; }
            finally
            {
                conn.Close();
