@@ -124,7 +124,7 @@ namespace Meldarel.JSON
         /// Posts data as JSON using the given HTTP verb. It returns false only on a WebException; a
         /// completed call throws with the server's reply, and null data throws.
         /// </summary>
-        public static bool _upload_serialized_json_data(string url, object data, string httpMethod = "GET")
+        public static bool _upload_serialized_json_data(string url, object data, string httpMethod = "POST")
         {
             using (var w = new WebClient())
             {
