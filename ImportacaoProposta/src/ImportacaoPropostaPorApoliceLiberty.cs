@@ -1056,7 +1056,7 @@ namespace ImportacaoProposta
                 // the policy.
                 if (_conteudo_linha_arquivo.Substring(11, 2).Trim() == "CO")
                 {
-                    comcorperc_perc_comissao = Convert.ToInt32(_conteudo_linha_arquivo.Substring(13, 7).Trim()) / _casas_decimais;
+                    comcorperc_perc_comissao = Convert.ToDouble(_conteudo_linha_arquivo.Substring(13, 7).Trim()) / _casas_decimais;
                     return true;
                 }
                 else

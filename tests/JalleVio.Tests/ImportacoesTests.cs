@@ -94,6 +94,14 @@ namespace JalleVio.Tests
         }
 
         [Fact]
+        public void PropostaLiberty_GuardaOPercentualDeComissaoComAsDecimais()
+        {
+            var n = Importar("ImportacaoPropostaLiberty", "5185", "LIBERTY.TXT", "123456", "125501", "9BWAA05U0AP000004", "9BWAA05U0AP550004", "\r\n8", "\r\n6          CO0155000\r\n8");
+            Assert.Contains("Lidas: 1 Importadas: 1", Regex.Replace(n.Texto(), "\\s+", " "));
+            Assert.Equal(15.5, System.Convert.ToDouble(site.Valor("select max(c.comcorperc_perc_comissao) from comiss_corretor_perc c join apolices_elem a on a.apoe_num_proposta = c.apoe_num_proposta where a.apoe_num_seg = @p0", "125501")));
+        }
+
+        [Fact]
         public void Proposta_RecusaOPercentualDeIofForaDaMargem()
         {
             // IOF 200.00 on a net premium of 1000.00: 20%, out of 7.38% +-10%.
