@@ -378,6 +378,7 @@ public class CGrid
         }
         catch
         {
+            throw;
         }
         finally
         {
