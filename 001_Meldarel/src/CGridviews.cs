@@ -385,7 +385,7 @@ public class CGridviews : CDAO
 
         SqlCommand cmd = new SqlCommand(sql, Conexao());
         cmd.Parameters.AddWithValue("@fil", fil ?? "");
-        x = cmd.ExecuteScalar().ToString();
+        x = System.Convert.ToString(cmd.ExecuteScalar());
 
         FecharBanco();
 
@@ -403,7 +403,7 @@ public class CGridviews : CDAO
 
         SqlCommand cmd = new SqlCommand(sql, Conexao());
         cmd.Parameters.AddWithValue("@fil", fil ?? "");
-        x = cmd.ExecuteScalar().ToString();
+        x = System.Convert.ToString(cmd.ExecuteScalar());
 
         FecharBanco();
 
@@ -421,7 +421,7 @@ public class CGridviews : CDAO
 
         SqlCommand cmd = new SqlCommand(sql, Conexao());
         cmd.Parameters.AddWithValue("@fil", fil ?? "");
-        x = cmd.ExecuteScalar().ToString();
+        x = System.Convert.ToString(cmd.ExecuteScalar());
 
         FecharBanco();
 
@@ -439,7 +439,7 @@ public class CGridviews : CDAO
 
         SqlCommand cmd = new SqlCommand(sql, Conexao());
         cmd.Parameters.AddWithValue("@fil", fil ?? "");
-        x = cmd.ExecuteScalar().ToString();
+        x = System.Convert.ToString(cmd.ExecuteScalar());
 
         FecharBanco();
 
@@ -457,7 +457,7 @@ public class CGridviews : CDAO
 
         SqlCommand cmd = new SqlCommand(sql, Conexao());
         cmd.Parameters.AddWithValue("@fil", fil ?? "");
-        x = cmd.ExecuteScalar().ToString();
+        x = System.Convert.ToString(cmd.ExecuteScalar());
 
         FecharBanco();
 
@@ -475,7 +475,7 @@ public class CGridviews : CDAO
 
         SqlCommand cmd = new SqlCommand(sql, Conexao());
         cmd.Parameters.AddWithValue("@fil", fil ?? "");
-        x = cmd.ExecuteScalar().ToString();
+        x = System.Convert.ToString(cmd.ExecuteScalar());
 
         FecharBanco();
 
@@ -493,7 +493,7 @@ public class CGridviews : CDAO
 
         SqlCommand cmd = new SqlCommand(sql, Conexao());
         cmd.Parameters.AddWithValue("@fil", fil ?? "");
-        x = cmd.ExecuteScalar().ToString();
+        x = System.Convert.ToString(cmd.ExecuteScalar());
 
         FecharBanco();
 
@@ -511,7 +511,7 @@ public class CGridviews : CDAO
 
         SqlCommand cmd = new SqlCommand(sql, Conexao());
         cmd.Parameters.AddWithValue("@fil", fil ?? "");
-        x = cmd.ExecuteScalar().ToString();
+        x = System.Convert.ToString(cmd.ExecuteScalar());
 
         FecharBanco();
 
@@ -529,7 +529,7 @@ public class CGridviews : CDAO
 
         SqlCommand cmd = new SqlCommand(sql, Conexao());
         cmd.Parameters.AddWithValue("@fil", fil ?? "");
-        x = cmd.ExecuteScalar().ToString();
+        x = System.Convert.ToString(cmd.ExecuteScalar());
 
         FecharBanco();
 
@@ -547,7 +547,7 @@ public class CGridviews : CDAO
 
         SqlCommand cmd = new SqlCommand(sql, Conexao());
         cmd.Parameters.AddWithValue("@fil", fil ?? "");
-        x = cmd.ExecuteScalar().ToString();
+        x = System.Convert.ToString(cmd.ExecuteScalar());
 
         FecharBanco();
 
@@ -570,7 +570,7 @@ public class CGridviews : CDAO
         if (dr.HasRows)
         {
             dr.Close();
-            x = cmd.ExecuteScalar().ToString();
+            x = System.Convert.ToString(cmd.ExecuteScalar());
         }
 
         FecharBanco();
@@ -595,7 +595,7 @@ public class CGridviews : CDAO
         if (dr.HasRows)
         {
             dr.Close();
-            x = cmd.ExecuteScalar().ToString();
+            x = System.Convert.ToString(cmd.ExecuteScalar());
         }
 
         FecharBanco();
@@ -619,7 +619,7 @@ public class CGridviews : CDAO
         if (dr.HasRows)
         {
             dr.Close();
-            x = cmd.ExecuteScalar().ToString();
+            x = System.Convert.ToString(cmd.ExecuteScalar());
         }
 
         FecharBanco();
