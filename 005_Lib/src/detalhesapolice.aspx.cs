@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
@@ -311,6 +311,7 @@ public partial class detalhesapolice : System.Web.UI.Page, IRequiresSessionState
         }
         catch
         {
+            throw;
         }
         finally
         {

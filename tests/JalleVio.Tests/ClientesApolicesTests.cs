@@ -183,6 +183,14 @@ namespace JalleVio.Tests
             Assert.Contains("RCarteiraVigenteCorrPlan.rpt", pdf);
             Assert.Contains("GOL JV8", pdf);
             Assert.Contains("GOL JV8", n.Get("resumoapolice2.aspx"));
+            // A policy deleted after the search: its page reports the failure, not an empty policy.
+            site.Executar("insert into clientes (cliente, cli_codigo, cli_nome, cli_fantasia, cli_tipo, cli_status, grupo_cliente, corretor, cli_dt_criacao, cli_dt_edicao) values (78002, 'T78002', 'BENTO JV8 SOUZA', 'BENTO JV8', 'F', 'A', '000', 1, '2026-01-01', '2026-01-01')");
+            site.Executar("insert into apolices_elem (apoe_num_proposta, corretor, apoe_num_apolice, apoe_status, seguradora, ramo, cliente, filial, apoe_vigencia_desde, apoe_vigencia_ate, apoe_tipo_documento, apoe_tipo_apolice, apoe_cancelada, apoe_premio_liquido_orig, apoe_num_itens) " +
+                "values ('2026A78002', 1, 'APO-78002', 'D', 1, 31, 78002, 1, @p0, @p1, 'A', 'E', 'N', 1000, 1)", DateTime.Today.AddDays(-30), DateTime.Today.AddDays(335));
+            n.Get("apolices.aspx");
+            n.Postar(n.Nome("TxtPesquisaFantasia"), "BENTO JV8", n.Nome("BtFiltar1"), "Filtrar");
+            site.Executar("delete from apolices_elem where apoe_num_proposta = '2026A78002'");
+            Assert.Contains("HTTP 500", Assert.Throws<Exception>(() => n.Postar("__EVENTTARGET", Alvo(n, "LbApolice"))).Message);
         }
 
         [Fact]
