@@ -290,8 +290,9 @@ namespace Meldarel.Lib
 		#region GetProximoCodigoProdutor
 		/// <summary>
 		/// Reads the 'produtores' row and writes back that value plus one, returning the new value
-		/// (stored 41 gives 42). The select and the update are separate statements, isolated only
-		/// as far as the caller's transaction isolates them. A missing row makes Read return false,
+		/// (stored 41 gives 42). The select takes an update lock on the row that the caller's
+		/// transaction holds to its end, so a concurrent caller waits for the written value and
+		/// never reads the same one. A missing row makes Read return false,
 		/// and the indexer throws inside the lookup catch.
 		/// </summary>
 		public int getProximoProdutor()
@@ -305,7 +306,7 @@ namespace Meldarel.Lib
 					command.Transaction = transacao;
 
 					// pesquisa o proximo codigo
-					command.CommandText = "select seq_val_sequencia from sequencias where sequencia = 'produtores'";
+					command.CommandText = "select seq_val_sequencia from sequencias with (updlock) where sequencia = 'produtores'";
 					SqlDataReader dr = command.ExecuteReader();
 
 					dr.Read();
@@ -356,7 +357,7 @@ namespace Meldarel.Lib
 				command.Transaction = transacao;
 
 				// pesquisa o proximo codigo
-				command.CommandText = "select seq_val_sequencia from sequencias where sequencia = 'seq_cc'";
+				command.CommandText = "select seq_val_sequencia from sequencias with (updlock) where sequencia = 'seq_cc'";
 				SqlDataReader dr = command.ExecuteReader();
 
 				dr.Read();
@@ -407,7 +408,7 @@ namespace Meldarel.Lib
 				command.Transaction = transacao;
 
 				// pesquisa o proximo codigo
-				command.CommandText = "select seq_val_sequencia from sequencias where sequencia = 'seq_num_cc" + ano + "'";
+				command.CommandText = "select seq_val_sequencia from sequencias with (updlock) where sequencia = 'seq_num_cc" + ano + "'";
 				SqlDataReader dr = command.ExecuteReader();
 
 				dr.Read();
@@ -459,7 +460,7 @@ namespace Meldarel.Lib
 				command.Transaction = transacao;
 
 				// pesquisa o proximo codigo
-				command.CommandText = "select seq_val_sequencia from sequencias where sequencia = 'bordero" + ano + "'";
+				command.CommandText = "select seq_val_sequencia from sequencias with (updlock) where sequencia = 'bordero" + ano + "'";
 				SqlDataReader dr = command.ExecuteReader();
 
 				dr.Read();
@@ -506,7 +507,7 @@ namespace Meldarel.Lib
 			{
 				command.Connection = conn;
 				command.Transaction = transacao;
-				command.CommandText = "select seq_val_sequencia from sequencias where sequencia = 'seq_doc_dae'";
+				command.CommandText = "select seq_val_sequencia from sequencias with (updlock) where sequencia = 'seq_doc_dae'";
 				SqlDataReader dr = command.ExecuteReader();
 
 				dr.Read();
